@@ -1,0 +1,4 @@
+namespace zendavex.trade
+{
+    public delegate void ReceivedReturnEventHandler(ReceivedReturnEventArgs e);
+}
