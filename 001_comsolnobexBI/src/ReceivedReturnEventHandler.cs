@@ -1,0 +1,4 @@
+namespace com.solnobex.BI
+{
+    public delegate void ReceivedReturnEventHandler(ReceivedReturnEventArgs e);
+}
