@@ -1680,6 +1680,7 @@ namespace QUAVOFEN
         /// <param name="AE"></param>
         /// <param name="ORDERTYPE"></param>
         /// <param name="ORDERPRICE"></param>
+        /// <param name="ORDERCONDITION"></param>
         /// <param name="SOURCECODE"></param>
         /// <param name="data"></param>
         /// <param name="seq"></param>
@@ -1694,14 +1695,15 @@ namespace QUAVOFEN
             string AE,
             string ORDERTYPE,
             decimal ORDERPRICE,
+            string ORDERCONDITION,
             string SOURCECODE,
             string ORDER_SRC,
             string DATA,
             out string seq
             )
         {
-            // Same lookup as Cancel. The caller's price and order type are sent with the stored
-            // quantity and Exectype "m".
+            // Same lookup as Cancel. The caller's price, order type and order condition are sent
+            // with the stored quantity and Exectype "m".
             DataRow dr = null;
             ORDERNO = ORDERNO.Trim();
             _OrdernoData.TryGetValue(ORDERNO, out dr);
@@ -1715,7 +1717,6 @@ namespace QUAVOFEN
             int ORDERQUANTITY = int.Parse(dr["orderQty"].ToString());
             string NetwordkId = dr["netWorkId"].ToString();
             string OPENOFFSETFLAG = dr["OpenOffSetFlag"].ToString();
-            string ORDERCONDITION = dr["OrderCondition"].ToString();
             string FCMNO = dr["FCMNO"].ToString();
             string SUBACT = dr["SUBACT"].ToString();
 

@@ -4,7 +4,10 @@ using System.Linq;
 using System.Text;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using com.solnobex.BI;
+using QUAVOFEN;
+using ReceivedAcion = QUAVOFEN.ReceivedAcion;
+using ReceivedReturnEventArgs = QUAVOFEN.ReceivedReturnEventArgs;
+using ReceivedReturnEventHandler = QUAVOFEN.ReceivedReturnEventHandler;
 using zendavex.tool;
 using System.Net;
 using System.IO;
@@ -510,12 +513,6 @@ namespace RENVORIO
                 byte[] sendBuffer = null;
                 IntPtr pIntPtr = IntPtr.Zero;
 
-                if (!_SeqNoteData.ContainsKey(ah))
-                {
-                    _SeqNoteData.Add(ah, foj.NOTE);
-                    _SeqNoteDataQ.Put(ah + "," + foj.NOTE);
-                }
-
                 string senddate = System.DateTime.Now.ToString("HH:mm:ss");
 
                 
@@ -545,6 +542,11 @@ namespace RENVORIO
                 }
 
                 sendBuffer = _ReplyIntegration.NewOrder(userInfo.VIPUserId, foj.NOTE, "", "", "0", Function.GetCompany(userInfo, foj.ACTNO), "", foj.ACTNO, "", kind, foj.PRODUCTID, ((char)(int)foj.BS).ToString(), ((char)(int)foj.ORDERTYPE).ToString(), foj.PRICE, foj.ORDERQTY, ((char)(int)foj.TIMEINFORCE).ToString(), ag, "", ORDER_SRC, aj, out ah);
+                if (!_SeqNoteData.ContainsKey(ah))
+                {
+                    _SeqNoteData.Add(ah, foj.NOTE);
+                    _SeqNoteDataQ.Put(ah + "," + foj.NOTE);
+                }
                 string ss = System.Text.Encoding.Default.GetString(sendBuffer);
                 sendBuffer = SockClientParserFunction.EncodeData(sendBuffer);
                 _TradeAPClient.Send(sendBuffer);
@@ -648,12 +650,6 @@ namespace RENVORIO
                 byte[] bb = null;
                 IntPtr pIntPtr = IntPtr.Zero;
 
-                if (!_SeqNoteData.ContainsKey(ak))
-                {
-                    _SeqNoteData.Add(ak, foj.NOTE);
-                    _SeqNoteDataQ.Put(ak + "," + foj.NOTE);
-                }
-
                 
 
                 bb = _ReplyIntegration.Combine(userInfo.VIPUserId, "", foj.NOTE, "", "0", x, kind, ae, Function.GetCompany(userInfo, foj.ACTNO).Trim().PadRight(4, ' '), "", foj.ACTNO, "", "", "", foj.ORDERTYPE.ToString(), ((decimal)foj.PRICE) / new decimal(10000), foj.ORDERQTY, foj.TIMEINFORCE.ToString(), "", "000000", "", ORDER_SRC, out ak, out al);
@@ -707,6 +703,11 @@ namespace RENVORIO
                     orderResult.ERRORCODE = "CheckMessage.MSG008";
                     orderResult.ERRORMSG = "請輸入有效委託書號";
                     return orderResult;
+                }
+                if (!_SeqNoteData.ContainsKey(ak))
+                {
+                    _SeqNoteData.Add(ak, foj.NOTE);
+                    _SeqNoteDataQ.Put(ak + "," + foj.NOTE);
                 }
                 
                 string ss = System.Text.Encoding.Default.GetString(bb);
@@ -1389,7 +1390,7 @@ namespace RENVORIO
                             OnReply(rReplyData);
                     }
                 }
-                if (e.ReceiveAcion == ReceivedAcion.Match || e.ReceiveAcion == ReceivedAcion.DefMatch)
+                if (e.ReceiveAcion == ReceivedAcion.ReceivedMatchReply || e.ReceiveAcion == ReceivedAcion.ReceivedMutiMatchReply)
                 {
                     string investorAcno = e.ReplyObject.ReplyMatchDr["investorAcno"].ToString();
                     string matchseq = e.ReplyObject.ReplyMatchDr["matchseq"].ToString();

@@ -17,7 +17,7 @@ using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using System.Security.Permissions;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 namespace RENVORIO
 {

@@ -453,7 +453,7 @@ namespace RENVORIO
             {
                 return userInfo.OrderSettingData.ContainsKey(actno) ? userInfo.OrderSettingData[actno].OrderFlag : "";
             }
-            internal static void LogAction(WriterLOG writerLOG, MethodBase methodBase, object[] ob = null)
+            internal static void LogAction(WriterLOG writerLOG, MethodBase methodBase, params object[] ob)
             {
                 string Values = "";
                 if (ob != null)

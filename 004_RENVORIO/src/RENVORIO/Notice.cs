@@ -161,7 +161,7 @@ namespace RENVORIO
 
                 // The consumer is registered before the request is published, so the reply cannot
                 // arrive with nobody listening.
-                channel.BasicConsume(consumer: consumer, queue: replyQueueName, noAck: false);
+                channel.BasicConsume(consumer: consumer, queue: replyQueueName, autoAck: false);
 
                 var jsonmessage = JsonConvert.SerializeObject(routingKeys);
                 var jsonmessagebody = Encoding.UTF8.GetBytes(jsonmessage);
@@ -286,9 +286,9 @@ namespace RENVORIO
                         _infoLog.WriteEntryData("即時訊息處理錯誤" + exx);
                     }
                 };
-                // With noAck false and no BasicAck anywhere in this consumer, delivered messages
+                // With autoAck false and no BasicAck anywhere in this consumer, delivered messages
                 // stay unacknowledged.
-                channel.BasicConsume(queue: newqueueName,noAck: false,consumer: consumer);
+                channel.BasicConsume(queue: newqueueName,autoAck: false,consumer: consumer);
                 _infoLog.WriteEntryData("訊息平台連線成功");
                 isConnected = true;
                 if (OnConnected != null)

@@ -22,6 +22,20 @@ namespace RENVORIO
     using System.Data;
     using System.Net;
 
+        internal class CustomerRow
+        {
+            public string CustomerId = "";
+            public string CustomerDesc = "";
+            public string DefualtOffSetFlag = "";
+            public string IBNO = "";
+            public string FutureId = "";
+            public string Company = "";
+            public string CustomerName = "";
+            public string signId = "";
+            public string subact = "";
+            public string OrderFlag = "";
+        }
+
 	/// <remarks/>
 	public class RENVORIO
 	{
@@ -747,7 +761,7 @@ namespace RENVORIO
                     {
                         break;
                     }
-                    if (s.Split(':')[0].IndexOfAny("1234".ToArray()) > -1)
+                    if (s.Split(':')[0].IndexOfAny("12345678".ToArray()) > -1)
                     {
                         dicMaxOrderQty.Add(s.Split(':')[0], int.Parse(s.Split(':')[1]));
                     }
@@ -1182,20 +1196,6 @@ namespace RENVORIO
         #region Schema
 
         
-
-        internal class CustomerRow
-        {
-            public string CustomerId = "";
-            public string CustomerDesc = "";
-            public string DefualtOffSetFlag = "";
-            public string IBNO = "";
-            public string FutureId = "";
-            public string Company = "";
-            public string CustomerName = "";
-            public string signId = "";
-            public string subact = "";
-            public string OrderFlag = "";
-        }
 
         /// <remarks/>
         public class FutureData

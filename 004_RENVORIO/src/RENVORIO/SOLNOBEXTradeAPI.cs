@@ -506,7 +506,7 @@ namespace RENVORIO
 
         /// <summary>
         /// Raises the public trade-tick event when it has subscribers, then always calls the
-        /// DORDAFEN_ handler. Both receive the same arrays by ref, so a change made by a subscriber
+        /// PSGAPI_ handler. Both receive the same arrays by ref, so a change made by a subscriber
         /// is what the second call sees.
         /// </summary>
         void Quote_TickDataTrade(string COMMODITYID, string InfoTime, string MatchTime, string MatchPrice, string MatchBuyCnt, string MatchSellCnt, 
@@ -514,7 +514,7 @@ namespace RENVORIO
         {
             if (PFCMarketDataMatch != null) PFCMarketDataMatch(COMMODITYID, InfoTime, MatchTime, MatchPrice, MatchBuyCnt, MatchSellCnt, 
                 MatchQuantity, MatchTotalQty, ref MatchPriceData , ref MatchQtyData );
-            DORDAFEN_solnobexAPI_PFCMarketDataMatch(COMMODITYID, InfoTime, MatchTime, MatchPrice, MatchBuyCnt, MatchSellCnt,MatchQuantity, MatchTotalQty, ref MatchPriceData, ref MatchQtyData); 
+            PSGAPI_solnobexAPI_PFCMarketDataMatch(COMMODITYID, InfoTime, MatchTime, MatchPrice, MatchBuyCnt, MatchSellCnt,MatchQuantity, MatchTotalQty, ref MatchPriceData, ref MatchQtyData); 
         }
 
         void Quote_TickDataBidOffer(string COMMODITYID, string BP1, string BP2, string BP3, string BP4, string BP5, string BQ1, string BQ2, string BQ3, string BQ4, string BQ5, string SP1, string SP2, string SP3, string SP4, string SP5, string SQ1, string SQ2, string SQ3, string SQ4, string SQ5)
@@ -572,13 +572,13 @@ namespace RENVORIO
             if (PFCQueryHOrderReply != null) PFCQueryHOrderReply(count, recordno, replyData.investorAcno, replyData.orderNo, replyData.orderTime, replyData.BS, replyData.productId, replyData.matchQty, replyData.NoMatchQty, replyData.DelQty, replyData.orderStatus, replyData.Statuscode, replyData.netWorkId, replyData.orderPrice, replyData.orderQty, replyData.OpenOffSetFlag, replyData.OrderCondition, replyData.dtrade, replyData.mdate, replyData.productKind, replyData.sourcetype, replyData.note, replyData.tradedate, replyData.ORDERKIND);
         }
         /// <summary>
-        /// As with trade ticks, the DORDAFEN_ handler runs on every fill whether or not anyone
+        /// As with trade ticks, the PSGAPI_ handler runs on every fill whether or not anyone
         /// subscribes to PFCQueryMatchReply.
         /// </summary>
         void Trade_OnMatch(DTrade.MatchData matchData)
         {
             if (PFCQueryMatchReply != null) PFCQueryMatchReply(matchData.investorAcno, matchData.orderNo, matchData.matchTime, matchData.BS, matchData.productId, matchData.MatchPrice, matchData.MatchQty, matchData.netWorkId, matchData.productKind, matchData.matchseq, matchData.matchpricefoot1, matchData.matchpricefoot2, matchData.note, matchData.tradedate, matchData.ORDERKIND);
-            DORDAFEN_solnobexAPI_PFCQueryMatchReply(matchData.investorAcno, matchData.orderNo, matchData.matchTime, matchData.BS, matchData.productId, matchData.MatchPrice, matchData.MatchQty, matchData.netWorkId, matchData.productKind, matchData.matchseq, matchData.matchpricefoot1, matchData.matchpricefoot2, matchData.note, matchData.tradedate, matchData.ORDERKIND);
+            PSGAPI_solnobexAPI_PFCQueryMatchReply(matchData.investorAcno, matchData.orderNo, matchData.matchTime, matchData.BS, matchData.productId, matchData.MatchPrice, matchData.MatchQty, matchData.netWorkId, matchData.productKind, matchData.matchseq, matchData.matchpricefoot1, matchData.matchpricefoot2, matchData.note, matchData.tradedate, matchData.ORDERKIND);
         }
 
         void Trade_OnReply(DTrade.ReplyData replyData)
@@ -603,13 +603,13 @@ namespace RENVORIO
         }
 
         /// <summary>
-        /// The DORDAFEN_ handler is called on every record, independent of
+        /// The PSGAPI_ handler is called on every record, independent of
         /// PFCQueryUnLiquidationMainData subscribers.
         /// </summary>
         void Account_OnUnLiquidationMainData(string count, string recordno, string investorAcno, string BS, string ProductId, string TotalOTQTY, string RefTotalPrice, string RefTotalPL, string AvgMatchPrice, string productKind, string currency, string realPrice, string multiplecomno, string multipleBS, string multipleMatchPrice1, string multipleMatchPrice2, string PriceDiff, string MultiName)
         {
             if (PFCQueryUnLiquidationMainData != null) PFCQueryUnLiquidationMainData(count, recordno, investorAcno, BS, ProductId, TotalOTQTY, RefTotalPrice, RefTotalPL, AvgMatchPrice, productKind, currency, realPrice, multiplecomno, multipleBS, multipleMatchPrice1, multipleMatchPrice2, PriceDiff, MultiName);
-            DORDAFEN_solnobexAPI_PFCQueryUnLiquidationMainData(count, recordno, investorAcno, BS, ProductId, TotalOTQTY, RefTotalPrice, RefTotalPL, AvgMatchPrice, productKind, currency, realPrice, multiplecomno, multipleBS, multipleMatchPrice1, multipleMatchPrice2, PriceDiff, MultiName);            
+            PSGAPI_solnobexAPI_PFCQueryUnLiquidationMainData(count, recordno, investorAcno, BS, ProductId, TotalOTQTY, RefTotalPrice, RefTotalPL, AvgMatchPrice, productKind, currency, realPrice, multiplecomno, multipleBS, multipleMatchPrice1, multipleMatchPrice2, PriceDiff, MultiName);            
         }
         void Account_OnPositionError(string ERRORCODE, string MESSAGE)
         {

@@ -1,5 +1,24 @@
 namespace SpeedyAPI
 {
+    public enum EventTypeEnum
+    {
+        evtNone = 0,
+        evtPut = 1,
+        evtCall = 2
+    }
+    public enum ExecTransTypeEnum
+    {
+        ettNew = 0
+    }
+    public enum ExecTypeEnum
+    {
+        etNew = 0,
+        etReplaced = 1,
+        etCanceled = 2,
+        etPartiallyFilled = 3,
+        etFilled = 4,
+        etRejected = 5
+    }
     public enum LogonResultEnum
     {
         lrFailed,

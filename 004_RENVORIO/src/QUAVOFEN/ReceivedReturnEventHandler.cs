@@ -1,0 +1,4 @@
+namespace QUAVOFEN
+{
+    public delegate void ReceivedReturnEventHandler(ReceivedReturnEventArgs e);
+}
