@@ -315,7 +315,7 @@ namespace RENVORIO
                 // The signed text is the space-joined field list built just above, so the gateway
                 // can only verify the signature if it rebuilds the same fields in the same order.
                 // Adding, removing or reordering an entry in sArray changes the signed content.
-                int iret = CA.CGCAPI_SignEx(sString, 7, "OU=PSCNET\nCN=TW" + userInfo.signid.Trim() + "1", "", "", "", 2, 65536 + 2, 128, ref pSignData);
+                int iret = CA.CGCAPI_SignEx(sString, uint.Parse((sString.Length).ToString()), "OU=PSCNET\nCN=TW" + userInfo.signid.Trim() + "1", "", "", "", 2, 65536 + 2, 128, ref pSignData);
 
                 // The pointer is read into a managed string before CGCAPIMemFree releases it, and
                 // it is freed even when iret reports an error. Reading it after the free would
@@ -340,7 +340,7 @@ namespace RENVORIO
                 // key that ties later gateway replies to the timing entry stored below, so it has
                 // to be trimmed the same way both here and in the receive handlers.
                 sendByte = _FRI.OrderSend(r, out sSeq);
-                sendByte = global::RENVORIO.Common.SocketRaw.EncodeData(sendByte);
+                sendByte = zendavex.trade.SocketRaw.EncodeData(sendByte);
                 string t1SB = Date.NowTime().ToString("HH:mm:ss.fff");
                 _FTradeAPClient.Send(sendByte);
                 // Dictionary.Add throws on a sequence number already present, and no code here
@@ -448,7 +448,7 @@ namespace RENVORIO
                 // signature here, and the product fields are not.
                 string[] sArray = new string[] { r.EXECTYPE, r.BROKERID, r.INVESTORACNO, r.ORDERNO, r.ORDERTYPE, r.PRICE, r.STOPPRICE, r.ORDERQTY, r.ODRSRC, r.PRICEBASE, r.NOTE };
                 string sString = String.Join(" ", sArray);
-                int iret = CA.CGCAPI_SignEx(sString, 7, "OU=PSCNET\nCN=TW" + userInfo.signid.Trim() + "1", "", "", "", 2, 65536 + 2, 128, ref pSignData);
+                int iret = CA.CGCAPI_SignEx(sString, uint.Parse((sString.Length).ToString()), "OU=PSCNET\nCN=TW" + userInfo.signid.Trim() + "1", "", "", "", 2, 65536 + 2, 128, ref pSignData);
 
                 string sSignData = Marshal.PtrToStringAnsi(pSignData);
                 CA.CGCAPIMemFree(pSignData);
@@ -469,7 +469,7 @@ namespace RENVORIO
                 // encoding, so the two timing logs measure slightly different spans.
                 string t1SB = Date.NowTime().ToString("HH:mm:ss.fff");
                 sendByte = _FRI.OrderSend(r, out sSeq);
-                sendByte = global::RENVORIO.Common.SocketRaw.EncodeData(sendByte);
+                sendByte = zendavex.trade.SocketRaw.EncodeData(sendByte);
                 _FTradeAPClient.Send(sendByte);
                 // This has the same duplicate-sequence rule as Order: Add throws after the bytes
                 // have already gone out.
@@ -562,9 +562,9 @@ namespace RENVORIO
                         r.LASTMATCHQTY = 0;
                         r.LASTORDEXECID = "";
                         r.LASTEXECID = "";
-                        // Each event gets the total row count and the zero-based row index. For
-                        // example, "3","0" then "3","1" then "3","2".
-                        if (OnQueryReply != null) OnQueryReply(ds.Tables[0].Rows.Count.ToString(), i.ToString(), r);
+                        // Each event gets the total row count and the one-based row number. For
+                        // example, "3","1" then "3","2" then "3","3".
+                        if (OnQueryReply != null) OnQueryReply(ds.Tables[0].Rows.Count.ToString(), (i + 1).ToString(), r);
                     }
                 }
             }
@@ -627,7 +627,7 @@ namespace RENVORIO
                     m.NETWORKID = ds.Tables[0].Rows[i]["NETWORKID"].ToString();
                     m.OPENCLOSE = ds.Tables[0].Rows[i]["OPENCLOSE"].ToString();
                     if (ds.Tables[0].Columns.Contains("NOTE")) m.NOTE = ds.Tables[0].Rows[i]["NOTE"].ToString();
-                    if (OnQueryMatch != null) OnQueryMatch(ds.Tables[0].Rows.Count.ToString(), i.ToString(), m);
+                    if (OnQueryMatch != null) OnQueryMatch(ds.Tables[0].Rows.Count.ToString(), (i + 1).ToString(), m);
                 }
             }
             catch (Exception e)
@@ -675,10 +675,8 @@ namespace RENVORIO
             enabled = false;
             if (_watchCount != null)_watchCount.Dispose();
             Function.LogAction(logProvider, "FTradeLog", System.Reflection.MethodInfo.GetCurrentMethod(), (object[])null, "");
-            // The names closed here differ from the writer names "FTradeLog" and "FOrderTime" that
-            // Start registers.
-            logProvider.CloseLog("TradeLog");
-            logProvider.CloseLog("OrderTime");
+            logProvider.CloseLog("FTradeLog");
+            logProvider.CloseLog("FOrderTime");
             logProvider.Dispose();
             if (_FRI != null)
             {
@@ -777,7 +775,7 @@ namespace RENVORIO
                 // The connect message is sent right after the OnConnected handlers return. A
                 // handler that throws skips this send and the log line; the exception is only
                 // logged.
-                byte[] mesByte = global::RENVORIO.Common.SocketRaw.EncodeData(_FRI.CombineConnect());
+                byte[] mesByte = zendavex.trade.SocketRaw.EncodeData(_FRI.CombineConnect());
                 _FTradeAPClient.Send(mesByte);
                 logProvider.Log("FTradeLog", "交易連線成功" + ServerIP + ":" + Port);
             }
@@ -802,8 +800,8 @@ namespace RENVORIO
                 // Array.Copy throws on a buffer shorter than 50 bytes. The exception lands in the
                 // catch below and the reply is only logged.
                 Array.Copy(buffer, 0, headerbyts, 0, 50);
-                global::RENVORIO.Common.SocketRaw.Header h = new global::RENVORIO.Common.SocketRaw.Header();
-                global::RENVORIO.Common.SocketRaw.ParserStruct<global::RENVORIO.Common.SocketRaw.Header>.ByteArrayToStructure(headerbyts, ref h);
+                zendavex.trade.SocketRaw.FAccountHeader h = new zendavex.trade.SocketRaw.FAccountHeader();
+                zendavex.trade.SocketRaw.ParserStruct<zendavex.trade.SocketRaw.FAccountHeader>.ByteArrayToStructure(headerbyts, ref h);
                 string sFUNCTION = Encoding.ASCII.GetString(h.FUNCTION);
                 string sRetCode = Encoding.ASCII.GetString(h.RETURNCODE).Trim();
                 string sSEQ = h.SEQ != null ? Encoding.ASCII.GetString(h.SEQ).Trim() : "";
@@ -818,11 +816,11 @@ namespace RENVORIO
                         // On handshake the ack is stored as HandShakeBuffer, and a subscription is
                         // then sent for every account in OrderSettingData. Each company code is
                         // prefixed with "F00" and the last argument is "*".
-                        _FTradeAPClient.HandShakeBuffer = global::RENVORIO.Common.SocketRaw.EncodeData(_FRI.CombineAck());
+                        _FTradeAPClient.HandShakeBuffer = zendavex.trade.SocketRaw.EncodeData(_FRI.CombineAck());
                         foreach (CustomerRow myROW in userInfo.OrderSettingData.Values)
                         {
                             byte[] subbyte = _FRI.SU1("F00" + myROW.Company.Trim(), myROW.CustomerId.Trim(), "", "*");
-                            subbyte = global::RENVORIO.Common.SocketRaw.EncodeData(subbyte);
+                            subbyte = zendavex.trade.SocketRaw.EncodeData(subbyte);
                             _FTradeAPClient.Send(subbyte);
                         }
                         break;

@@ -1,0 +1,4 @@
+namespace RENVORIO.Common
+{
+    public delegate void ReceivedReturnEventHandler(ReceivedReturnEventArgs e);
+}
