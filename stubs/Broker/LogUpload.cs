@@ -3,7 +3,6 @@
 // started by stubs/services.sh) on this host, with the port of data/settings.json and the user of data/ftp.json.
 using System;
 using System.Data;
-using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace Broker
@@ -13,9 +12,7 @@ namespace Broker
 		/// <summary>Called from StartMessageBus.</summary>
 		void StartLogUpload()
 		{
-			// WS_getQueryData(sql, table name): read by position, as the proxy's parameter names are its own.
-			SoapMethod("/WS_VIP400Trade/TradeLogic.asmx", "WS_getQueryData", call =>
-				QueryData((string)call.Elements().ElementAt(0), (string)call.Elements().ElementAt(1)));
+			SoapMethod("/WS_VIP400Trade/TradeLogic.asmx", "WS_getQueryData", call => QueryData(Arg(call, "sql"), Arg(call, "tableName")));
 		}
 
 		/// <summary>The only query the library sends: the enabled rows of UpLoadSet, as a table of the given name.</summary>
