@@ -345,8 +345,8 @@ namespace Broker
 			if (!market && (order.Side == "B" ? last > order.Price : last < order.Price)) return false;
 			int qty = order.Open;
 			order.MatchQty += qty;
-			order.Status = "完全成交";
-			order.StatusCode = "0004";
+			order.Status = order.MatchQty < order.Qty ? "部份成交" : "完全成交";
+			order.StatusCode = order.MatchQty < order.Qty ? "0003" : "0004";
 			var fill = new DomesticFill
 			{
 				Account = order.Account, Product = order.Product, Side = order.Side, Qty = qty, Price = last, OrderNo = order.OrderNo,
@@ -494,9 +494,14 @@ namespace Broker
 			return ds;
 		}
 
+		/// <summary>value (digits: a network id or an HHmmssff time) within the bounds given, which may be shorter or
+		/// written with ':' and '.' (e.g. "09:00:00"); an empty bound is open.</summary>
 		static bool DtInRange(string value, string from, string to)
 		{
-			return (from == "" || string.CompareOrdinal(value, from) >= 0) && (to == "" || string.CompareOrdinal(value, to) <= 0);
+			from = new string(from.Where(char.IsDigit).ToArray());
+			to = new string(to.Where(char.IsDigit).ToArray());
+			return (from == "" || string.CompareOrdinal(value.PadRight(from.Length, '0').Substring(0, from.Length), from) >= 0)
+				&& (to == "" || string.CompareOrdinal(value.PadRight(to.Length, '0').Substring(0, to.Length), to) <= 0);
 		}
 
 		static IEnumerable<T> DtTake<T>(IEnumerable<T> rows, string count)
