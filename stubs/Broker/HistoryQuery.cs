@@ -65,6 +65,7 @@ namespace Broker
 		const string HqPath = "/BOS_HistoryQuery/BOSHistoryQuery.asmx";
 		readonly List<HqAction> hqActions = new List<HqAction>();
 		JObject hqData;
+		Dictionary<string, decimal> hqSizes;
 
 		partial void StartHistoryQuery()
 		{
@@ -125,13 +126,18 @@ namespace Broker
 
 		// ---- the account's book ----
 
+		/// <summary>The contract size of the product's class (data/products.json "cntsize" by mktcomno); 1 when it has none.</summary>
 		decimal HqContractSize(string product)
 		{
-			string comno = product.Length >= 3 ? product.Substring(0, 3) : product;
-			foreach (JObject o in Data("products").SelectTokens("..*").OfType<JObject>().Where(x => x["cntsize"] != null))
-				if ((string)o["comno"] == comno || (string)o["mktcomno"] == comno)
-					return (decimal)o["cntsize"];
-			return 1;
+			if (hqSizes == null)
+			{
+				var sizes = new Dictionary<string, decimal>();
+				foreach (JObject o in Data("products").SelectTokens("..*").OfType<JObject>().Where(x => x["cntsize"] != null && x["mktcomno"] != null))
+					sizes[(string)o["mktcomno"]] = (decimal)o["cntsize"];
+				hqSizes = sizes;
+			}
+			decimal size;
+			return hqSizes.TryGetValue(product.Length >= 3 ? product.Substring(0, 3) : product, out size) ? size : 1;
 		}
 
 		decimal HqMargin(string product, bool maintenance)
