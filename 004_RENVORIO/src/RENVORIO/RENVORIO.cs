@@ -795,7 +795,7 @@ namespace RENVORIO
 			userid = userid == null ? "" : userid;
 			Date = Date == null ? "" : Date;
 
-			_APIActionLog.WriteEntryData(string.Format("PFCUploadLog- webService:'{0}',userid:'{1}',Date:'{2}'", webService, userid, Date));
+			if (_APIActionLog != null) _APIActionLog.WriteEntryData(string.Format("PFCUploadLog- webService:'{0}',userid:'{1}',Date:'{2}'", webService, userid, Date));
 
 			_WSDataSet = new global::RENVORIO.SOLNOBEXTrans.TradeLogic();
             _WSDataSet.Url = "http://" + webService + "/WS_VIP400Trade/TradeLogic.asmx";
