@@ -5,7 +5,7 @@
 // Every answer is an XmlNode <NewDataSet xmlns=""><Table>..</Table></NewDataSet>; a refusal is a row with an "error"
 // column (the library returns that text for Combine/Net).
 //   WS_getReal_Margin             one row for the account and currency (error row for a currency it has no balance in)
-//   WS_getReal_Position           one row per product the account ordered or holds today (error row when none)
+//   WS_getReal_Position           one row per product the account has fills or working orders in (error row when none)
 //   WS_getReal_TotalUnLiquidation TYPE "1": lots opened on earlier trade dates, "2": today's; one row per product and
 //                                 side, one per combined position (error row when the account holds nothing at all)
 //   WS_get_Combine                TYPE "1" combines held legs into one combined position, "2" splits one back
