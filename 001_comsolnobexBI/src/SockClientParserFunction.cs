@@ -293,31 +293,4 @@ namespace com.solnobex.BI
             }
         }
     }
-
-    public static class ParserStruct<T>
-    {
-        public static void ByteArrayToStructure(Byte[] bytearray, ref T obj)
-        {
-            int datasize = Marshal.SizeOf((object)obj);
-            IntPtr buff = Marshal.AllocHGlobal(datasize);
-
-            Marshal.Copy(bytearray, 0, buff, datasize);
-
-            obj = (T)Marshal.PtrToStructure(buff, typeof(T));
-
-            Marshal.FreeHGlobal(buff);
-        }
-
-        public static void ByteArrayToStructure(Byte[] bytearray, Int32 index, ref T obj)
-        {
-            int datasize = Marshal.SizeOf((object)obj);
-            IntPtr buff = Marshal.AllocHGlobal(datasize);
-
-            Marshal.Copy(bytearray, index, buff, datasize);
-
-            obj = (T)Marshal.PtrToStructure(buff, typeof(T));
-
-            Marshal.FreeHGlobal(buff);
-        }
-    }
 }
