@@ -22,20 +22,6 @@ namespace RENVORIO
     using System.Data;
     using System.Net;
 
-        internal class CustomerRow
-        {
-            public string CustomerId = "";
-            public string CustomerDesc = "";
-            public string DefualtOffSetFlag = "";
-            public string IBNO = "";
-            public string FutureId = "";
-            public string Company = "";
-            public string CustomerName = "";
-            public string signId = "";
-            public string subact = "";
-            public string OrderFlag = "";
-        }
-
 	/// <remarks/>
 	public class RENVORIO
 	{
@@ -1196,6 +1182,20 @@ namespace RENVORIO
         #region Schema
 
         
+
+        internal class CustomerRow
+        {
+            public string CustomerId = "";
+            public string CustomerDesc = "";
+            public string DefualtOffSetFlag = "";
+            public string IBNO = "";
+            public string FutureId = "";
+            public string Company = "";
+            public string CustomerName = "";
+            public string signId = "";
+            public string subact = "";
+            public string OrderFlag = "";
+        }
 
         /// <remarks/>
         public class FutureData
