@@ -2,7 +2,7 @@
 // frames of the library's QUAVOFEN.ReplyIntegration: a 50-byte header (code, time, user, company, source, flag,
 // big-endian LENGTH at 48-49), a 200-byte second header (old seq, new seq, three notes), the 256-byte exchange
 // message, a trailing 0x0A; everything after the first header is bit-rotated as the client's EncodeData does.
-//   0x01 connect      -> 0x02 connected (new seq = this connection's seq prefix, Note1 = trade date yyyyMMdd)
+//   0x01 connect      -> 0x02 connected (new seq = a seq prefix new for this connection, Note1 = trade date yyyyMMdd)
 //   0x13 alive        -> 0x13 (the server time)
 //   0x04 subscribe    -> replies for that account go to this connection too
 //   0x20 order        -> exchange messages: 02 order reply, 03 error reply (unknown account, product or order),
@@ -123,7 +123,9 @@ namespace Broker
 			lock (dtradeSessions)
 			{
 				if (DateTime.Now < dtradeRefuseUntil) return;
-				session = new DomesticTradeSession(client, (++dtradeConnections).ToString("0000"));
+				// The client's seqs are this prefix plus its own counter, and it keeps notes by seq across logins:
+				// the prefix is new for every connection of the day.
+				session = new DomesticTradeSession(client, DateTime.Now.ToString("HHmmss") + (++dtradeConnections % 1000).ToString("000"));
 				dtradeSessions.Add(session);
 			}
 			try
