@@ -33,7 +33,8 @@ if ! up "$FTP_PORT"; then
   wait_up "$FTP_PORT" 30
 fi
 
-if [ ! -e /tmp/.X11-unix/X99 ]; then
+if ! pgrep -x Xvfb >/dev/null; then
+  rm -f /tmp/.X11-unix/X99 /tmp/.X99-lock # left behind by an Xvfb that was killed
   nohup Xvfb :99 -nolisten tcp >/tmp/backend-xvfb.log 2>&1 &
   for _ in $(seq 1 30); do [ -e /tmp/.X11-unix/X99 ] && break; sleep 1; done
 fi
