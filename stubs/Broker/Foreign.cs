@@ -1,6 +1,6 @@
 // Part of the stand-in broker: the foreign futures servers (ports of settings "ftrade", "faccount", "fquote"),
 // speaking the frames of the library's RENVORIO.Common.FReplyIntegration, FAccount and FQuote
-// (/work/brief/FOREIGN-PROTOCOL.md): a 50-byte header (zendavex.trade.SocketRaw.FAccountHeader, big-endian LENGTH at
+// (trade frames: the top of 004's Common/FReplyIntegration.cs): a 50-byte header (zendavex.trade.SocketRaw.FAccountHeader, big-endian LENGTH at
 // 48-49), the body, one closing byte.
 // Trade (everything after the header bit-shifted as SocketRaw.EncodeData does, both ways):
 //   1 connect -> 2 handshake;  19 alive;  4 "SU1" subscribe (that account's frames go to this connection too);

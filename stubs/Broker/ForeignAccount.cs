@@ -1,5 +1,5 @@
 // Part of the stand-in broker: the foreign account server (port of settings "faccount"), speaking FAccount's frames
-// (/work/brief/FOREIGN-PROTOCOL.md, not bit-shifted): 1 connect -> 2 handshake; 19 alive; 17 query, body
+// (as FAccount.cs builds and reads them, not bit-shifted): 1 connect -> 2 handshake; 19 alive; 17 query, body
 // "account \x01 company \x01 group \x01 subact", answered with one frame per record (fields joined with char 1, the
 // first two the record count and number), or one empty frame with RETURNCODE 1 when there is nothing:
 //   "001" the account's unliquidated lots (foreign fills netted first in, first out),
