@@ -7,6 +7,7 @@ using System.Text;
 using com.solnobex.BI;
 using Xunit;
 using P = com.solnobex.BI.SockClientParserFunction;
+using ReceivedAcion = zendavex.trade.ReceivedAcion;
 
 namespace BackEnd.Tests
 {

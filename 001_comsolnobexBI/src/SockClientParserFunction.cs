@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Runtime.InteropServices;
 
 namespace com.solnobex.BI
@@ -8,6 +7,8 @@ namespace com.solnobex.BI
     /// Frame layout of this part: a 50-byte SOLNOBEXHead, then the body, then one 0x0A byte.
     /// Every field is ASCII text padded with spaces to its width; LENGTH is the body length,
     /// big-endian. Reply and ReplyError bodies start with EXECTYPE, so getExecType reads byte 50.
+    /// The header offsets and the bit shift are zendavex.trade's (FFuture, SocketRaw), which
+    /// these methods use.
     /// </summary>
     public class SockClientParserFunction
     {
@@ -227,19 +228,19 @@ namespace com.solnobex.BI
 
         public static string getSOLNOBEXMessageTime(byte[] buffer)
         {
-            return System.Text.Encoding.ASCII.GetString(buffer, 1, 9);
+            return zendavex.trade.FFuture.getMessageTime(buffer);
         }
         public static string getSOLNOBEXRawDataOldSeq(byte[] buffer)
         {
-            return System.Text.Encoding.ASCII.GetString(buffer, 10, 9);
+            return zendavex.trade.FFuture.getOldSeq(buffer);
         }
         public static string getSOLNOBEXRawDataNewSeq(byte[] buffer)
         {
-            return System.Text.Encoding.ASCII.GetString(buffer, 19, 9);
+            return zendavex.trade.FFuture.getNewSeq(buffer);
         }
         public static string getExecType(byte[] buffer)
         {
-            return System.Text.Encoding.ASCII.GetString(buffer, 50, 1);
+            return zendavex.trade.FFuture.getExecType(buffer);
         }
 
         /// <summary>
@@ -249,48 +250,11 @@ namespace com.solnobex.BI
         /// <returns></returns>
         public static byte[] DecodeData(byte[] buffer)
         {
-            BitArray Ori = new BitArray(buffer);
-            if (Ori.Count > 8)
-                return SockClientParserFunction.BitArrayToByteArray(SockClientParserFunction.BitArrayToShiftRight(Ori));
-            else
-                return buffer;
-        }
-
-        public static byte[] BitArrayToByteArray(BitArray bits)
-        {
-            byte[] ret = new byte[bits.Length / 8];
-            bits.CopyTo(ret, 0);
-            return ret;
-        }
-
-        public static BitArray BitArrayToShiftRight(BitArray bits)
-        {
-            int startIndex = Marshal.SizeOf(typeof(SOLNOBEXHead));
-            bool Head = bits[bits.Count - 8];
-
-            //本文(不含表頭與結尾)右移一位, 結尾帶回的位元放回本文開頭
-            for (int i = bits.Count - 8 - 1; i >= startIndex * 8; i--)
-            {
-                bits[i + 1] = bits[i];
-            }
-            bits[startIndex * 8] = Head;
-            return bits;
+            return zendavex.trade.SocketRaw.DecodeData(buffer);
         }
         public static byte[] StructureToByteArray(object structObj)
         {
-            int size = Marshal.SizeOf(structObj);
-            IntPtr structPtr = Marshal.AllocHGlobal(size);
-            try
-            {
-                Marshal.StructureToPtr(structObj, structPtr, false);
-                byte[] byteArray = new byte[size];
-                Marshal.Copy(structPtr, byteArray, 0, size);
-                return byteArray;
-            }
-            finally
-            {
-                Marshal.FreeHGlobal(structPtr);
-            }
+            return zendavex.trade.SocketRaw.StructureToByteArray(structObj);
         }
     }
 }
