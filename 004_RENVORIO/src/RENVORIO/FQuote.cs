@@ -135,7 +135,7 @@ namespace RENVORIO
             try
             {
                 lastDisConnectStatus = false;
-                _FQuoteAPClient.Send(CombineFrame(zendavex.trade.SocketRaw.Connecting, Encoding.Default.GetBytes(userInfo.VIPUserId)));
+                _FQuoteAPClient.Send(Common.FReplyIntegration.CombineFrame(zendavex.trade.SocketRaw.Connecting, "", "", Encoding.Default.GetBytes(userInfo.VIPUserId)));
                 logProvider.Log("FQuoteLog", "行情連線成功" + ServerIP + ":" + Port);
             }
             catch (Exception e)
@@ -151,35 +151,12 @@ namespace RENVORIO
                 logProvider.Log("FQuoteLog", "Recv:" + Encoding.Default.GetString(buffer));
                 // 回應交握
                 if (buffer[0] == zendavex.trade.SocketRaw.Connected)
-                    _FQuoteAPClient.HandShakeBuffer = CombineFrame(zendavex.trade.SocketRaw.Alive, new byte[0]);
+                    _FQuoteAPClient.HandShakeBuffer = Common.FReplyIntegration.CombineFrame(zendavex.trade.SocketRaw.Alive, "", "", new byte[0]);
             }
             catch (Exception e)
             {
                 logProvider.Log("FQuoteLog", "_FQuoteAPClient_Received" + e.Message + "/" + e.Source + "/" + e.StackTrace);
             }
-        }
-
-        /// <summary>
-        /// 50-byte header (zendavex.trade.SocketRaw.FAccountHeader, LENGTH big-endian), body, byte 10.
-        /// </summary>
-        private byte[] CombineFrame(byte head, byte[] body)
-        {
-            byte[] callh = zendavex.trade.SocketRaw.StructureToByteArray(new zendavex.trade.SocketRaw.FAccountHeader()
-            {
-                HEAD = new byte[] { head },
-                MESSAGETIME = Encoding.ASCII.GetBytes(DateTime.Now.ToString("HHmmssfff")),
-                SEQ = Encoding.ASCII.GetBytes("".PadRight(10, ' ')),
-                FUNCTION = Encoding.ASCII.GetBytes("".PadRight(3, ' ')),
-                SYSTEMCODE = Encoding.ASCII.GetBytes("API"),
-                RETURNCODE = Encoding.ASCII.GetBytes("".PadRight(7, ' ')),
-                DATA = Encoding.ASCII.GetBytes("".PadRight(15, ' ')),
-                LENGTH = new byte[] { (byte)(body.Length >> 8), (byte)body.Length }
-            });
-            byte[] destArray = new byte[callh.Length + body.Length + 1];
-            Array.Copy(callh, 0, destArray, 0, callh.Length);
-            Array.Copy(body, 0, destArray, callh.Length, body.Length);
-            destArray[destArray.Length - 1] = 10;
-            return destArray;
         }
     }
 }

@@ -408,9 +408,9 @@ namespace RENVORIO.Common
         }
 
         /// <summary>
-        /// Header, body and the closing byte 10.
+        /// Header, body and the closing byte 10. FQuote frames its messages the same way.
         /// </summary>
-        private byte[] CombineFrame(byte head, string seq, string function, byte[] body)
+        internal static byte[] CombineFrame(byte head, string seq, string function, byte[] body)
         {
             zendavex.trade.SocketRaw.FAccountHeader h = new zendavex.trade.SocketRaw.FAccountHeader();
             h.HEAD = new byte[] { head };
