@@ -4,6 +4,8 @@ using System.Data;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
+// 委託狀態文字與代碼: the domestic ReplyIntegration's (ORDERING, ORDERED_CODE, ...)
+using static QUAVOFEN.ReplyIntegration;
 
 namespace RENVORIO.Common
 {
@@ -49,22 +51,6 @@ namespace RENVORIO.Common
     public class FReplyIntegration
     {
         private const string MDATE_FORMAT = "yyyy/MM/dd HH:mm:ss.fff";
-        public const string ORDERING = "委託中";
-        public const string ORDERINGCANCEL = "取消中";
-        public const string ORDERINGDEL = "減量中";
-        public const string ORDERINGCHANGE = "改價中";
-        public const string ORDERED = "委託成功";
-        public const string ORDEREDCANCEL = "刪單成功";
-        public const string ORDEREDDEL = "減量成功";
-        public const string ORDEREDCHANGE = "改價成功";
-        public const string MATCHED = "完全成交";
-        public const string MATCHEDPART = "部份成交";
-        public const string ORDERED_CODE = "0000";
-        public const string ORDEREDCANCEL_CODE = "0002";
-        public const string ORDEREDDEL_CODE = "0001";
-        public const string ORDEREDCHANGE_CODE = "0006";
-        public const string MATCHED_CODE = "0004";
-        public const string MATCHEDPART_CODE = "0003";
 
         private static readonly string SPLIT_STRING = Convert.ToChar(1).ToString();
         private const string SYSTEMCODE = "API";
