@@ -474,22 +474,9 @@ namespace RENVORIO.SOLNOBEXTrans
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public partial class GetPFCFWSCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        private object[] results;
-
         internal GetPFCFWSCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
                 base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-
-        /// <remarks/>
-        public byte[] Result
-        {
-            get
-            {
-                this.RaiseExceptionIfNecessary();
-                return ((byte[])(this.results[0]));
-            }
         }
     }
 
@@ -499,22 +486,9 @@ namespace RENVORIO.SOLNOBEXTrans
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public partial class WS_INIwithStockIDCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        private object[] results;
-
         internal WS_INIwithStockIDCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
                 base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-
-        /// <remarks/>
-        public System.Data.DataSet Result
-        {
-            get
-            {
-                this.RaiseExceptionIfNecessary();
-                return ((System.Data.DataSet)(this.results[0]));
-            }
         }
     }
 
@@ -524,22 +498,9 @@ namespace RENVORIO.SOLNOBEXTrans
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public partial class WS_INIwithForeignByAPICompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        private object[] results;
-
         internal WS_INIwithForeignByAPICompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
                 base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-
-        /// <remarks/>
-        public System.Data.DataSet Result
-        {
-            get
-            {
-                this.RaiseExceptionIfNecessary();
-                return ((System.Data.DataSet)(this.results[0]));
-            }
         }
     }
 
@@ -549,22 +510,9 @@ namespace RENVORIO.SOLNOBEXTrans
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public partial class WS_INIwithForeignCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        private object[] results;
-
         internal WS_INIwithForeignCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
                 base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-
-        /// <remarks/>
-        public System.Data.DataSet Result
-        {
-            get
-            {
-                this.RaiseExceptionIfNecessary();
-                return ((System.Data.DataSet)(this.results[0]));
-            }
         }
     }
 }
