@@ -7,6 +7,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -15,6 +16,25 @@ using Newtonsoft.Json.Linq;
 
 namespace Broker
 {
+	/// <summary>One connection of a frame server (domestic or foreign trade, foreign quote): its user and the accounts
+	/// whose frames it gets; sends are serialized.</summary>
+	class FrameSession
+	{
+		public readonly TcpClient Client;
+		public readonly HashSet<string> Accounts = new HashSet<string>();
+		public string UserId = "";
+		public FrameSession(TcpClient client) { Client = client; }
+
+		public void Send(byte[] frame)
+		{
+			lock (this)
+			{
+				try { Client.GetStream().Write(frame, 0, frame.Length); }
+				catch (Exception) { Client.Close(); }
+			}
+		}
+	}
+
 	public partial class BrokerHost : IDisposable
 	{
 		public readonly string DataDir;
@@ -106,6 +126,28 @@ namespace Broker
 					}) { IsBackground = true }.Start();
 				}
 			}) { IsBackground = true, Name = "broker-tcp-" + port }.Start();
+		}
+
+		/// <summary>One frame of the library's trade and account servers: a 50-byte header with the big-endian body
+		/// length at 48-49, the body, one closing byte; null when the client closed.</summary>
+		static byte[] ReadFrame(NetworkStream stream)
+		{
+			byte[] head = ReadExactly(stream, 50);
+			if (head == null) return null;
+			byte[] rest = ReadExactly(stream, ((head[48] << 8) | head[49]) + 1);
+			return rest == null ? null : head.Concat(rest).ToArray();
+		}
+
+		static byte[] ReadExactly(NetworkStream stream, int count)
+		{
+			byte[] buffer = new byte[count];
+			for (int read = 0; read < count;)
+			{
+				int n = stream.Read(buffer, read, count - read);
+				if (n <= 0) return null;
+				read += n;
+			}
+			return buffer;
 		}
 
 		void Serve()

@@ -31,7 +31,7 @@ namespace Broker
 	/// <summary>One order of the domestic book, as the history web methods hand it out.</summary>
 	public class DomesticOrder
 	{
-		public string Account, SubAct, Fcmno, UserId, OrderNo, NetworkId, Product, ProductType, TradeType, Side,
+		public string Account, SubAct, Fcmno, OrderNo, NetworkId, Product, ProductType, TradeType, Side,
 			OrderType, Condition, OpenClose, Note1, OrderTime, TradeDate, Status, StatusCode, Source;
 		/// <summary>The client's seq exactly as sent (25 characters): fills quote it back as the old seq.</summary>
 		public string Seq;
@@ -48,24 +48,13 @@ namespace Broker
 		public decimal Price;
 	}
 
-	/// <summary>One trade connection: its user and subscribed accounts; sends are serialized.</summary>
-	class DomesticTradeSession
+	/// <summary>One trade connection, with its company and the seq prefix handed to it.</summary>
+	class DomesticTradeSession : FrameSession
 	{
-		public readonly TcpClient Client;
 		public readonly string SeqPrefix;
-		public string UserId = "", Company = "";
-		public readonly HashSet<string> Accounts = new HashSet<string>();
+		public string Company = "";
 
-		public DomesticTradeSession(TcpClient client, string seqPrefix) { Client = client; SeqPrefix = seqPrefix; }
-
-		public void Send(byte[] frame)
-		{
-			lock (this)
-			{
-				try { Client.GetStream().Write(frame, 0, frame.Length); }
-				catch (Exception) { Client.Close(); }
-			}
-		}
+		public DomesticTradeSession(TcpClient client, string seqPrefix) : base(client) { SeqPrefix = seqPrefix; }
 	}
 
 	public partial class BrokerHost
@@ -94,14 +83,12 @@ namespace Broker
 			Control("dtrade-drop", DropDomesticTrade);
 			PriceChanged += (product, price) => FillWorking(product);
 			OnStop(() => { lock (dtradeSessions) foreach (var s in dtradeSessions) s.Client.Close(); });
-			string path = "/WS_VIP400Trade/TradeLogic.asmx";
-			if (!soapMethods.ContainsKey(path)) SoapService(path, "TradeLogicSoap");
 			foreach (string name in new[] { "WS_getOrderReplyByStatusNew", "WS_getOrderReplyByStatusNewForSpeedy" })
-				SoapMethod(path, name, call => WorkingOrders(Arg(call, "investorAcno")));
+				TradeLogicMethod(name, call => WorkingOrders(Arg(call, "investorAcno")));
 			foreach (string name in new[] { "WS_getOrderReplyByAPI", "WS_getOrderReplyByAPIForSpeedy" })
-				SoapMethod(path, name, call => OrderHistory(call));
+				TradeLogicMethod(name, call => OrderHistory(call));
 			foreach (string name in new[] { "WS_getMatchReplyByAPI", "WS_getMatchReplyByAPIForSpeedy" })
-				SoapMethod(path, name, call => MatchHistory(call));
+				TradeLogicMethod(name, call => MatchHistory(call));
 		}
 
 		JToken DropDomesticTrade(JObject args)
@@ -131,14 +118,10 @@ namespace Broker
 			try
 			{
 				var stream = client.GetStream();
-				while (true)
+				byte[] raw;
+				while ((raw = ReadFrame(stream)) != null)
 				{
-					byte[] head = ReadExactly(stream, 50);
-					if (head == null) return;
-					int length = (head[48] << 8) | head[49];
-					byte[] rest = ReadExactly(stream, length + 1);
-					if (rest == null) return;
-					byte[] frame = DtRotate(head.Concat(rest).ToArray(), false);
+					byte[] frame = DtRotate(raw, false);
 					string user = Encoding.ASCII.GetString(frame, 18, 20).Trim();
 					string company = Encoding.ASCII.GetString(frame, 38, 7).Trim();
 					switch (frame[0])
@@ -165,19 +148,6 @@ namespace Broker
 			{
 				lock (dtradeSessions) dtradeSessions.Remove(session);
 			}
-		}
-
-		static byte[] ReadExactly(NetworkStream stream, int count)
-		{
-			byte[] buffer = new byte[count];
-			int read = 0;
-			while (read < count)
-			{
-				int n = stream.Read(buffer, read, count - read);
-				if (n <= 0) return null;
-				read += n;
-			}
-			return buffer;
 		}
 
 		/// <summary>The client's EncodeData (encode) / DecodeData: rotates the bits from the end of the 50-byte
@@ -281,7 +251,7 @@ namespace Broker
 				{
 					var order = new DomesticOrder
 					{
-						Account = o["INVESTORACNO"].Trim(), SubAct = o["SUBACT"].Trim(), Fcmno = o["FCMNO"].Trim(), UserId = session.UserId,
+						Account = o["INVESTORACNO"].Trim(), SubAct = o["SUBACT"].Trim(), Fcmno = o["FCMNO"].Trim(),
 						Product = o["COMMODITYID"].Trim(), ProductType = o["ProductType"], TradeType = o["TradeType"], Side = o["BUYSELLCODE"],
 						OrderType = o["ORDERTYPE"], Condition = o["ORDERCONDITION"], OpenClose = o["OPENOFFSETFLAG"], Note1 = note1, Seq = seq,
 						Price = decimal.Parse(o["ORDERPRICE"].Substring(0, 5) + "." + o["ORDERPRICE"].Substring(5, 4), CultureInfo.InvariantCulture) * (o["SIGN"] == "-" ? -1 : 1),
@@ -438,29 +408,16 @@ namespace Broker
 				s.Send(DtFrame(0x20, s.UserId, s.Company, seq, seq, order != null ? order.Note1 : "", message));
 		}
 
-		HashSet<string> dtradeAccounts, dtradeProducts;
-
 		/// <summary>An account of a user in data/users.json (a CustomerId).</summary>
 		bool DomesticAccountKnown(string account)
 		{
-			if (dtradeAccounts == null)
-				dtradeAccounts = new HashSet<string>(DtValues("users", "CustomerId"));
-			return dtradeAccounts.Contains(account);
+			return UserAccounts().Any(a => (string)a["CustomerId"] == account);
 		}
 
 		/// <summary>A future or option of data/products.json, or a product the quote part has a last price for.</summary>
 		bool DomesticProductKnown(string product)
 		{
-			if (dtradeProducts == null)
-				dtradeProducts = new HashSet<string>(DtValues("products", "COMMODITYID"));
-			return dtradeProducts.Contains(product) || LastPrice.ContainsKey(product);
-		}
-
-		/// <summary>Every value of the properties called name (any case) in data/FILE.json.</summary>
-		IEnumerable<string> DtValues(string file, string name)
-		{
-			return Data(file).SelectTokens("..*").OfType<JValue>().Where(v => v.Parent is JProperty
-				&& string.Equals(((JProperty)v.Parent).Name, name, StringComparison.OrdinalIgnoreCase)).Select(v => v.ToString().Trim());
+			return productsData["future"].Concat(productsData["option"]).Any(p => (string)p["COMMODITYID"] == product) || LastPrice.ContainsKey(product);
 		}
 
 		// ---- web methods ----

@@ -14,22 +14,15 @@
 //   the foreign fills (first in, first out), the last prices and data/foreign.json; one record per frame, an empty
 //   frame with RETURNCODE 1 when there is nothing.
 // Quote: 1 connect (body: user id) -> 2 handshake; ForeignQuoteUsers lists the users connected.
-//
-// CONTROL (POST /control/fprice, JSON object):
-//   {"exchange":"CME", "symbol":"ES", "ym":"202612", "price":5000.25}            a futures contract's last price
-//   {"exchange":"CME", "symbol":"ES", "ym":"202612", "cp":"C", "strike":5000, "price":12.5}   an option's
-//   Sets BrokerHost.LastPrice under the key ForeignKey gives ("CME.ES.202612", "CME.ES.202612.C.5000") and fills the
-//   working orders it reaches. Answer: {"key": the key, "filled": number of fills}.
+// A foreign contract's last price is BrokerHost.LastPrice under the key ForeignKey gives ("CME.ES.202612",
+// "CME.ES.202612.C.5000"); setting it (SetLastPrice) fills the working orders it reaches.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
@@ -60,32 +53,14 @@ namespace Broker
 		public int Qty;
 	}
 
-	/// <summary>One foreign trade connection and the accounts it subscribed; sends are serialized.</summary>
-	class ForeignSession
-	{
-		public readonly TcpClient Client;
-		public readonly HashSet<string> Accounts = new HashSet<string>();
-		public string UserId = "";
-		public ForeignSession(TcpClient client) { Client = client; }
-
-		public void Send(byte[] frame)
-		{
-			lock (this)
-			{
-				try { Client.GetStream().Write(frame, 0, frame.Length); }
-				catch (Exception) { Client.Close(); }
-			}
-		}
-	}
-
 	public partial class BrokerHost
 	{
 		/// <summary>Every foreign order (lock it to read).</summary>
 		public readonly List<ForeignOrder> ForeignOrders = new List<ForeignOrder>();
 		/// <summary>Every foreign fill (lock ForeignOrders to read).</summary>
 		public readonly List<ForeignFill> ForeignFills = new List<ForeignFill>();
-		readonly List<ForeignSession> ftradeSessions = new List<ForeignSession>();
-		readonly List<ForeignSession> fquoteSessions = new List<ForeignSession>();
+		readonly List<FrameSession> ftradeSessions = new List<FrameSession>();
+		readonly List<FrameSession> fquoteSessions = new List<FrameSession>();
 		int ftradeOrderSerial, ftradeExecSerial;
 		readonly string ftradeDate = DateTime.Now.ToString("yyyyMMdd");
 		JObject foreignData;
@@ -96,24 +71,15 @@ namespace Broker
 			Listen((int)Settings["ftrade"][0], ServeForeignTrade);
 			Listen((int)Settings["faccount"][0], ServeForeignAccount);
 			Listen((int)Settings["fquote"][0], ServeForeignQuote);
-			Control("fprice", args =>
-			{
-				string key = ForeignKey((string)args["exchange"], (string)args["symbol"], (string)args["ym"], (string)args["cp"] ?? "", args["strike"] != null ? (decimal)args["strike"] : 0);
-				int before;
-				lock (ForeignOrders) before = ForeignFills.Count;
-				SetLastPrice(key, (decimal)args["price"]);
-				lock (ForeignOrders) return new JObject { ["key"] = key, ["filled"] = ForeignFills.Count - before };
-			});
 			PriceChanged += (key, price) => FtFillWorking(key);
 			OnStop(() =>
 			{
 				lock (ftradeSessions) foreach (var s in ftradeSessions) s.Client.Close();
 				lock (fquoteSessions) foreach (var s in fquoteSessions) s.Client.Close();
 			});
-			string path = "/WS_VIP400Trade/TradeLogic.asmx";
-			SoapMethod(path, "WS_getForeignWorkingReplyByAPI", call => FtSerialZip(FtOrderTable(FtArgs(call)[0], null, o => o.Open > 0)));
-			SoapMethod(path, "WS_getForeignOrderReplyByAPI", call => FtSerialZip(FtOrderTable(FtArgs(call)[0], FtArgs(call), o => true)));
-			SoapMethod(path, "WS_getForeignMatchReplyByAPI", call => FtSerialZip(FtMatchTable(FtArgs(call))));
+			TradeLogicMethod("WS_getForeignWorkingReplyByAPI", call => SerialZip(FtOrderTable(FtArgs(call)[0], null, o => o.Open > 0)));
+			TradeLogicMethod("WS_getForeignOrderReplyByAPI", call => SerialZip(FtOrderTable(FtArgs(call)[0], FtArgs(call), o => true)));
+			TradeLogicMethod("WS_getForeignMatchReplyByAPI", call => SerialZip(FtMatchTable(FtArgs(call))));
 		}
 
 		/// <summary>The LastPrice key of a foreign contract: EXCHANGE.SYMBOL.YM, plus .CP.STRIKE for an option.</summary>
@@ -130,26 +96,6 @@ namespace Broker
 		}
 
 		#region frames
-		static byte[] FtReadFrame(NetworkStream stream)
-		{
-			byte[] head = FtRead(stream, 50);
-			if (head == null) return null;
-			byte[] rest = FtRead(stream, ((head[48] << 8) | head[49]) + 1);
-			return rest == null ? null : head.Concat(rest).ToArray();
-		}
-
-		static byte[] FtRead(NetworkStream stream, int count)
-		{
-			byte[] b = new byte[count];
-			for (int n = 0; n < count;)
-			{
-				int r = stream.Read(b, n, count - n);
-				if (r <= 0) return null;
-				n += r;
-			}
-			return b;
-		}
-
 		static byte[] FtFrame(byte head, string seq, string function, string returnCode, byte[] body)
 		{
 			var h = new SocketRaw.FAccountHeader
@@ -200,13 +146,13 @@ namespace Broker
 		#region trade
 		void ServeForeignTrade(TcpClient client)
 		{
-			var session = new ForeignSession(client);
+			var session = new FrameSession(client);
 			lock (ftradeSessions) ftradeSessions.Add(session);
 			try
 			{
 				var stream = client.GetStream();
 				byte[] frame;
-				while ((frame = FtReadFrame(stream)) != null)
+				while ((frame = ReadFrame(stream)) != null)
 				{
 					frame = SocketRaw.DecodeData(frame);
 					int length = (frame[48] << 8) | frame[49];
@@ -233,7 +179,7 @@ namespace Broker
 		}
 
 		/// <summary>A new order, cancel ("4"), decrease ("5") or price change ("m").</summary>
-		void FtOrder(ForeignSession session, byte[] frame, int length)
+		void FtOrder(FrameSession session, byte[] frame, int length)
 		{
 			string seq = Encoding.ASCII.GetString(frame, 10, 10).Trim();
 			int size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(FFuture.Order));
@@ -351,7 +297,7 @@ namespace Broker
 		{
 			o.MDate = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fff");
 			byte[] frame = SocketRaw.EncodeData(FtFrame((byte)'0', seq, "ORD", "0", Encoding.ASCII.GetBytes(kind).Concat(body).Concat(Encoding.Default.GetBytes(note ?? o.Note)).ToArray()));
-			List<ForeignSession> to;
+			List<FrameSession> to;
 			lock (ftradeSessions) to = ftradeSessions.Where(s => s.Accounts.Contains(o.Account)).ToList();
 			foreach (var s in to) s.Send(frame);
 		}
@@ -403,17 +349,6 @@ namespace Broker
 		#region web methods
 		/// <summary>The call's parameters in order (the proxy's names don't matter).</summary>
 		static string[] FtArgs(XElement call) { return call.Elements().Select(e => e.Value).ToArray(); }
-
-		/// <summary>GZip of the BinaryFormatter-serialized DataSet, as Function.SerialUnZip reads it.</summary>
-		static byte[] FtSerialZip(DataTable table)
-		{
-			var ds = new DataSet();
-			ds.Tables.Add(table);
-			var ms = new MemoryStream();
-			using (var zip = new GZipStream(ms, CompressionMode.Compress, true))
-				new BinaryFormatter().Serialize(zip, ds);
-			return ms.ToArray();
-		}
 
 		static readonly string[] FtLegColumns = { "BROKERID", "SUBACT", "BS", "PRODUCTKIND", "EXCHANGE", "SYMBOL1", "MATURITYMONTHYEAR1", "PUTORCALL1", "STRIKEPRICE1", "SIDE1", "SYMBOL2", "MATURITYMONTHYEAR2", "PUTORCALL2", "STRIKEPRICE2", "SIDE2", "NETWORKID", "OPENCLOSE" };
 
@@ -478,13 +413,13 @@ namespace Broker
 		#region quote
 		void ServeForeignQuote(TcpClient client)
 		{
-			var session = new ForeignSession(client);
+			var session = new FrameSession(client);
 			lock (fquoteSessions) fquoteSessions.Add(session);
 			try
 			{
 				var stream = client.GetStream();
 				byte[] frame;
-				while ((frame = FtReadFrame(stream)) != null)
+				while ((frame = ReadFrame(stream)) != null)
 				{
 					if (frame[0] != SocketRaw.Connecting) continue;
 					lock (fquoteSessions) session.UserId = Encoding.Default.GetString(frame, 50, (frame[48] << 8) | frame[49]);

@@ -33,7 +33,7 @@ namespace Broker
 		{
 			var stream = client.GetStream();
 			byte[] frame;
-			while ((frame = FtReadFrame(stream)) != null)
+			while ((frame = ReadFrame(stream)) != null)
 			{
 				byte[] answer;
 				if (frame[0] == SocketRaw.Connecting)

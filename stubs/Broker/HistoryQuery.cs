@@ -65,7 +65,6 @@ namespace Broker
 		const string HqPath = "/BOS_HistoryQuery/BOSHistoryQuery.asmx";
 		readonly List<HqAction> hqActions = new List<HqAction>();
 		JObject hqData;
-		Dictionary<string, decimal> hqSizes;
 
 		partial void StartHistoryQuery()
 		{
@@ -111,17 +110,10 @@ namespace Broker
 
 		static string HqNum(decimal v) { return v.ToString("0.####", CultureInfo.InvariantCulture); }
 
-		/// <summary>The broker codes (FutureId + Company) of the user rows in data/users.json that hold the account.</summary>
+		/// <summary>The broker codes (FutureId + Company) of the account rows in data/users.json with this account.</summary>
 		IEnumerable<string> HqCompanies(string account)
 		{
-			return Data("users").SelectTokens("..CustomerId").Where(t => (string)t == account).Select(t =>
-			{
-				JToken row = t.Parent.Parent;
-				for (JToken o = row; o != null; o = o.Parent)
-					if (o is JObject && o["FutureId"] != null && o["Company"] != null)
-						return (string)o["FutureId"] + (string)o["Company"];
-				return "";
-			});
+			return UserAccounts().Where(a => (string)a["CustomerId"] == account).Select(a => (string)a["FutureId"] + (string)a["Company"]);
 		}
 
 		// ---- the account's book ----
@@ -129,15 +121,8 @@ namespace Broker
 		/// <summary>The contract size of the product's class (data/products.json "cntsize" by mktcomno); 1 when it has none.</summary>
 		decimal HqContractSize(string product)
 		{
-			if (hqSizes == null)
-			{
-				var sizes = new Dictionary<string, decimal>();
-				foreach (JObject o in Data("products").SelectTokens("..*").OfType<JObject>().Where(x => x["cntsize"] != null && x["mktcomno"] != null))
-					sizes[(string)o["mktcomno"]] = (decimal)o["cntsize"];
-				hqSizes = sizes;
-			}
-			decimal size;
-			return hqSizes.TryGetValue(product.Length >= 3 ? product.Substring(0, 3) : product, out size) ? size : 1;
+			var size = productsData["cntsize"].FirstOrDefault(c => (string)c["mktcomno"] == (product.Length >= 3 ? product.Substring(0, 3) : product));
+			return size == null ? 1 : (decimal)size["cntsize"];
 		}
 
 		decimal HqMargin(string product, bool maintenance)
@@ -423,7 +408,6 @@ namespace Broker
 		{
 			JToken balance = hqData["accounts"][account] == null ? null : hqData["accounts"][account][currency];
 			if (balance == null) return HqError("查無" + currency + "保證金資料");
-			decimal exrate = balance["exrate"] == null ? 1 : (decimal)balance["exrate"];
 			decimal last = (decimal)balance["balance"], deposit = (decimal)balance["deposit"];
 			decimal futurePL = 0, optionPL = 0, futureOpenPL = 0, optionOpenPL = 0, bPremium = 0, sPremium = 0, initial = 0, maintenance = 0,
 				orderInitial = 0, orderPremium = 0, fee = 0, tax = 0, premium = 0;
@@ -473,14 +457,14 @@ namespace Broker
 			{
 				new Dictionary<string, string>
 				{
-					["EXRATE"] = HqNum(exrate), ["LCTDAB"] = HqNum(last), ["LTDAB"] = HqNum(last), ["DWAMT"] = HqNum(deposit),
+					["EXRATE"] = "1", ["LCTDAB"] = HqNum(last), ["LTDAB"] = HqNum(last), ["DWAMT"] = HqNum(deposit),
 					["OSPRTLOS"] = HqNum(futurePL), ["PRTLOS"] = HqNum(futureOpenPL), ["OPTOSPRTLOS"] = HqNum(optionPL), ["OPTPRTLOS"] = HqNum(optionOpenPL),
 					["TPREMIUM"] = HqNum(premium), ["ORIGNFEE"] = HqNum(fee), ["CTAXAMT"] = HqNum(tax), ["ORDPREMIUM"] = HqNum(orderPremium),
 					["CTDAB"] = HqNum(today), ["ORDIAMT"] = HqNum(orderInitial), ["IAMT"] = HqNum(initial), ["MAMT"] = HqNum(maintenance),
 					["ORDCEXCESS"] = HqNum(excess), ["BPREMIUM"] = HqNum(bPremium), ["SPREMIUM"] = HqNum(sPremium), ["QPTEQUITY"] = HqNum(equity),
 					["INIRATE"] = rate(equity, initial), ["MATRATE"] = rate(equity, maintenance),
 					["OPTRATE"] = rate(equity - bPremium + sPremium, initial + sPremium),
-					["TWDOPTEQUITY"] = HqNum(equity * exrate), ["TWDINIRATE"] = rate(equity, initial), ["TWDORDEXCESS"] = HqNum(excess * exrate),
+					["TWDOPTEQUITY"] = HqNum(equity), ["TWDINIRATE"] = rate(equity, initial), ["TWDORDEXCESS"] = HqNum(excess),
 					["TMP1PRICE"] = HqNum(futureOpenPL + optionOpenPL), ["EXCERCISEPRICE"] = "0",
 					["SYSDATE"] = DateTime.Now.ToString("yyyyMMdd"), ["SYSTIME"] = DateTime.Now.ToString("HHmmss")
 				}

@@ -12,7 +12,7 @@ namespace Broker
 		/// <summary>Called from StartMessageBus.</summary>
 		void StartLogUpload()
 		{
-			SoapMethod("/WS_VIP400Trade/TradeLogic.asmx", "WS_getQueryData", call => QueryData(Arg(call, "sql"), Arg(call, "tableName")));
+			TradeLogicMethod("WS_getQueryData", call => QueryData(Arg(call, "sql"), Arg(call, "tableName")));
 		}
 
 		/// <summary>The only query the library sends: the enabled rows of UpLoadSet, as a table of the given name.</summary>

@@ -24,10 +24,8 @@ namespace Broker
 
 		partial void StartMessageBus()
 		{
-			const string path = "/WS_VIP400Trade/TradeLogic.asmx";
-			if (!soapMethods.ContainsKey(path)) SoapService(path, "TradeLogicSoap");
 			busData = (JObject)Data("messagebus");
-			SoapMethod(path, "WS_MessageBusConfig", call => MessageBusConfig());
+			TradeLogicMethod("WS_MessageBusConfig", call => MessageBusConfig());
 			Control("notice", PublishNotice);
 			StartLogUpload();
 
@@ -36,12 +34,6 @@ namespace Broker
 			if (!ConnectBus())
 				new Thread(() => { while (!stopped && !ConnectBus()) Thread.Sleep(2000); }) { IsBackground = true, Name = "broker-bus" }.Start();
 			OnStop(() => { lock (busLock) { if (busConn != null) busConn.Close(); } });
-		}
-
-		/// <summary>fh_EncString: each character c becomes (char)(159 - c); applying it twice gives the text back.</summary>
-		static string BusDecode(string s)
-		{
-			return new string(s.Select(c => (char)(159 - c)).ToArray());
 		}
 
 		string MessageBusConfig()
@@ -68,8 +60,8 @@ namespace Broker
 				{
 					HostName = Host,
 					Port = (int)Settings["rabbit"],
-					UserName = BusDecode((string)busData["user"]),
-					Password = BusDecode((string)busData["password"]),
+					UserName = EncodePassword((string)busData["user"]),
+					Password = EncodePassword((string)busData["password"]),
 					AutomaticRecoveryEnabled = true,
 					UseBackgroundThreadsForIO = true
 				};

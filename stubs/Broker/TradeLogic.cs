@@ -5,6 +5,7 @@
 // proxy (SOLNOBEXTrans/TradeLogic.Methods.cs). The order/match history, working-order, message-bus and log-upload
 // methods are registered by the parts that own that state.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.IO.Compression;
@@ -26,7 +27,7 @@ namespace Broker
 			usersData = (JObject)Data("users");
 			productsData = (JObject)Data("products");
 			foreignProductsData = (JObject)Data("foreignproducts");
-			if (!soapMethods.ContainsKey(TradeLogicPath)) SoapService(TradeLogicPath, "TradeLogicSoap");
+			SoapService(TradeLogicPath, "TradeLogicSoap");
 			TradeLogicMethod("WS_APIINFO", call => (string)usersData["apiinfo"]);
 			TradeLogicMethod("WS_OPENGW_LOGIN_ENCODE", call => Login(Arg(call, "COMPANY"), Arg(call, "USERID"), Arg(call, "PASSWORD")));
 			TradeLogicMethod("WS_LoginCheck", call => (string)UserByVip(Arg(call, "USERID"))["LoginCheck"]);
@@ -52,6 +53,12 @@ namespace Broker
 			return usersData["users"].Cast<JObject>().FirstOrDefault(u => (string)u["UserId"] == userId);
 		}
 
+		/// <summary>Every account row of every user in data/users.json.</summary>
+		IEnumerable<JToken> UserAccounts()
+		{
+			return usersData["users"].SelectMany(u => u["accounts"]);
+		}
+
 		/// <summary>The user with this VIP user id (tblUserOrderSet's userid); an unknown id is a fault.</summary>
 		JObject UserByVip(string vipUserId)
 		{
@@ -60,7 +67,8 @@ namespace Broker
 			return user;
 		}
 
-		/// <summary>The library's password encoding (each char c becomes 159 - c); it is its own inverse.</summary>
+		/// <summary>The library's Function.fh_EncString (each char c becomes 159 - c), its own inverse: the login's
+		/// password and the message-bus user and password are sent this way.</summary>
 		static string EncodePassword(string pwd)
 		{
 			return new string(pwd.Select(c => (char)(159 - c)).ToArray());
