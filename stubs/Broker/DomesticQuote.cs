@@ -5,18 +5,16 @@
 //
 // CONTROL (POST /control/tick, JSON object; every member but "product" / "index" optional):
 //   {"product":"TXFE6", "time":"091355000", "price":17500, "qty":2, "side":"B",
-//    "matches":[[17500,1],[17499,1]], "bids":[[17499,3],[17498,5]], "asks":[[17501,2]], "before":false}
-//     price + qty: a trade (format 20; 22 when "before" is true, a trial match before the open). The server keeps
-//       the product's total quantity, the buy/sell counts ("side" B or S counts one) and a record serial;
-//       "matches" lists the fills' price/quantity pairs (default: the one fill price/qty). A real trade (not
-//       "before") sets the broker's last price (fills of the trade server) and the day high/low; when either
-//       changes, format 21 goes to the high/low registrations.
+//    "bids":[[17499,3],[17498,5]], "asks":[[17501,2]], "before":false}
+//     price + qty: a trade (format 20; 22 when "before" is true, a trial match before the open), the one fill's
+//       price/quantity pair following. The server keeps the product's total quantity, the buy/sell counts ("side"
+//       B or S counts one) and a record serial. A real trade (not "before") sets the broker's last price (fills of
+//       the trade server) and the day high/low; when either changes, format 21 goes to the high/low registrations.
 //     bids / asks: up to five [price, quantity] levels (format 80; 82 when "before"), missing levels are 0.
 //     time: HHmmssfff, default the current time.
 //   {"index":"TXF", "value":17500.5, "time":"09130512"}: an index value (format 60, time HHmmsscc).
 //   Answer: {"sent": number of records delivered to clients}.
-// POST /control/dquote-drop {"seconds":5}: closes every quote client, and for that many seconds (default 0)
-//   closes new connections at once. Answer: {"dropped": number of clients closed}.
+// POST /control/dquote-drop: closes every quote client. Answer: {"dropped": number of clients closed}.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -81,74 +79,96 @@ namespace Broker
 		}
 	}
 
+	/// <summary>The clients of one kind of quote server (domestic futures or stock), their subscriptions by
+	/// "format|item", and the last record's fields per "format|item" for queries. Lock it to change its state.</summary>
+	class QuoteBoard
+	{
+		readonly List<QuoteSession> clients = new List<QuoteSession>();
+		readonly Dictionary<string, string> last = new Dictionary<string, string>();
+
+		/// <summary>Serves the client until it closes; each of its lines, split at '|', goes to onLine.</summary>
+		public void Serve(TcpClient client, Action<QuoteSession, string[]> onLine)
+		{
+			var session = new QuoteSession(client);
+			lock (this) clients.Add(session);
+			try { session.Run(line => onLine(session, line.Split('|'))); }
+			finally { lock (this) clients.Remove(session); }
+		}
+
+		public void Subscribe(QuoteSession session, string key, bool on)
+		{
+			lock (this)
+			{
+				if (on) session.Subscriptions.Add(key);
+				else session.Subscriptions.Remove(key);
+			}
+		}
+
+		/// <summary>The last record's fields of the key, or null.</summary>
+		public string Last(string key)
+		{
+			string fields;
+			lock (this) last.TryGetValue(key, out fields);
+			return fields;
+		}
+
+		/// <summary>Keeps the record's fields and sends line to the clients subscribed to key; answers how many got it.</summary>
+		public int Publish(string key, string fields, string line)
+		{
+			List<QuoteSession> to;
+			lock (this)
+			{
+				last[key] = fields;
+				to = clients.Where(s => s.Subscriptions.Contains(key)).ToList();
+			}
+			return to.Count(s => s.Send(line));
+		}
+
+		/// <summary>Closes every client; answers how many.</summary>
+		public int Drop()
+		{
+			List<QuoteSession> all;
+			lock (this) all = clients.ToList();
+			foreach (var s in all) s.Client.Close();
+			return all.Count;
+		}
+	}
+
 	public partial class BrokerHost
 	{
-		readonly List<QuoteSession> dquoteClients = new List<QuoteSession>();
-		/// <summary>Last record fields per "format|product" (formats 20, 22, 80, 82, 21, 60).</summary>
-		readonly Dictionary<string, string> dquoteLast = new Dictionary<string, string>();
+		readonly QuoteBoard dquote = new QuoteBoard();
 		/// <summary>Per product: total quantity, buy count, sell count, serial, day high, day low.</summary>
 		readonly Dictionary<string, decimal[]> dquoteDay = new Dictionary<string, decimal[]>();
-		DateTime dquoteRefuseUntil = DateTime.MinValue;
 
 		partial void StartDomesticQuote()
 		{
 			foreach (var port in (JArray)Settings["dquote"])
 				Listen((int)port, ServeDomesticQuote);
 			Control("tick", FeedTick);
-			Control("dquote-drop", DropDomesticQuote);
-			OnStop(() => { lock (dquoteClients) foreach (var s in dquoteClients) s.Client.Close(); });
+			Control("dquote-drop", body => new JObject { ["dropped"] = dquote.Drop() });
+			OnStop(() => dquote.Drop());
 		}
 
 		void ServeDomesticQuote(TcpClient client)
 		{
-			var session = new QuoteSession(client);
-			lock (dquoteClients)
+			dquote.Serve(client, (session, f) =>
 			{
-				if (DateTime.Now < dquoteRefuseUntil) return;
-				dquoteClients.Add(session);
-			}
-			try
-			{
-				session.Run(line =>
+				if ((f[0] == "REG" || f[0] == "UNREG") && f.Length == 4)
+					dquote.Subscribe(session, f[1] + "|" + f[3], f[0] == "REG");
+				else if (f[0] == "QRY" && f.Length == 5)
 				{
-					string[] f = line.Split('|');
-					if ((f[0] == "REG" || f[0] == "UNREG") && f.Length == 4)
-					{
-						lock (dquoteClients)
-						{
-							if (f[0] == "REG") session.Subscriptions.Add(f[1] + "|" + f[3]);
-							else session.Subscriptions.Remove(f[1] + "|" + f[3]);
-						}
-					}
-					else if (f[0] == "QRY" && f.Length == 5)
-					{
-						string fields;
-						lock (dquoteClients) dquoteLast.TryGetValue(f[2] + "|" + f[4], out fields);
-						session.Send("R|" + f[1] + "|" + f[2] + (fields == null ? "" : "|" + fields));
-					}
-					else if (f[0] != "ID")
-					{
-						session.Send("E|unknown message " + line);
-					}
-				});
-			}
-			finally
-			{
-				lock (dquoteClients) dquoteClients.Remove(session);
-			}
+					string fields = dquote.Last(f[2] + "|" + f[4]);
+					session.Send("R|" + f[1] + "|" + f[2] + (fields == null ? "" : "|" + fields));
+				}
+				else if (f[0] != "ID")
+					session.Send("E|unknown message " + string.Join("|", f));
+			});
 		}
 
 		/// <summary>Keeps the record and sends it to the clients registered for its format and item.</summary>
 		int PublishDomestic(string format, string item, string fields)
 		{
-			var to = new List<QuoteSession>();
-			lock (dquoteClients)
-			{
-				dquoteLast[format + "|" + item] = fields;
-				foreach (var s in dquoteClients)
-					if (s.Subscriptions.Contains(format + "|" + item)) to.Add(s);
-			}
-			return to.Count(s => s.Send("Q|" + format + "|" + fields));
+			return dquote.Publish(format + "|" + item, fields, "Q|" + format + "|" + fields);
 		}
 
 		static string Num(JToken t)
@@ -174,7 +194,7 @@ namespace Broker
 				decimal price = (decimal)tick["price"], qty = (decimal?)tick["qty"] ?? 1;
 				decimal[] day;
 				bool hiLowChanged = false;
-				lock (dquoteClients)
+				lock (dquote)
 				{
 					if (!dquoteDay.TryGetValue(product, out day)) dquoteDay[product] = day = new decimal[6];
 					if (!before)
@@ -190,8 +210,7 @@ namespace Broker
 					day[3]++;
 					day = (decimal[])day.Clone();
 				}
-				var matches = tick["matches"] != null ? ((JArray)tick["matches"]).Select(m => Num(m[0]) + "|" + Num(m[1])) : new[] { Num(price) + "|" + Num(qty) };
-				string fields = string.Join("|", new[] { product, time, time, Num(price), Num(qty), Num(day[0]), Num(day[1]), Num(day[2]), Num(day[3]) }.Concat(matches));
+				string fields = string.Join("|", product, time, time, Num(price), Num(qty), Num(day[0]), Num(day[1]), Num(day[2]), Num(day[3]), Num(price), Num(qty));
 				sent += PublishDomestic(before ? "22" : "20", product, fields);
 				if (!before)
 				{
@@ -211,18 +230,6 @@ namespace Broker
 				sent += PublishDomestic(before ? "82" : "80", product, string.Join("|", book));
 			}
 			return new JObject { ["sent"] = sent };
-		}
-
-		JToken DropDomesticQuote(JObject body)
-		{
-			List<QuoteSession> all;
-			lock (dquoteClients)
-			{
-				dquoteRefuseUntil = DateTime.Now.AddSeconds((double?)body["seconds"] ?? 0);
-				all = dquoteClients.ToList();
-			}
-			foreach (var s in all) s.Client.Close();
-			return new JObject { ["dropped"] = all.Count };
 		}
 	}
 }

@@ -24,9 +24,7 @@ namespace Broker
 {
 	public partial class BrokerHost
 	{
-		readonly List<QuoteSession> squoteClients = new List<QuoteSession>();
-		/// <summary>Last record fields per "format|code".</summary>
-		readonly Dictionary<string, string> squoteLast = new Dictionary<string, string>();
+		readonly QuoteBoard squote = new QuoteBoard();
 		/// <summary>Per "market|code": total volume, open, high, low.</summary>
 		readonly Dictionary<string, decimal[]> squoteDay = new Dictionary<string, decimal[]>();
 
@@ -35,54 +33,28 @@ namespace Broker
 			foreach (var port in (JArray)Settings["squote"])
 				Listen((int)port, ServeStockQuote);
 			Control("stock", FeedStock);
-			OnStop(() => { lock (squoteClients) foreach (var s in squoteClients) s.Client.Close(); });
+			OnStop(() => squote.Drop());
 		}
 
 		void ServeStockQuote(TcpClient client)
 		{
-			var session = new QuoteSession(client);
-			lock (squoteClients) squoteClients.Add(session);
-			try
+			squote.Serve(client, (session, f) =>
 			{
-				session.Run(line =>
+				if ((f[0] == "SUB" || f[0] == "UNSUB") && f.Length == 3)
+					squote.Subscribe(session, f[1] + "|" + f[2], f[0] == "SUB");
+				else if (f[0] == "SQRY" && f.Length == 4)
 				{
-					string[] f = line.Split('|');
-					if ((f[0] == "SUB" || f[0] == "UNSUB") && f.Length == 3)
-					{
-						lock (squoteClients)
-						{
-							if (f[0] == "SUB") session.Subscriptions.Add(f[1] + "|" + f[2]);
-							else session.Subscriptions.Remove(f[1] + "|" + f[2]);
-						}
-					}
-					else if (f[0] == "SQRY" && f.Length == 4)
-					{
-						string fields;
-						lock (squoteClients) squoteLast.TryGetValue(f[2] + "|" + f[3], out fields);
-						session.Send("R|" + f[1] + "|" + f[2] + "|" + f[3] + (fields == null ? "" : "|" + fields));
-					}
-					else
-					{
-						session.Send("E|unknown message " + line);
-					}
-				});
-			}
-			finally
-			{
-				lock (squoteClients) squoteClients.Remove(session);
-			}
+					string fields = squote.Last(f[2] + "|" + f[3]);
+					session.Send("R|" + f[1] + "|" + f[2] + "|" + f[3] + (fields == null ? "" : "|" + fields));
+				}
+				else
+					session.Send("E|unknown message " + string.Join("|", f));
+			});
 		}
 
 		int PublishStock(string format, string code, string fields)
 		{
-			var to = new List<QuoteSession>();
-			lock (squoteClients)
-			{
-				squoteLast[format + "|" + code] = fields;
-				foreach (var s in squoteClients)
-					if (s.Subscriptions.Contains(format + "|" + code)) to.Add(s);
-			}
-			return to.Count(s => s.Send("Q|" + format + "|" + code + "|" + fields));
+			return squote.Publish(format + "|" + code, fields, "Q|" + format + "|" + code + "|" + fields);
 		}
 
 		static string Levels(JToken levels, int part)
@@ -110,7 +82,7 @@ namespace Broker
 					bool trial = (bool?)r["trial"] ?? false;
 					decimal price = (decimal)r["price"], volume = (decimal?)r["volume"] ?? 0;
 					decimal[] day;
-					lock (squoteClients)
+					lock (squote)
 					{
 						if (!squoteDay.TryGetValue(market + "|" + code, out day)) squoteDay[market + "|" + code] = day = new decimal[4];
 						if (!trial)
