@@ -14,6 +14,10 @@ up() { (exec 3<>/dev/tcp/127.0.0.1/"$1") 2>/dev/null; }
 wait_up() { for _ in $(seq 1 "$2"); do up "$1" && return 0; sleep 1; done; echo "port $1 did not open" >&2; return 1; }
 
 RABBIT_PORT=$(json settings.json 'd["rabbit"]')
+# Erlang's port mapper and the node's distribution port listen on 127.0.0.1 too.
+export ERL_EPMD_ADDRESS=127.0.0.1
+export RABBITMQ_SERVER_ADDITIONAL_ERL_ARGS="-kernel inet_dist_use_interface {127,0,0,1}"
+export RABBITMQ_CTL_ERL_ARGS="$RABBITMQ_SERVER_ADDITIONAL_ERL_ARGS"
 if ! up "$RABBIT_PORT"; then
   RABBITMQ_NODE_IP_ADDRESS=127.0.0.1 RABBITMQ_NODE_PORT=$RABBIT_PORT rabbitmq-server -detached
   wait_up "$RABBIT_PORT" 120
@@ -33,8 +37,10 @@ if ! up "$FTP_PORT"; then
   wait_up "$FTP_PORT" 30
 fi
 
-if ! pgrep -x Xvfb >/dev/null; then
-  rm -f /tmp/.X11-unix/X99 /tmp/.X99-lock # left behind by an Xvfb that was killed
+# Display :99 is up when its lock names a live process; else clear what a killed Xvfb left behind.
+XPID=; [ -r /tmp/.X99-lock ] && read -r XPID </tmp/.X99-lock || true
+if ! { [ -n "$XPID" ] && kill -0 "$XPID" 2>/dev/null && [ -e /tmp/.X11-unix/X99 ]; }; then
+  rm -f /tmp/.X11-unix/X99 /tmp/.X99-lock
   nohup Xvfb :99 -nolisten tcp >/tmp/backend-xvfb.log 2>&1 &
   for _ in $(seq 1 30); do [ -e /tmp/.X11-unix/X99 ] && break; sleep 1; done
 fi
