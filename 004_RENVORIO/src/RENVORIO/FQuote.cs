@@ -8,9 +8,9 @@ namespace RENVORIO
     /// <summary>
     /// Client for the foreign quote server, started at login for external users, holding the
     /// foreign contract list. Start connects to ServerIP:Port; Stop disconnects and does nothing
-    /// before Start. Frames are those of the foreign account server: on connect a HEAD 1 frame
-    /// whose body is the user id, and when the server sends HEAD 2 the HEAD 19 frame becomes the
-    /// heartbeat.
+    /// before Start. Frames are built as the foreign trade ones (FReplyIntegration.CombineFrame):
+    /// on connect a HEAD 1 frame whose body is the user id, and when the server sends HEAD 2 the
+    /// HEAD 19 frame becomes the heartbeat.
     /// </summary>
     public class FQuote
     {
