@@ -138,6 +138,23 @@ namespace Broker
 			return rest == null ? null : head.Concat(rest).ToArray();
 		}
 
+		/// <summary>Serves a frame server's client: the session is in sessions while it is connected, and each frame
+		/// it sends goes to onFrame.</summary>
+		static void ServeFrames<T>(List<T> sessions, T session, Action<byte[]> onFrame) where T : FrameSession
+		{
+			lock (sessions) sessions.Add(session);
+			try
+			{
+				var stream = session.Client.GetStream();
+				byte[] frame;
+				while ((frame = ReadFrame(stream)) != null) onFrame(frame);
+			}
+			finally
+			{
+				lock (sessions) sessions.Remove(session);
+			}
+		}
+
 		static byte[] ReadExactly(NetworkStream stream, int count)
 		{
 			byte[] buffer = new byte[count];

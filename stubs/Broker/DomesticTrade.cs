@@ -113,41 +113,31 @@ namespace Broker
 				// The client's seqs are this prefix plus its own counter, and it keeps notes by seq across logins:
 				// the prefix is new for every connection of the day.
 				session = new DomesticTradeSession(client, DateTime.Now.ToString("HHmmss") + (++dtradeConnections % 1000).ToString("000"));
-				dtradeSessions.Add(session);
 			}
-			try
+			ServeFrames(dtradeSessions, session, raw =>
 			{
-				var stream = client.GetStream();
-				byte[] raw;
-				while ((raw = ReadFrame(stream)) != null)
+				byte[] frame = DtRotate(raw, false);
+				string user = Encoding.ASCII.GetString(frame, 18, 20).Trim();
+				string company = Encoding.ASCII.GetString(frame, 38, 7).Trim();
+				switch (frame[0])
 				{
-					byte[] frame = DtRotate(raw, false);
-					string user = Encoding.ASCII.GetString(frame, 18, 20).Trim();
-					string company = Encoding.ASCII.GetString(frame, 38, 7).Trim();
-					switch (frame[0])
-					{
-						case 0x01:
-							session.UserId = user;
-							session.Company = company;
-							session.Send(DtFrame(0x02, user, company, "", session.SeqPrefix, dtradeDate, new byte[0]));
-							break;
-						case 0x13:
-							session.Send(DtFrame(0x13, user, company, "", "", "", new byte[0]));
-							break;
-						case 0x04:
-							lock (dtradeSessions) session.Accounts.Add(Encoding.ASCII.GetString(frame, 257, 7).Trim());
-							break;
-						case 0x20:
-							if (frame.Length >= 50 + 200 + 256)
-								DomesticOrderFrame(session, frame);
-							break;
-					}
+					case 0x01:
+						session.UserId = user;
+						session.Company = company;
+						session.Send(DtFrame(0x02, user, company, "", session.SeqPrefix, dtradeDate, new byte[0]));
+						break;
+					case 0x13:
+						session.Send(DtFrame(0x13, user, company, "", "", "", new byte[0]));
+						break;
+					case 0x04:
+						lock (dtradeSessions) session.Accounts.Add(Encoding.ASCII.GetString(frame, 257, 7).Trim());
+						break;
+					case 0x20:
+						if (frame.Length >= 50 + 200 + 256)
+							DomesticOrderFrame(session, frame);
+						break;
 				}
-			}
-			finally
-			{
-				lock (dtradeSessions) dtradeSessions.Remove(session);
-			}
+			});
 		}
 
 		/// <summary>The client's EncodeData (encode) / DecodeData: rotates the bits from the end of the 50-byte

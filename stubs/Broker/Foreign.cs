@@ -147,35 +147,25 @@ namespace Broker
 		void ServeForeignTrade(TcpClient client)
 		{
 			var session = new FrameSession(client);
-			lock (ftradeSessions) ftradeSessions.Add(session);
-			try
+			ServeFrames(ftradeSessions, session, raw =>
 			{
-				var stream = client.GetStream();
-				byte[] frame;
-				while ((frame = ReadFrame(stream)) != null)
+				byte[] frame = SocketRaw.DecodeData(raw);
+				int length = (frame[48] << 8) | frame[49];
+				switch (frame[0])
 				{
-					frame = SocketRaw.DecodeData(frame);
-					int length = (frame[48] << 8) | frame[49];
-					switch (frame[0])
-					{
-						case SocketRaw.Connecting:
-							session.UserId = Encoding.Default.GetString(frame, 50, length);
-							session.Send(SocketRaw.EncodeData(FtFrame(SocketRaw.Connected, "", "", "0", new byte[0])));
-							break;
-						case SocketRaw.RegTradeAct:
-							string[] su = Encoding.Default.GetString(frame, 50, length).Split((char)1);
-							if (su.Length > 1) lock (ftradeSessions) session.Accounts.Add(su[1].Trim());
-							break;
-						case SocketRaw.GeneralTrade:
-							FtOrder(session, frame, length);
-							break;
-					}
+					case SocketRaw.Connecting:
+						session.UserId = Encoding.Default.GetString(frame, 50, length);
+						session.Send(SocketRaw.EncodeData(FtFrame(SocketRaw.Connected, "", "", "0", new byte[0])));
+						break;
+					case SocketRaw.RegTradeAct:
+						string[] su = Encoding.Default.GetString(frame, 50, length).Split((char)1);
+						if (su.Length > 1) lock (ftradeSessions) session.Accounts.Add(su[1].Trim());
+						break;
+					case SocketRaw.GeneralTrade:
+						FtOrder(session, frame, length);
+						break;
 				}
-			}
-			finally
-			{
-				lock (ftradeSessions) ftradeSessions.Remove(session);
-			}
+			});
 		}
 
 		/// <summary>A new order, cancel ("4"), decrease ("5") or price change ("m").</summary>
@@ -414,22 +404,12 @@ namespace Broker
 		void ServeForeignQuote(TcpClient client)
 		{
 			var session = new FrameSession(client);
-			lock (fquoteSessions) fquoteSessions.Add(session);
-			try
+			ServeFrames(fquoteSessions, session, frame =>
 			{
-				var stream = client.GetStream();
-				byte[] frame;
-				while ((frame = ReadFrame(stream)) != null)
-				{
-					if (frame[0] != SocketRaw.Connecting) continue;
-					lock (fquoteSessions) session.UserId = Encoding.Default.GetString(frame, 50, (frame[48] << 8) | frame[49]);
-					session.Send(FtFrame(SocketRaw.Connected, "", "", "0", new byte[0]));
-				}
-			}
-			finally
-			{
-				lock (fquoteSessions) fquoteSessions.Remove(session);
-			}
+				if (frame[0] != SocketRaw.Connecting) return;
+				lock (fquoteSessions) session.UserId = Encoding.Default.GetString(frame, 50, (frame[48] << 8) | frame[49]);
+				session.Send(FtFrame(SocketRaw.Connected, "", "", "0", new byte[0]));
+			});
 		}
 		#endregion
 	}
