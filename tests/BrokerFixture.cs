@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Broker;
 using RENVORIO;
@@ -54,6 +55,16 @@ namespace BackEnd.Tests
             done.WaitOne(30000);
             message = status;
             return api;
+        }
+
+        /// <summary>
+        /// Waits until the domestic trade connection is up and its server has answered the connect with the seq prefix
+        /// (the library sets it, then subscribes the accounts, on the server's connected frame; nothing public shows it).
+        /// </summary>
+        public static bool TradeReady(DTrade trade)
+        {
+            FieldInfo field = typeof(DTrade).GetField("_ReplyIntegration", BindingFlags.NonPublic | BindingFlags.Instance);
+            return WaitUntil(() => trade.IsConnected && ((QUAVOFEN.ReplyIntegration)field.GetValue(trade)).Seq != "");
         }
 
         /// <summary>Polls condition until it holds or timeoutMs passes; returns its last value.</summary>

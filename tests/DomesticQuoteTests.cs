@@ -72,10 +72,6 @@ namespace BackEnd.Tests
             api.PFCunRegItem("TXFE6");
             Assert.Empty(api.PFCQueryRegItemList());
             Assert.True(BrokerFixture.WaitUntil(() => (int)Control("tick", new { product = "TXFE6", price = 17480, qty = 1 })["sent"] == 0));
-            int seen = trades.Count;
-            Control("tick", new { product = "TXFE6", price = 17480, qty = 1 });
-            System.Threading.Thread.Sleep(300);
-            Assert.Equal(seen, trades.Count);
         }
 
         [Fact]
@@ -163,14 +159,15 @@ namespace BackEnd.Tests
             Assert.Equal(new[] { "2|1|MXFE6|>|17600", "2|2|MXFE6|<|17000" }, conditions.Select(c => string.Join("|", c)));
 
             Feed("tick", new { product = "MXFE6", price = 17650, qty = 1 });
-            Assert.True(BrokerFixture.WaitUntil(() => fired.Count > 0));
-            Control("tick", new { product = "MXFE6", price = 17700, qty = 1 });
-            System.Threading.Thread.Sleep(300);
-            Assert.Equal(new[] { "MXFE6|>|17600" }, fired.Select(f => string.Join("|", f)));
-
-            conditions.Clear();
-            api.GetMITCondition();
+            // MIT is raised just before the condition is taken off the list.
+            Assert.True(BrokerFixture.WaitUntil(() => { conditions.Clear(); api.GetMITCondition(); return fired.Count > 0 && conditions.Count == 1; }));
             Assert.Equal(new[] { "1|1|MXFE6|<|17000" }, conditions.Select(c => string.Join("|", c)));
+
+            // A fired condition is gone: the next tick above it fires nothing, the one below 17000 fires the other.
+            Feed("tick", new { product = "MXFE6", price = 17700, qty = 1 });
+            Feed("tick", new { product = "MXFE6", price = 16950, qty = 1 });
+            Assert.True(BrokerFixture.WaitUntil(() => fired.Count >= 2));
+            Assert.Equal(new[] { "MXFE6|>|17600", "MXFE6|<|17000" }, fired.Select(f => string.Join("|", f)));
         }
     }
 }

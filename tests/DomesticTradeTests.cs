@@ -33,8 +33,7 @@ namespace BackEnd.Tests
                     { lock (Replies) Replies.Add(new[] { orderNo.Trim(), orderStatus.Trim(), Statuscode, NoMatchQty, orderPrice, note, seq }); };
                 Api.PFCQueryMatchReply += (investorAcno, orderNo, matchTime, BS, productId, MatchPrice, MatchQty, netWorkId, productKind, matchseq, foot1, foot2, note, tradedate, ORDERKIND) =>
                     { lock (Matches) Matches.Add(new[] { orderNo.Trim(), MatchPrice, MatchQty, note }); };
-                Assert.True(BrokerFixture.WaitUntil(() => Api.TradeSocketRunning), "trade connection");
-                System.Threading.Thread.Sleep(300); // the server's connected frame (seq prefix, trade date)
+                Assert.True(BrokerFixture.TradeReady(Api.DTradeLib), "trade connection");
             }
 
             /// <summary>Waits for a reply of the order (by its seq, or order number) with the given status code.</summary>

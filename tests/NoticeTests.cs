@@ -34,7 +34,6 @@ namespace BackEnd.Tests
             lock (bulletins) bulletins.Clear();
             api.NoticeLib.GetLoginBulltins();
             Assert.True(BrokerFixture.WaitUntil(() => bulletins.Count == 2));
-            Thread.Sleep(300);
             Assert.Equal(new[] { "保證金調整", "系統維護" }.OrderBy(t => t), bulletins.Select(b => b.title).OrderBy(t => t));
             SysNotice margin = bulletins.First(b => b.title == "保證金調整");
             Assert.Equal("12/14起臺指期原始保證金調整為184000元", margin.message);
@@ -57,7 +56,6 @@ namespace BackEnd.Tests
             notice["title"] = "全體公告";
             Publish("api.customer.all.all", notice);
             Assert.True(BrokerFixture.WaitUntil(() => notices.Count == 2));
-            Thread.Sleep(300);
             Assert.Equal(new[] { "盤中公告", "全體公告" }, notices.Select(n => n.title));
 
             Assert.Equal(0, disconnected);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using SpeedyAPI;
 using Xunit;
 
@@ -31,8 +30,7 @@ namespace BackEnd.Tests
             {
                 Assert.True(BrokerFixture.WaitUntil(() => { lock (logon) return logon.Count > 0; }, 30000), "no OnLogonReply");
                 Assert.Equal(LogonResultEnum.lrOK, logon[0]);
-                Assert.True(BrokerFixture.WaitUntil(() => conn.DTradeLib.IsConnected), "trade connection");
-                Thread.Sleep(300);
+                Assert.True(BrokerFixture.TradeReady(conn.DTradeLib), "trade connection");
 
                 Func<string, ExecTypeEnum, ExecutionReportMessage> report = (id, type) =>
                 {

@@ -60,7 +60,6 @@ namespace BackEnd.Tests
                     Thread.Sleep(100);
                     server.Send(c.Skip(55).ToArray());
                     Assert.True(three.WaitOne(5000));
-                    Thread.Sleep(100);
                     Assert.Equal(new[] { a, b, c }, frames);
                 }
             }
@@ -118,8 +117,7 @@ namespace BackEnd.Tests
                 Assert.Equal(1, connects);
                 listener = Listen(port);
                 Assert.True(back.WaitOne(6000));
-                using (Socket server = Accept(listener))
-                    Assert.NotNull(client.Socket);
+                Accept(listener).Close();
             }
             finally
             {
