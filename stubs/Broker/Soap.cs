@@ -2,11 +2,7 @@
 // generated proxies speak it, and the disco document their Discover() reads.
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net;
 using System.Text;
 using System.Xml;
 using System.Xml.Linq;
@@ -14,19 +10,6 @@ using System.Xml.Serialization;
 
 namespace Broker
 {
-	/// <summary>A SOAP answer with out parameters besides the result.</summary>
-	public class SoapOut
-	{
-		public object Result;
-		public List<KeyValuePair<string, object>> Outs = new List<KeyValuePair<string, object>>();
-		public SoapOut(object result, params object[] nameValuePairs)
-		{
-			Result = result;
-			for (int i = 0; i + 1 < nameValuePairs.Length; i += 2)
-				Outs.Add(new KeyValuePair<string, object>((string)nameValuePairs[i], nameValuePairs[i + 1]));
-		}
-	}
-
 	public partial class BrokerHost
 	{
 		public static readonly XNamespace Tempuri = "http://tempuri.org/";
@@ -108,21 +91,12 @@ namespace Broker
 				w.WriteAttributeString("xmlns", "xsd", null, "http://www.w3.org/2001/XMLSchema");
 				w.WriteStartElement("Body", SoapNs);
 				w.WriteStartElement(name + "Response", Tempuri.NamespaceName);
-				var outs = result as SoapOut;
-				if (outs != null) result = outs.Result;
 				if (result != null)
 				{
 					w.WriteStartElement(name + "Result", Tempuri.NamespaceName);
 					WriteValue(w, result);
 					w.WriteEndElement();
 				}
-				if (outs != null)
-					foreach (var o in outs.Outs)
-					{
-						w.WriteStartElement(o.Key, Tempuri.NamespaceName);
-						WriteValue(w, o.Value);
-						w.WriteEndElement();
-					}
 				w.WriteEndElement();
 				w.WriteEndElement();
 				w.WriteEndElement();
@@ -137,10 +111,7 @@ namespace Broker
 			else if (v is string[]) foreach (var s in (string[])v) w.WriteElementString("string", Tempuri.NamespaceName, s);
 			else if (v is byte[]) w.WriteString(Convert.ToBase64String((byte[])v));
 			else if (v is IXmlSerializable) ((IXmlSerializable)v).WriteXml(w); // DataSet, DataTable
-			else if (v is XmlNode) ((XmlNode)v).WriteTo(w);
-			else if (v is XElement) ((XElement)v).WriteTo(w);
-			else if (v is bool) w.WriteString((bool)v ? "true" : "false");
-			else w.WriteString(Convert.ToString(v, CultureInfo.InvariantCulture));
+			else ((XElement)v).WriteTo(w);
 		}
 	}
 }
