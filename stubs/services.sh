@@ -8,8 +8,6 @@ set -eu
 cd "$(dirname "$0")/Broker/data"
 PY=/usr/bin/python3
 json() { $PY -c "import json,sys; d=json.load(open(sys.argv[1])); print(eval(sys.argv[2]))" "$@"; }
-# The message-bus settings hold user and password as the library's fh_EncString sends them (159 - each char).
-dec() { $PY -c "import sys; print(''.join(chr(159-ord(c)) for c in sys.argv[1]))" "$1"; }
 up() { (exec 3<>/dev/tcp/127.0.0.1/"$1") 2>/dev/null; }
 wait_up() { for _ in $(seq 1 "$2"); do up "$1" && return 0; sleep 1; done; echo "port $1 did not open" >&2; return 1; }
 
@@ -23,8 +21,8 @@ if ! up "$RABBIT_PORT"; then
   wait_up "$RABBIT_PORT" 120
   rabbitmqctl -q await_startup >/dev/null
 fi
-BUS_USER=$(dec "$(json messagebus.json 'd["user"]')")
-BUS_PASSWORD=$(dec "$(json messagebus.json 'd["password"]')")
+BUS_USER=$(json messagebus.json 'd["user"]')
+BUS_PASSWORD=$(json messagebus.json 'd["password"]')
 rabbitmqctl -q add_user "$BUS_USER" "$BUS_PASSWORD" >/dev/null 2>&1 || rabbitmqctl -q change_password "$BUS_USER" "$BUS_PASSWORD" >/dev/null
 rabbitmqctl -q set_permissions -p / "$BUS_USER" ".*" ".*" ".*" >/dev/null
 

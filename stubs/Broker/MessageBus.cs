@@ -1,8 +1,8 @@
 // Part of the stand-in broker: the message platform's side of notices. It hands out the message-bus settings
 // (WS_MessageBusConfig), publishes notices fed through control "notice" to a real RabbitMQ server (Debian's
 // rabbitmq-server, started by stubs/services.sh), and answers the login-bulletin request on rpc_queue with the
-// bulletins of data/messagebus.json for the requested accounts. Settings come from data/messagebus.json, with the
-// user and password in the form the library's Function.fh_EncString turns back into the real ones.
+// bulletins of data/messagebus.json for the requested accounts. Settings come from data/messagebus.json; the user
+// and password are handed out encoded (fh_EncString), as the library decodes them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,8 +43,8 @@ namespace Broker
 			{
 				cfg[level + "_ServerIP"] = Host;
 				cfg[level + "_ServerPort"] = (int)Settings["rabbit"];
-				cfg[level + "_ServerUser"] = busData["user"];
-				cfg[level + "_ServerPassword"] = busData["password"];
+				cfg[level + "_ServerUser"] = EncodePassword((string)busData["user"]);
+				cfg[level + "_ServerPassword"] = EncodePassword((string)busData["password"]);
 				cfg[level + "_Exchanges"] = busData[level + "_Exchanges"];
 			}
 			foreach (string key in new[] { "bulltin_exchange", "Userkind", "Commonflag" })
@@ -60,8 +60,8 @@ namespace Broker
 				{
 					HostName = Host,
 					Port = (int)Settings["rabbit"],
-					UserName = EncodePassword((string)busData["user"]),
-					Password = EncodePassword((string)busData["password"]),
+					UserName = (string)busData["user"],
+					Password = (string)busData["password"],
 					AutomaticRecoveryEnabled = true,
 					UseBackgroundThreadsForIO = true
 				};
