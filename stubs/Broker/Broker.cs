@@ -128,6 +128,9 @@ namespace Broker
 			}) { IsBackground = true, Name = "broker-tcp-" + port }.Start();
 		}
 
+		/// <summary>A number as the servers write it: invariant culture, no trailing zeros.</summary>
+		static string Num(decimal d) { return d.ToString("0.########", System.Globalization.CultureInfo.InvariantCulture); }
+
 		/// <summary>One frame of the library's trade and account servers: a 50-byte header with the big-endian body
 		/// length at 48-49, the body, one closing byte; null when the client closed.</summary>
 		static byte[] ReadFrame(NetworkStream stream)

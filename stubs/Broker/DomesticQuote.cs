@@ -173,7 +173,7 @@ namespace Broker
 
 		static string Num(JToken t)
 		{
-			return ((decimal)t).ToString(CultureInfo.InvariantCulture);
+			return Num((decimal)t);
 		}
 
 		JToken FeedTick(JObject tick)

@@ -134,8 +134,6 @@ namespace Broker
 			return SocketRaw.StructureToByteArray(st);
 		}
 
-		static string FtNum(decimal d) { return d.ToString("0.########", CultureInfo.InvariantCulture); }
-
 		static decimal FtDec(string s)
 		{
 			decimal d;
@@ -256,17 +254,17 @@ namespace Broker
 				switch (name)
 				{
 					case "EXECTYPE": return exec;
-					case "PRICE": return FtNum(o.Price);
-					case "STOPPRICE": return FtNum(o.StopPrice);
+					case "PRICE": return Num(o.Price);
+					case "STOPPRICE": return Num(o.StopPrice);
 					case "ORDERQTY": return o.Qty.ToString();
 					case "CUMQTY": return o.MatchQty.ToString();
 					case "LEAVESQTY": return o.Open.ToString();
 					case "STATUSCODE": return code;
 					case "ORDERSTATUS": return reason;
 					case "LASTSHARES": return fill.Qty.ToString();
-					case "LASTPX": return FtNum(fill.Price);
-					case "PRICE1": return FtNum(fill.Price1);
-					case "PRICE2": return FtNum(fill.Price2);
+					case "LASTPX": return Num(fill.Price);
+					case "PRICE1": return Num(fill.Price1);
+					case "PRICE2": return Num(fill.Price2);
 					case "EXECID":
 					case "EXECREFID": return fill.ExecId;
 					case "EXECTRANSTYPE": return "0";

@@ -78,7 +78,7 @@ namespace Broker
 						var lot = new ForeignLot
 						{
 							Fill = f, Key = FtLegKey(F, leg), Exchange = F["EXCHANGE"], Symbol = F["SYMBOL" + leg], Ym = F["MATURITYMONTHYEAR" + leg],
-							Cp = F["PUTORCALL" + leg], Strike = FtNum(FtDec(F["STRIKEPRICE" + leg])), Side = side,
+							Cp = F["PUTORCALL" + leg], Strike = Num(FtDec(F["STRIKEPRICE" + leg])), Side = side,
 							Price = FtSpread(f.Order) ? (leg == 1 ? f.Price1 : f.Price2) : f.Price, Qty = f.Qty
 						};
 						decimal mult = (decimal)FaContract(lot.Exchange, lot.Symbol, "multiplier");
@@ -116,12 +116,12 @@ namespace Broker
 			return lots.Select((l, i) =>
 			{
 				var F = l.Fill.Order.F;
-				string profit = FtNum(FaProfit(l));
-				string margin = FtNum((decimal)FaContract(l.Exchange, l.Symbol, "margin") * l.Qty);
-				string maint = FtNum((decimal)FaContract(l.Exchange, l.Symbol, "maintenance") * l.Qty);
+				string profit = Num(FaProfit(l));
+				string margin = Num((decimal)FaContract(l.Exchange, l.Symbol, "margin") * l.Qty);
+				string maint = Num((decimal)FaContract(l.Exchange, l.Symbol, "maintenance") * l.Qty);
 				var r = new List<string> { "", "", "", (i + 1).ToString(), F["BROKERID"], l.Fill.Order.Account, l.Exchange, (i + 1).ToString(),
 					l.Fill.Order.OrderNo, l.Fill.ExecId, "1", F["TRADEDATE"], l.Side, FaComType(l.Cp), l.Symbol, l.Ym, l.Strike, l.Cp, l.Qty.ToString(),
-					FtNum(l.Price), FtNum(FaLast(l)), profit, margin, maint, "N", (string)FaContract(l.Exchange, l.Symbol, "currency"), FtNum(l.Price) };
+					Num(l.Price), Num(FaLast(l)), profit, margin, maint, "N", (string)FaContract(l.Exchange, l.Symbol, "currency"), Num(l.Price) };
 				r.AddRange(new[] { "", "", "", "", "", "", "", "", "", "", "0", "0", "0", "0", "0", "0", "", "0" });
 				r.AddRange(new[] { F["BROKERID"], "N", "1", "0", "0", F["BROKERID"], F["TRADEDATE"], "", F["ORDERTYPE"], F["NETWORKID"], profit, "0", "0", "0", "0", "0", profit, "0", profit, "0" });
 				return r.ToArray();
@@ -149,13 +149,13 @@ namespace Broker
 				decimal avg = mine.Sum(l => l.Qty) > 0 ? mine.Sum(l => l.Price * l.Qty) / mine.Sum(l => l.Qty) : 0;
 				decimal last;
 				records.Add(new[] { "", "", "", (records.Count + 1).ToString(), F["BROKERID"], account.Trim(), F["EXCHANGE"], FaComType(cp), F["SYMBOL1"],
-					F["MATURITYMONTHYEAR1"], FtNum(FtDec(F["STRIKEPRICE1"])), cp, "0", "0", longQty.ToString(), shortQty.ToString(),
+					F["MATURITYMONTHYEAR1"], Num(FtDec(F["STRIKEPRICE1"])), cp, "0", "0", longQty.ToString(), shortQty.ToString(),
 					fills.Where(f => FtLegKey(f.Order.F, 1) == key && f.Side == "B").Sum(f => f.Qty).ToString(),
 					fills.Where(f => FtLegKey(f.Order.F, 1) == key && f.Side == "S").Sum(f => f.Qty).ToString(),
 					working.Where(o => FtLegKey(o.F, 1) == key && o.F["BuySell"] == "B").Sum(o => o.Open).ToString(),
 					working.Where(o => FtLegKey(o.F, 1) == key && o.F["BuySell"] == "S").Sum(o => o.Open).ToString(),
-					ftradeDate, (string)FaContract(F["EXCHANGE"], F["SYMBOL1"], "currency"), FtNum(avg),
-					FtNum(LastPrice.TryGetValue(key, out last) ? last : avg), FtNum(mine.Sum(l => FaProfit(l))), (longQty - shortQty).ToString(), "0" });
+					ftradeDate, (string)FaContract(F["EXCHANGE"], F["SYMBOL1"], "currency"), Num(avg),
+					Num(LastPrice.TryGetValue(key, out last) ? last : avg), Num(mine.Sum(l => FaProfit(l))), (longQty - shortQty).ToString(), "0" });
 			}
 			return records;
 		}
@@ -178,10 +178,10 @@ namespace Broker
 				decimal mamt = mine.Sum(l => (decimal)FaContract(l.Exchange, l.Symbol, "maintenance") * l.Qty);
 				decimal ordered = working.Where(o => (string)FaContract(o.F["EXCHANGE"], o.F["SYMBOL1"], "currency") == cur.Name).Sum(o => (decimal)FaContract(o.F["EXCHANGE"], o.F["SYMBOL1"], "margin") * o.Open);
 				decimal equity = balance + deposit + real + profit;
-				records.Add(new[] { "", "", "", (records.Count + 1).ToString(), cur.Name, FtNum(balance), "0", "0", "0", FtNum(deposit), FtNum(real), FtNum(profit),
-					"0", "0", "0", "0", FtNum(equity), FtNum(iamt), FtNum(mamt), FtNum(equity - iamt), FtNum(equity - iamt - ordered), "0", "0", "0",
-					DateTime.Now.ToString("HH:mm:ss"), "0", "0", FtNum(real), "0", "0", FtNum(balance + deposit + real), FtNum(balance + deposit + real), "0",
-					FtNum(iamt), mamt > 0 ? FtNum(Math.Round(equity / mamt * 100, 2)) : "0", iamt > 0 ? FtNum(Math.Round(equity / iamt * 100, 2)) : "0" });
+				records.Add(new[] { "", "", "", (records.Count + 1).ToString(), cur.Name, Num(balance), "0", "0", "0", Num(deposit), Num(real), Num(profit),
+					"0", "0", "0", "0", Num(equity), Num(iamt), Num(mamt), Num(equity - iamt), Num(equity - iamt - ordered), "0", "0", "0",
+					DateTime.Now.ToString("HH:mm:ss"), "0", "0", Num(real), "0", "0", Num(balance + deposit + real), Num(balance + deposit + real), "0",
+					Num(iamt), mamt > 0 ? Num(Math.Round(equity / mamt * 100, 2)) : "0", iamt > 0 ? Num(Math.Round(equity / iamt * 100, 2)) : "0" });
 			}
 			return records;
 		}

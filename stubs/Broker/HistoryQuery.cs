@@ -108,8 +108,6 @@ namespace Broker
 			return new List<Dictionary<string, string>> { new Dictionary<string, string> { ["STATUS"] = text } };
 		}
 
-		static string HqNum(decimal v) { return v.ToString("0.####", CultureInfo.InvariantCulture); }
-
 		/// <summary>The broker codes (FutureId + Company) of the account rows in data/users.json with this account.</summary>
 		IEnumerable<string> HqCompanies(string account)
 		{
@@ -349,8 +347,8 @@ namespace Broker
 					r["NowOrderQty" + side] = working.Where(o => o.Product == product && o.Side == side).Sum(o => o.Open).ToString();
 					r["NowMatchQty" + side] = matched.ToString();
 					r["NowOTQty" + side] = qty.ToString();
-					r["AvgCost" + side] = HqNum(avg);
-					r["PriceDiff" + side] = HqNum(diff);
+					r["AvgCost" + side] = Num(avg);
+					r["PriceDiff" + side] = Num(diff);
 					pl += diff * qty * size;
 				}
 				int closed;
@@ -358,10 +356,10 @@ namespace Broker
 				decimal realized;
 				book.Realized.TryGetValue(product, out realized);
 				r["TodayEnd"] = closed.ToString();
-				r["RealPrice"] = HqNum(real);
-				r["PricePL"] = HqNum(pl);
+				r["RealPrice"] = Num(real);
+				r["PricePL"] = Num(pl);
 				r["Currency"] = "NTT";
-				r["LiquidationPL"] = HqNum(realized);
+				r["LiquidationPL"] = Num(realized);
 				rows.Add(r);
 			}
 			return rows.Count == 0 ? HqError("查無部位資料") : rows;
@@ -386,7 +384,7 @@ namespace Broker
 				decimal real1 = HqLast(c.Leg1.Product, c.Leg1.Price), real2 = HqLast(c.Leg2.Product, c.Leg2.Price);
 				decimal diff = (c.Leg1.Side == "B" ? real1 - c.Leg1.Price : c.Leg1.Price - real1) + (c.Leg2.Side == "B" ? real2 - c.Leg2.Price : c.Leg2.Price - real2);
 				rows.Add(HqUnLiquidationRow(account, c.Leg1.Side, c.Leg1.Product, c.Leg1.Qty, c.Leg1.Price - c.Leg2.Price, real1 - real2,
-					HqContractSize(c.Leg1.Product), diff, c.Leg1.Kind == "1" ? "4" : "3", c.Leg2.Product, c.Leg2.Side, HqNum(c.Leg1.Price), HqNum(c.Leg2.Price), c.Name));
+					HqContractSize(c.Leg1.Product), diff, c.Leg1.Kind == "1" ? "4" : "3", c.Leg2.Product, c.Leg2.Side, Num(c.Leg1.Price), Num(c.Leg2.Price), c.Name));
 			}
 			return rows;
 		}
@@ -397,10 +395,10 @@ namespace Broker
 			return new Dictionary<string, string>
 			{
 				["investorAcno"] = account, ["BS"] = side, ["ProductId"] = product, ["TotalOTQTY"] = qty.ToString(),
-				["RefTotalPrice"] = HqNum(real * qty * size), ["RefTotalPL"] = HqNum(diff * qty * size), ["AvgMatchPrice"] = HqNum(avg),
-				["productKind"] = kind, ["currency"] = "NTT", ["realPrice"] = HqNum(real), ["cntsize"] = HqNum(size),
+				["RefTotalPrice"] = Num(real * qty * size), ["RefTotalPL"] = Num(diff * qty * size), ["AvgMatchPrice"] = Num(avg),
+				["productKind"] = kind, ["currency"] = "NTT", ["realPrice"] = Num(real), ["cntsize"] = Num(size),
 				["multiplecomno"] = multiComno, ["multipleBS"] = multiBS, ["multipleMatchPrice1"] = price1, ["multipleMatchPrice2"] = price2,
-				["PriceDiff"] = HqNum(diff), ["MultiName"] = name
+				["PriceDiff"] = Num(diff), ["MultiName"] = name
 			};
 		}
 
@@ -452,20 +450,20 @@ namespace Broker
 			decimal today = last + deposit + futurePL + premium - fee - tax;
 			decimal equity = today + futureOpenPL + bPremium - sPremium;
 			decimal excess = equity - initial - orderInitial - orderPremium;
-			Func<decimal, decimal, string> rate = (a, b) => b == 0 ? "0" : HqNum(Math.Round(a / b * 100, 2));
+			Func<decimal, decimal, string> rate = (a, b) => b == 0 ? "0" : Num(Math.Round(a / b * 100, 2));
 			return new List<Dictionary<string, string>>
 			{
 				new Dictionary<string, string>
 				{
-					["EXRATE"] = "1", ["LCTDAB"] = HqNum(last), ["LTDAB"] = HqNum(last), ["DWAMT"] = HqNum(deposit),
-					["OSPRTLOS"] = HqNum(futurePL), ["PRTLOS"] = HqNum(futureOpenPL), ["OPTOSPRTLOS"] = HqNum(optionPL), ["OPTPRTLOS"] = HqNum(optionOpenPL),
-					["TPREMIUM"] = HqNum(premium), ["ORIGNFEE"] = HqNum(fee), ["CTAXAMT"] = HqNum(tax), ["ORDPREMIUM"] = HqNum(orderPremium),
-					["CTDAB"] = HqNum(today), ["ORDIAMT"] = HqNum(orderInitial), ["IAMT"] = HqNum(initial), ["MAMT"] = HqNum(maintenance),
-					["ORDCEXCESS"] = HqNum(excess), ["BPREMIUM"] = HqNum(bPremium), ["SPREMIUM"] = HqNum(sPremium), ["QPTEQUITY"] = HqNum(equity),
+					["EXRATE"] = "1", ["LCTDAB"] = Num(last), ["LTDAB"] = Num(last), ["DWAMT"] = Num(deposit),
+					["OSPRTLOS"] = Num(futurePL), ["PRTLOS"] = Num(futureOpenPL), ["OPTOSPRTLOS"] = Num(optionPL), ["OPTPRTLOS"] = Num(optionOpenPL),
+					["TPREMIUM"] = Num(premium), ["ORIGNFEE"] = Num(fee), ["CTAXAMT"] = Num(tax), ["ORDPREMIUM"] = Num(orderPremium),
+					["CTDAB"] = Num(today), ["ORDIAMT"] = Num(orderInitial), ["IAMT"] = Num(initial), ["MAMT"] = Num(maintenance),
+					["ORDCEXCESS"] = Num(excess), ["BPREMIUM"] = Num(bPremium), ["SPREMIUM"] = Num(sPremium), ["QPTEQUITY"] = Num(equity),
 					["INIRATE"] = rate(equity, initial), ["MATRATE"] = rate(equity, maintenance),
 					["OPTRATE"] = rate(equity - bPremium + sPremium, initial + sPremium),
-					["TWDOPTEQUITY"] = HqNum(equity), ["TWDINIRATE"] = rate(equity, initial), ["TWDORDEXCESS"] = HqNum(excess),
-					["TMP1PRICE"] = HqNum(futureOpenPL + optionOpenPL), ["EXCERCISEPRICE"] = "0",
+					["TWDOPTEQUITY"] = Num(equity), ["TWDINIRATE"] = rate(equity, initial), ["TWDORDEXCESS"] = Num(excess),
+					["TMP1PRICE"] = Num(futureOpenPL + optionOpenPL), ["EXCERCISEPRICE"] = "0",
 					["SYSDATE"] = DateTime.Now.ToString("yyyyMMdd"), ["SYSTIME"] = DateTime.Now.ToString("HHmmss")
 				}
 			};
