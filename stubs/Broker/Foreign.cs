@@ -86,7 +86,7 @@ namespace Broker
 		public static string ForeignKey(string exchange, string symbol, string ym, string cp, decimal strike)
 		{
 			string key = exchange.Trim() + "." + symbol.Trim() + "." + ym.Trim();
-			return cp == "C" || cp == "P" ? key + "." + cp + "." + strike.ToString("0.########", CultureInfo.InvariantCulture) : key;
+			return cp == "C" || cp == "P" ? key + "." + cp + "." + Num(strike) : key;
 		}
 
 		/// <summary>Users whose FQuote is connected now.</summary>
