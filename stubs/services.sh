@@ -41,4 +41,5 @@ if ! { [ -n "$XPID" ] && kill -0 "$XPID" 2>/dev/null && [ -e /tmp/.X11-unix/X99 
   rm -f /tmp/.X11-unix/X99 /tmp/.X99-lock
   nohup Xvfb :99 -nolisten tcp >/tmp/backend-xvfb.log 2>&1 &
   for _ in $(seq 1 30); do [ -e /tmp/.X11-unix/X99 ] && break; sleep 1; done
+  [ -e /tmp/.X11-unix/X99 ] || { echo "Xvfb :99 did not start" >&2; exit 1; }
 fi
