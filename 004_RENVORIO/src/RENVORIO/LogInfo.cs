@@ -237,10 +237,14 @@ namespace RENVORIO
 
         private void CallBackAfterDirCopied(IAsyncResult result)
         {
+            // Each date's copy ends on its own thread; LogCompressPath and the FTP's current directory are shared.
+            lock (LogCompressPath)
+            {
             Compress(result.AsyncState.ToString());
             string uploadPath = string.Format("./{0}/{1}", this.getLoginID, result.AsyncState.ToString());
             FTP.GotoDirectory(uploadPath);
             FTP.UploadFileAsync(LogCompressPath[result.AsyncState.ToString()], true);
+            }
         }
 
         private void Compress(string date)
