@@ -16,7 +16,7 @@ namespace BackEnd.Tests
     {
         static void Price(string symbol, string ym, decimal price)
         {
-            BrokerFixture.Broker.SetLastPrice(BrokerHost.ForeignKey("CME", symbol, ym, "", 0), price);
+            DomesticQuoteTests.Control("fprice", new { exchange = "CME", symbol, ym, price });
         }
 
         static FTrade.OrderObject Order(string account, string symbol, FTrade.SideEnum bs, FTrade.OrderTypeEnum type, decimal price, int qty, string note)

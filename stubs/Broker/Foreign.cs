@@ -16,6 +16,9 @@
 // Quote: 1 connect (body: user id) -> 2 handshake; ForeignQuoteUsers lists the users connected.
 // A foreign contract's last price is BrokerHost.LastPrice under the key ForeignKey gives ("CME.ES.202612",
 // "CME.ES.202612.C.5000"); setting it (SetLastPrice) fills the working orders it reaches.
+// CONTROL (POST /control/fprice, JSON object): {"exchange":"CME", "symbol":"ES", "ym":"202612", "price":5000.25}
+//   for a futures contract, with "cp":"C"/"P" and "strike":5000 for an option: sets that last price.
+//   Answer: {"key": the key, "filled": fills it made}.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -76,6 +79,14 @@ namespace Broker
 			{
 				lock (ftradeSessions) foreach (var s in ftradeSessions) s.Client.Close();
 				lock (fquoteSessions) foreach (var s in fquoteSessions) s.Client.Close();
+			});
+			Control("fprice", args =>
+			{
+				string key = ForeignKey((string)args["exchange"], (string)args["symbol"], (string)args["ym"], (string)args["cp"] ?? "", args["strike"] != null ? (decimal)args["strike"] : 0);
+				int before;
+				lock (ForeignOrders) before = ForeignFills.Count;
+				SetLastPrice(key, (decimal)args["price"]);
+				lock (ForeignOrders) return new JObject { ["key"] = key, ["filled"] = ForeignFills.Count - before };
 			});
 			TradeLogicMethod("WS_getForeignWorkingReplyByAPI", call => SerialZip(FtOrderTable(FtArgs(call)[0], null, o => o.Open > 0)));
 			TradeLogicMethod("WS_getForeignOrderReplyByAPI", call => SerialZip(FtOrderTable(FtArgs(call)[0], FtArgs(call), o => true)));
