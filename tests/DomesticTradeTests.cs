@@ -78,6 +78,30 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void WorkingOrderTableKeepsTheOpenOrdersWhileEnabled()
+        {
+            using (var t = new Trader())
+            {
+                Func<string> table = () => string.Join(" ", t.Api.GetWorkingOrder().Select().Select(r => r["orderNo"] + ":" + r["NoMatchQty"]));
+                t.Api.EnableWorkingOrder();
+                string first = t.Reply(t.Order("B", "10000", "3", "wo1")[3].Trim(), "0000")[0];
+                string second = t.Reply(t.Order("B", "10000", "1", "wo2")[3].Trim(), "0000")[0];
+                Assert.True(BrokerFixture.WaitUntil(() => table() == first + ":3 " + second + ":1"), table());
+
+                Assert.Equal("True", t.Api.PFCCancelOrder(Account, second, "")[0]);
+                Assert.Equal("True", t.Api.PFCDeleteOrder(Account, first, "1", "")[0]);
+                t.Reply(second, "0002");
+                t.Reply(first, "0001");
+                Assert.True(BrokerFixture.WaitUntil(() => table() == first + ":2"), table());
+
+                t.Api.DisableWorkingOrder();
+                Assert.Equal("", table());
+                Assert.Equal("True", t.Api.PFCCancelOrder(Account, first, "")[0]);
+                t.Reply(first, "0002");
+            }
+        }
+
+        [Fact]
         public void MarketOrderFillsAtLastPriceWithItsNoteAndLimitOrderOnALaterTick()
         {
             using (var t = new Trader())
@@ -105,7 +129,15 @@ namespace BackEnd.Tests
             using (var t = new Trader())
             {
                 string seq = t.Api.PFCNewOrder(Account, "ZZZE6", "B", "100", "1", "R", "N", "N", "bad", "L")[3].Trim();
-                t.Reply(seq, "4002");
+                Assert.Equal("0", t.Reply(seq, "4002")[3]);
+
+                // The history says what the reply said: nothing of it is open.
+                var open = new List<string>();
+                t.Api.PFCQueryHOrderReply += (count, recordno, investorAcno, no, orderTime, BS, productId, matchQty, NoMatchQty, DelQty, orderStatus, Statuscode, netWorkId, orderPrice, orderQty, OpenOffSetFlag, OrderCondition, dtrade, mdate, productKind, sourcetype, note, tradedate, ORDERKIND) =>
+                    { if (productId == "ZZZE6") open.Add(NoMatchQty); };
+                t.Api.PFCDoOrderReplyData(Account, "0", "", "", "", "");
+                Assert.NotEmpty(open);
+                Assert.All(open, q => Assert.Equal("0", q));
             }
         }
 

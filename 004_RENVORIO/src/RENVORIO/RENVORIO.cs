@@ -1850,6 +1850,22 @@ namespace RENVORIO
         }
 
         /// <remarks/>
+        public DataTable GetWorkingOrder()
+        {
+            try
+            {
+                if (!blWorkingOrder) m_dtWorkingOrder.Clear();
+                return m_dtWorkingOrder;
+            }
+            catch (Exception ex)
+            {
+                _errorWriterLOG.WriteEntryData(ex.ToString());
+                m_dtWorkingOrder.Clear();
+                return m_dtWorkingOrder;
+            }
+        }
+
+        /// <remarks/>
         public void EnableUnLiquidationOrder()
         {
             try
@@ -1942,6 +1958,42 @@ namespace RENVORIO
                         newDataRow["TotalOTQTY"] = TotalOTQTY;
                         newDataRow["productKind"] = productKind;
                         m_dtUnLiquidation.Rows.Add(newDataRow);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                _errorWriterLOG.WriteEntryData(ex.ToString());
+            }
+        }
+
+        protected internal void PSGAPI_solnobexAPI_PFCQueryOrderReply(String investorAcno, String orderNo, String BS, String productId, String NoMatchQty, String productKind)
+        {
+            try
+            {
+                if (blWorkingOrder)
+                {
+                    DataRow[] dr = m_dtWorkingOrder.Select("orderNo = '" + orderNo.Replace("'", "''") + "'");
+                    if (Convert.ToDouble(NoMatchQty) <= 0)
+                    {
+                        foreach (DataRow r in dr) r.Delete();
+                    }
+                    else if (dr.Length > 0)
+                    {
+                        dr[0].BeginEdit();
+                        dr[0]["NoMatchQty"] = NoMatchQty;
+                        dr[0].EndEdit();
+                    }
+                    else
+                    {
+                        DataRow newDataRow = m_dtWorkingOrder.NewRow();
+                        newDataRow["orderNo"] = orderNo;
+                        newDataRow["investorAcno"] = investorAcno;
+                        newDataRow["productId"] = productId;
+                        newDataRow["BS"] = BS;
+                        newDataRow["NoMatchQty"] = NoMatchQty;
+                        newDataRow["productKind"] = productKind;
+                        m_dtWorkingOrder.Rows.Add(newDataRow);
                     }
                 }
             }

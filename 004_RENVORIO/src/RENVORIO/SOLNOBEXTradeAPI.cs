@@ -584,6 +584,7 @@ namespace RENVORIO
         void Trade_OnReply(DTrade.ReplyData replyData)
         {
             if (PFCQueryOrderReply != null) PFCQueryOrderReply(replyData.investorAcno, replyData.orderNo, replyData.orderTime, replyData.BS, replyData.productId, replyData.matchQty, replyData.NoMatchQty, replyData.DelQty, replyData.orderStatus, replyData.Statuscode, replyData.netWorkId, replyData.orderPrice, replyData.orderQty, replyData.OpenOffSetFlag, replyData.OrderCondition, replyData.dtrade, replyData.mdate, replyData.productKind, replyData.sourcetype, replyData.note, replyData.seq, replyData.tradedate, replyData.ORDERKIND);
+            PSGAPI_solnobexAPI_PFCQueryOrderReply(replyData.investorAcno, replyData.orderNo, replyData.BS, replyData.productId, replyData.NoMatchQty, replyData.productKind);
         }
         #endregion
         #region 帳務事件
