@@ -323,12 +323,12 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                             sfilter = "ProductId='" + productid.Replace("'", "''") + "' ";
                         }
 
-                        foreach (DataRow r in ds.Tables[0].Select(sfilter))
+                        DataRow[] rows = ds.Tables[0].Select(sfilter);
+                        foreach (DataRow r in rows)
                         {
-                            // The first argument is the total row count of the reply, not the
-                            // number of rows that passed the filter. The second argument is a
-                            // 1-based sequence number over the filtered rows.
-                            OnPositionData(ds.Tables[0].Rows.Count.ToString(), count.ToString(),r["investorAcno"].ToString(),
+                            // The first argument is the number of rows that passed the filter.
+                            // The second argument is a 1-based sequence number over them.
+                            OnPositionData(rows.Length.ToString(), count.ToString(),r["investorAcno"].ToString(),
                              r["ProductId"].ToString(), r["productKind"].ToString(),
                                     r["OTQtyB"].ToString(), r["OTQtyS"].ToString(),
                                     r["NowOrderQtyB"].ToString(), r["NowOrderQtyS"].ToString(),
@@ -460,7 +460,8 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                                 sfilter = "ProductId='" + escapedId + "' or multiplecomno='" + escapedId+"'";
                             }
 
-                            foreach (DataRow r in ds.Tables[0].Select(sfilter))
+                            DataRow[] rows = ds.Tables[0].Select(sfilter);
+                            foreach (DataRow r in rows)
                             {
                                 // Currency is overwritten with "NTT" to match the currency both
                                 // queries were made with.
@@ -488,10 +489,10 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                                 // 50 gives "1,800,050".
                                 r["RefTotalPrice"] = (realPrice * TotalOTQTY * cntsize).ToString("#,##0.####");
                                 
-                                // As with positions, the first argument is the unfiltered row
-                                // count and the second is the 1-based sequence number among
-                                // matches.
-                                OnUnLiquidationMainData(ds.Tables[0].Rows.Count.ToString(), count.ToString(), r["investorAcno"].ToString(), r["BS"].ToString(), r["ProductId"].ToString(),
+                                // As with positions, the first argument is the number of rows
+                                // that passed the filter and the second is the 1-based sequence
+                                // number among them.
+                                OnUnLiquidationMainData(rows.Length.ToString(), count.ToString(), r["investorAcno"].ToString(), r["BS"].ToString(), r["ProductId"].ToString(),
                                 r["TotalOTQTY"].ToString(), r["RefTotalPrice"].ToString(), r["RefTotalPL"].ToString(), r["AvgMatchPrice"].ToString(), 
                                 r["productKind"].ToString(), r["currency"].ToString(), r["realPrice"].ToString(), r["multiplecomno"].ToString(), r["multipleBS"].ToString(),
                                                 r["multipleMatchPrice1"].ToString(), r["multipleMatchPrice2"].ToString(), r["PriceDiff"].ToString(), r["MultiName"].ToString());
@@ -556,7 +557,8 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                             sfilter = "ProductId='" + escapedId + "' or multiplecomno='" + escapedId + "'";
                         }
 
-                        foreach (DataRow r in ds.Tables[0].Select(sfilter))
+                        DataRow[] rows = ds.Tables[0].Select(sfilter);
+                        foreach (DataRow r in rows)
                         {
                             r["currency"] = "NTT";
 
@@ -574,7 +576,7 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                             // × 3 × 200 gives "60,000".
                             r["RefTotalPrice"] = (realPrice * TotalOTQTY * cntsize).ToString("#,##0.####");
                                                     
-                            OnUnLiquidationMainData(ds.Tables[0].Rows.Count.ToString(), count.ToString(), 
+                            OnUnLiquidationMainData(rows.Length.ToString(), count.ToString(), 
                                 r["investorAcno"].ToString(), r["BS"].ToString(), r["ProductId"].ToString(),
                                 r["TotalOTQTY"].ToString(), r["RefTotalPrice"].ToString(), r["RefTotalPL"].ToString(), r["AvgMatchPrice"].ToString(), r["productKind"].ToString(), r["currency"].ToString(), r["realPrice"].ToString(), r["multiplecomno"].ToString(), r["multipleBS"].ToString(),
                                                 r["multipleMatchPrice1"].ToString(), r["multipleMatchPrice2"].ToString(), r["PriceDiff"].ToString(), r["MultiName"].ToString());
