@@ -67,7 +67,7 @@ namespace BackEnd.Tests
             var errors = new List<string>();
             api.PFCQueryPositionData += (count, recordno, acno, product, kind, otB, otS, orderB, orderS, matchB, matchS, end, nowB, nowS, real, avgB, avgS, diffB, diffS, pl, currency, liquidationPL) =>
             {
-                lock (positions) positions.Add(new[] { count, acno, product, nowB, nowS, avgB });
+                lock (positions) positions.Add(new[] { count, recordno, acno, product, nowB, nowS, avgB });
             };
             api.PFCQueryPositionError += (code, message) => { lock (errors) errors.Add("position " + code); };
             api.PFCQueryUnLiquidationMainData += (count, recordno, acno, bs, product, qty, refTotalPrice, refTotalPL, avg, kind, currency, real, multiComno, multiBS, price1, price2, diff, name) =>
@@ -78,19 +78,23 @@ namespace BackEnd.Tests
                 lock (margins) margins.Add(new[] { ltdab, dwamt, prtlos, fee, tax, ctdab, iamt, mamt, equity });
             };
 
-            // Nothing filled yet: both queries report an error.
+            // Nothing filled yet: each query answers its one "0"/"0" record with the product asked for, and no error.
             api.PFCGetPosition(account, "TXFE6");
-            api.PFCGetUnLiquidation(account, "");
-            Assert.True(BrokerFixture.WaitUntil(() => { lock (errors) return errors.Count == 2; }));
-            Assert.Equal(new[] { "position 002", "unliquidation 002" }, errors.OrderBy(e => e));
+            api.PFCGetUnLiquidation(account, "TXFE6");
+            Assert.True(BrokerFixture.WaitUntil(() => { lock (positions) return positions.Count == 1; }));
+            Assert.Equal(new[] { "0", "0", "", "TXFE6" }, positions[0].Take(4));
+            Assert.Equal(new[] { "0", "", "TXFE6" }, Assert.Single(unLiquidations).Take(3));
+            Assert.Empty(errors);
+            positions.Clear();
+            unLiquidations.Clear();
 
             Tick("TXFE6", 17500);
             decimal price = Fill(account, "TXFE6", "B", 2, "N");
 
             api.PFCGetPosition(account, "TXFE6");
             Assert.True(BrokerFixture.WaitUntil(() => { lock (positions) return positions.Count == 1; }));
-            Assert.Equal(new[] { "1", account, "TXFE6", "2", "0" }, positions[0].Take(5));
-            Assert.Equal(price, decimal.Parse(positions[0][5], CultureInfo.InvariantCulture));
+            Assert.Equal(new[] { "1", "1", account, "TXFE6", "2", "0" }, positions[0].Take(6));
+            Assert.Equal(price, decimal.Parse(positions[0][6], CultureInfo.InvariantCulture));
 
             api.PFCGetUnLiquidation(account, "TXFE6");
             var row = Assert.Single(unLiquidations);
@@ -107,6 +111,16 @@ namespace BackEnd.Tests
             Assert.Equal(Math.Round(price * 400 * 0.00002m, MidpointRounding.AwayFromZero), m[4]);
             Assert.Equal(1000000 + 50000 - 100 - m[4], m[5]);
             Assert.Equal(new decimal[] { 368000, 282000, m[5] + 4000 }, m.Skip(6));
+
+            // With a second product held, a filtered query counts only the records it hands out.
+            Tick("MXFE6", 17500);
+            Fill(account, "MXFE6", "S", 1, "N");
+            api.PFCGetPosition(account, "TXFE6");
+            Assert.True(BrokerFixture.WaitUntil(() => { lock (positions) return positions.Count == 2; }));
+            Assert.Equal(new[] { "1", "1", account, "TXFE6" }, positions[1].Take(4));
+            api.PFCGetUnLiquidation(account, "MXFE6");
+            Assert.Equal(new[] { "1", "S", "MXFE6", "1" }, unLiquidations[1].Take(4));
+            Assert.Empty(errors);
         }
 
         [Fact]
@@ -159,10 +173,11 @@ namespace BackEnd.Tests
                 Assert.Equal("1000000", margins[0]);
                 margins.Clear();
             }
-            // A currency the account has no balance in.
+            // A currency the account has no balance in: one record with every field empty, and no error.
             api.PFCGetMargin("9800093", "USD");
-            Assert.True(BrokerFixture.WaitUntil(() => { lock (errors) return errors.Count == 1; }));
-            Assert.Equal("002", errors[0]);
+            Assert.True(BrokerFixture.WaitUntil(() => { lock (margins) return margins.Count == 1; }));
+            Assert.Equal("", margins[0]);
+            Assert.Empty(errors);
         }
 
         [Fact]

@@ -3,11 +3,11 @@
 // domestic fills of the trade part (DomesticFills / DomesticOrders) give the open lots of each account; the balances
 // in data/accounts.json, with the fees, tax rates and per-contract margins there, give the margin figures.
 // Every answer is an XmlNode <NewDataSet xmlns=""><Table>..</Table></NewDataSet>; a refusal is a row with an "error"
-// column (the library returns that text for Combine/Net).
-//   WS_getReal_Margin             one row for the account and currency (error row for a currency it has no balance in)
-//   WS_getReal_Position           one row per product the account has fills or working orders in (error row when none)
+// column (the library returns that text for Combine/Net). Nothing to answer is a table without rows.
+//   WS_getReal_Margin             one row for the account and currency (none for a currency it has no balance in)
+//   WS_getReal_Position           one row per product the account has fills or working orders in
 //   WS_getReal_TotalUnLiquidation TYPE "1": lots opened on earlier trade dates, "2": today's; one row per product and
-//                                 side, one per combined position (error row when the account holds nothing at all)
+//                                 side, one per combined position
 //   WS_get_Combine                TYPE "1" combines held legs into one combined position, "2" splits one back
 //   WS_getMOB_Net                 offsets the account's opposite lots of each product against each other
 // Lots: a fill with the offset flag "0" (new) opens a lot; any other flag first closes opposite lots, oldest first.
@@ -362,13 +362,12 @@ namespace Broker
 				r["LiquidationPL"] = Num(realized);
 				rows.Add(r);
 			}
-			return rows.Count == 0 ? HqError("查無部位資料") : rows;
+			return rows;
 		}
 
 		List<Dictionary<string, string>> HqUnLiquidation(string account, string type, string currency, string comno)
 		{
 			var book = HqReplay(account);
-			if (!HqOpen(book).Any()) return HqError("查無未平倉資料");
 			var rows = new List<Dictionary<string, string>>();
 			if (currency != "NTT") return rows;
 			Func<HqLot, bool> wanted = l => (type == "1") == (string.CompareOrdinal(l.TradeDate, dtradeDate) < 0) && l.Product.StartsWith(comno);
@@ -405,7 +404,7 @@ namespace Broker
 		List<Dictionary<string, string>> HqMargin(string account, string currency)
 		{
 			JToken balance = hqData["accounts"][account] == null ? null : hqData["accounts"][account][currency];
-			if (balance == null) return HqError("查無" + currency + "保證金資料");
+			if (balance == null) return new List<Dictionary<string, string>>();
 			decimal last = (decimal)balance["balance"], deposit = (decimal)balance["deposit"];
 			decimal futurePL = 0, optionPL = 0, futureOpenPL = 0, optionOpenPL = 0, bPremium = 0, sPremium = 0, initial = 0, maintenance = 0,
 				orderInitial = 0, orderPremium = 0, fee = 0, tax = 0, premium = 0;
