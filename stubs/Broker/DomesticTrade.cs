@@ -37,7 +37,8 @@ namespace Broker
 		public string Seq;
 		public decimal Price;
 		public int Qty, MatchQty, DelQty;
-		public int Open { get { return Qty - MatchQty - DelQty; } }
+		/// <summary>What is left open; nothing for an order the server refused (it has no order number).</summary>
+		public int Open { get { return OrderNo == "" ? 0 : Qty - MatchQty - DelQty; } }
 	}
 
 	/// <summary>One fill of the domestic book.</summary>
