@@ -342,7 +342,7 @@ namespace Broker
 		void FillWorking(string product)
 		{
 			lock (DomesticOrders)
-				foreach (var order in DomesticOrders.Where(x => x.Product == product && x.OrderNo != "" && x.Open > 0).ToList())
+				foreach (var order in DomesticOrders.Where(x => x.Product == product && x.Open > 0).ToList())
 					DtTryFill(order, null);
 		}
 
@@ -440,7 +440,7 @@ namespace Broker
 		{
 			var ds = new DataSet();
 			lock (DomesticOrders)
-				ds.Tables.Add(DtOrderTable(DomesticOrders.Where(o => o.Account == account && o.OrderNo != "" && o.Open > 0)));
+				ds.Tables.Add(DtOrderTable(DomesticOrders.Where(o => o.Account == account && o.Open > 0)));
 			return ds;
 		}
 

@@ -322,7 +322,7 @@ namespace Broker
 			var book = HqReplay(account);
 			var rows = new List<Dictionary<string, string>>();
 			List<DomesticOrder> working;
-			lock (DomesticOrders) working = DomesticOrders.Where(o => o.Account == account && o.OrderNo != "" && o.Open > 0).ToList();
+			lock (DomesticOrders) working = DomesticOrders.Where(o => o.Account == account && o.Open > 0).ToList();
 			var products = book.Kinds.Keys.Union(working.Select(o => o.Product)).Distinct().OrderBy(p => p, StringComparer.Ordinal);
 			foreach (string product in products)
 			{
@@ -436,7 +436,7 @@ namespace Broker
 					maintenance += Math.Max(HqLotMargin(c.Leg1, true), HqLotMargin(c.Leg2, true)) * c.Leg1.Qty;
 				}
 				lock (DomesticOrders)
-					foreach (var o in DomesticOrders.Where(o => o.Account == account && o.OrderNo != "" && o.Open > 0))
+					foreach (var o in DomesticOrders.Where(o => o.Account == account && o.Open > 0))
 					{
 						string kind = DtKind(o);
 						if ((kind == "2" || kind == "3") && o.Side == "B") orderPremium += o.Price * o.Open * HqContractSize(o.Product);
