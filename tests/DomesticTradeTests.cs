@@ -142,6 +142,19 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void LowerCaseFlagsAreSentAsTheChecksReadThem()
+        {
+            using (var t = new Trader())
+            {
+                var flags = new List<string>();
+                t.Api.PFCQueryOrderReply += (investorAcno, orderNo, orderTime, BS, productId, matchQty, NoMatchQty, DelQty, orderStatus, Statuscode, netWorkId, orderPrice, orderQty, OpenOffSetFlag, OrderCondition, dtrade, mdate, productKind, sourcetype, note, seq, tradedate, ORDERKIND) =>
+                    { if (note == "lower") lock (flags) flags.Add(Statuscode + " " + OrderCondition + " " + OpenOffSetFlag + " " + dtrade); };
+                Assert.Equal("True", t.Api.PFCNewOrder(Account, Product, "b", "10000", "1", "f", "n", "n", "lower", "L")[0]);
+                Assert.True(BrokerFixture.WaitUntil(() => { lock (flags) return flags.Contains("0000 FOK 新倉 非當沖"); }), string.Join("|", flags));
+            }
+        }
+
+        [Fact]
         public void NewOrderInputChecksRefuseWithTheirCodes()
         {
             using (var t = new Trader())

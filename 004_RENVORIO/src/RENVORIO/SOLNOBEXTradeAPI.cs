@@ -114,13 +114,13 @@ namespace RENVORIO
             // still throws here.
             Order.PRICE = decimal.Parse(price);
             Order.ORDERQTY = int.Parse(ORDQTY);
-            if (effType == "R") Order.TIMEINFORCE = DTrade.TimeInForceEnum.ROD;
-            else if (effType == "I") Order.TIMEINFORCE = DTrade.TimeInForceEnum.IOC;
-            else if (effType == "F") Order.TIMEINFORCE = DTrade.TimeInForceEnum.FOK;
-            if (OpenOffSetFlag=="N") Order.OPENCLOSE = DTrade.OpenCloseEnum.Y;
-            else if (OpenOffSetFlag=="Y") Order.OPENCLOSE = DTrade.OpenCloseEnum.N;
+            if (effType.ToUpper() == "R") Order.TIMEINFORCE = DTrade.TimeInForceEnum.ROD;
+            else if (effType.ToUpper() == "I") Order.TIMEINFORCE = DTrade.TimeInForceEnum.IOC;
+            else if (effType.ToUpper() == "F") Order.TIMEINFORCE = DTrade.TimeInForceEnum.FOK;
+            if (OpenOffSetFlag.Trim().ToUpper()=="N") Order.OPENCLOSE = DTrade.OpenCloseEnum.Y;
+            else if (OpenOffSetFlag.Trim().ToUpper()=="Y") Order.OPENCLOSE = DTrade.OpenCloseEnum.N;
             else Order.OPENCLOSE = DTrade.OpenCloseEnum.AUTO;
-            if (DTRADE=="N") Order.DTRADE = DTrade.DayTradeEnum.N;
+            if (DTRADE.ToUpper()=="N") Order.DTRADE = DTrade.DayTradeEnum.N;
             else Order.DTRADE = DTrade.DayTradeEnum.Y;
             // "M" and "3" select the two market order types; every other value, including an empty
             // string, is sent as a limit order.
@@ -186,9 +186,9 @@ namespace RENVORIO
 			Replace.ReplaceType = DTrade.ReplaceTypeEnum.ChangePrice;
 			Replace.ACTNO=ACTNO;
 			Replace.ORDERNO=orderno;
-			if (OrderCondition == "R") Replace.TIMEINFORCE = DTrade.TimeInForceEnum.ROD;
-			else if (OrderCondition == "I") Replace.TIMEINFORCE = DTrade.TimeInForceEnum.IOC;
-            else if (OrderCondition == "F") Replace.TIMEINFORCE = DTrade.TimeInForceEnum.FOK;
+			if (OrderCondition.ToUpper() == "R") Replace.TIMEINFORCE = DTrade.TimeInForceEnum.ROD;
+			else if (OrderCondition.ToUpper() == "I") Replace.TIMEINFORCE = DTrade.TimeInForceEnum.IOC;
+            else if (OrderCondition.ToUpper() == "F") Replace.TIMEINFORCE = DTrade.TimeInForceEnum.FOK;
 
             if (ML == "M") Replace.ORDERTYPE = DTrade.OrderTypeEnum.Market;
             else if (ML == "3") Replace.ORDERTYPE = DTrade.OrderTypeEnum.MarketPrice;
@@ -409,7 +409,7 @@ namespace RENVORIO
             return new string[] { "true", "", "" };
         }
         /// <summary>
-        /// Only Y or N pass; PFCNewOrder then sends N as not day trade and anything else as day
+        /// Only Y or N (any case) pass; PFCNewOrder then sends N as not day trade and Y as day
         /// trade.
         /// </summary>
         private string[] checkDTRADE(string DTRADE )
