@@ -70,6 +70,15 @@ namespace BackEnd.Tests
                 Assert.Equal(4994m, fill.MATCHPRICE);
                 Assert.Equal(2, Wait(replies, r => r.ORDERNO == accepted.ORDERNO && r.STATUSCODE == "0004").LASTMATCHQTY);
 
+                // A calendar spread's live fill carries each leg's price.
+                Price("ES", "202609", 5020.25m);
+                var spread = Order("9800021", "ES", FTrade.SideEnum.Buy, FTrade.OrderTypeEnum.Market, 0, 1, "spread");
+                spread.SYMBOL2 = "ES"; spread.MATURITYMONTHYEAR2 = "202609"; spread.PUTORCALL2 = FTrade.CPEnum.Future;
+                spread.SIDE1 = FTrade.SideEnum.Buy; spread.SIDE2 = FTrade.SideEnum.Sell;
+                Assert.True(f.Order(spread).ISSEND);
+                var legs = Wait(matches, m => m.NOTE == "spread");
+                Assert.Equal(new[] { 4994m, 5020.25m }, new[] { legs.PRICE1, legs.PRICE2 });
+
                 var far = f.Order(Order("9800021", "ES", FTrade.SideEnum.Sell, FTrade.OrderTypeEnum.Limit, 6000, 1, "far"));
                 string farNo = Wait(replies, r => r.SEQ == far.SEQ && r.STATUSCODE == "0000").ORDERNO;
                 Assert.True(f.ReplaceOrder(new FTrade.ReplaceObject { ReplaceType = FTrade.ReplaceTypeEnum.Cancel, ACTNO = "9800021", ORDERNO = farNo }).ISSEND);

@@ -954,6 +954,7 @@ namespace RENVORIO
                     m.STRIKEPRICE2 = e.ReplyObject.ReplyMatchDr["STRIKEPRICE2"].ToString();
                     m.SIDE2 = e.ReplyObject.ReplyMatchDr["SIDE2"].ToString();
                     m.PRICE1 = decimal.Parse(e.ReplyObject.ReplyMatchDr["PRICE1"].ToString());
+                    m.PRICE2 = decimal.Parse(e.ReplyObject.ReplyMatchDr["PRICE2"].ToString());
                     m.EXECID = e.ReplyObject.ReplyMatchDr["EXECID"].ToString();
                     m.ORDEXECID = e.ReplyObject.ReplyMatchDr["ORDEXECID"].ToString();
                     m.NETWORKID = e.ReplyObject.ReplyMatchDr["NETWORKID"].ToString();
