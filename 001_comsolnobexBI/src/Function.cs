@@ -148,7 +148,7 @@ namespace com.solnobex.BI
             }
             else
             {
-                return System.Text.Encoding.ASCII.GetBytes(OrderPriceSplit[0].PadLeft(h, '0') + "0".PadRight(t, '0'));
+                return System.Text.Encoding.ASCII.GetBytes(OrderPriceSplit[0].PadLeft(h, '0') + "".PadRight(t, '0'));
             }
         }
 
@@ -171,8 +171,8 @@ namespace com.solnobex.BI
             }
             else
             {
-                // With no fraction a single "0" is padded to t, so t=0 still appends one digit.
-                return OrderPriceSplit[0].PadLeft(h, '0') + "0".PadRight(t, '0');
+                // With no fraction t zeros are appended, so t=0 appends none.
+                return OrderPriceSplit[0].PadLeft(h, '0') + "".PadRight(t, '0');
             }
         }
 
@@ -271,9 +271,9 @@ namespace com.solnobex.BI
                     if (t > 0)
                     {
                         PS = Sign == "" ? BitConverter.ToUInt64(Price, 0).ToString() : BitConverter.ToInt64(Price, 0).ToString();
-                        // Pads to h+t digits before inserting the point, so with t=2 a raw 5
-                        // becomes "0005" and then "00.05".
-                        PS = PS.PadLeft(hLen, '0');
+                        // Pads to h+t digits (after a minus sign) before inserting the point,
+                        // so with t=2 a raw 5 becomes "0005" and then "00.05", and -5 "-00.05".
+                        PS = PS.StartsWith("-") ? "-" + PS.Substring(1).PadLeft(hLen, '0') : PS.PadLeft(hLen, '0');
                         PS = PS.Substring(0, PS.Length - t) + "." + PS.Substring(PS.Length - t, t);
                     }
                     else
@@ -286,7 +286,7 @@ namespace com.solnobex.BI
                     if (t > 0)
                     {
                         PS = Sign == "" ? BitConverter.ToUInt32(Price, 0).ToString() : BitConverter.ToInt32(Price, 0).ToString();
-                        PS = PS.PadLeft(hLen, '0');
+                        PS = PS.StartsWith("-") ? "-" + PS.Substring(1).PadLeft(hLen, '0') : PS.PadLeft(hLen, '0');
                         PS = PS.Substring(0, PS.Length - t) + "." + PS.Substring(PS.Length - t, t);
                     }
                     else
@@ -299,7 +299,7 @@ namespace com.solnobex.BI
                     if (t > 0)
                     {
                         PS = Sign == "" ? BitConverter.ToUInt16(Price, 0).ToString() : BitConverter.ToInt16(Price, 0).ToString();
-                        PS = PS.PadLeft(hLen, '0');
+                        PS = PS.StartsWith("-") ? "-" + PS.Substring(1).PadLeft(hLen, '0') : PS.PadLeft(hLen, '0');
                         PS = PS.Substring(0, PS.Length - t) + "." + PS.Substring(PS.Length - t, t);
                     }
                     else
@@ -307,9 +307,10 @@ namespace com.solnobex.BI
                         PS = Sign == "" ? BitConverter.ToUInt16(Price, 0).ToString() : BitConverter.ToInt16(Price, 0).ToString();
                     }
                 }
-                // Leading zeros are stripped, so 0.05 comes back as ".05", and zero with t=0 comes
-                // back as an empty string.
-                return PS.TrimStart('0');
+                // Leading zeros are stripped (after a minus sign), so 0.05 comes back as ".05",
+                // -0.05 as "-.05", and zero with t=0 as "0".
+                PS = PS.StartsWith("-") ? "-" + PS.Substring(1).TrimStart('0') : PS.TrimStart('0');
+                return PS == "" ? "0" : PS;
             }
             catch (Exception exp)
             {
@@ -325,7 +326,8 @@ namespace com.solnobex.BI
         /// <returns>字串</returns>
         public static string Int2String(long intValue)
         {
-            string strValue = string.Empty;
+            if (intValue < 0) return "-" + Int2String(-intValue);
+            string strValue = intValue == 0 ? "0" : string.Empty;
             string str62keys = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             while (intValue != 0)
             {

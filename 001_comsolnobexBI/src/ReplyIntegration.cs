@@ -976,7 +976,7 @@ namespace com.solnobex.BI
                             result.ReplyDr = drfind;
                             if (so_OldSeq.Trim() != "")
                             {
-                                _SeqData[so_OldSeq] = drfind;
+                                _SeqData[so_OldSeq.Trim()] = drfind;
                             }
 
                             if (NETWORKID.Trim().Length > 0) _NetWorkidData[strTRADEDATE + NETWORKID] = drfind;
@@ -1280,7 +1280,7 @@ namespace com.solnobex.BI
                                     ORDERTYPE != "M")
                                 {
                                     _DelTmp[TRADEDATE + NETWORKID] = result.ReplyDr;
-                                    _SeqData.Remove(seq);
+                                    _SeqData.Remove(seq.Trim());
                                     _NetWorkidData.Remove(TRADEDATE + NETWORKID);
                                     // The event still carries the copy made above, which is not
                                     // tied to the table.
@@ -1494,7 +1494,7 @@ namespace com.solnobex.BI
                         if ((int)dr[0]["NOMATCHQTY"] == 0 && dr[0]["RAWSTATUS"].ToString().Contains("2"))
                         {
                             _DelTmp[TRADEDATE + NETWORKID] = result.ReplyDr;
-                            _SeqData.Remove(seq);
+                            _SeqData.Remove(seq.Trim());
                             _NetWorkidData.Remove(TRADEDATE + NETWORKID);
                             _OrderReply.Rows.Remove(dr[0]);
                         }
@@ -1719,7 +1719,7 @@ namespace com.solnobex.BI
                         if ((int)dr[0]["NOMATCHQTY"] == 0 && dr[0]["RAWSTATUS"].ToString().Contains("2"))
                         {
                             _DelTmp[TRADEDATE + NETWORKID] = result.ReplyDr;
-                            _SeqData.Remove(seq);
+                            _SeqData.Remove(seq.Trim());
                             _NetWorkidData.Remove(TRADEDATE + NETWORKID);
                             _OrderReply.Rows.Remove(dr[0]);
                         }
@@ -2000,7 +2000,7 @@ namespace com.solnobex.BI
                         if ((int)dr[0]["NOMATCHQTY"] == 0 && dr[0]["RAWSTATUS"].ToString().Contains("2"))
                         {
                             _DelTmp[TRADEDATE + NETWORKID] = result.ReplyDr;
-                            _SeqData.Remove(seq);
+                            _SeqData.Remove(seq.Trim());
                             _NetWorkidData.Remove(TRADEDATE + NETWORKID);
                             _OrderReply.Rows.Remove(dr[0]);
                         }
