@@ -64,7 +64,7 @@ namespace zendavex.trade
         {
             BitArray bits = new BitArray(buffer);
 
-            if (bits.Count > 8)
+            if (bits.Count > HEADER_LENGTH * 8)
                 return BitArrayToByteArray(BitArrayToShiftLeft(bits));
             else
                 return buffer;
@@ -75,7 +75,7 @@ namespace zendavex.trade
         {
             BitArray bits = new BitArray(buffer);
 
-            if (bits.Count > 8)
+            if (bits.Count > HEADER_LENGTH * 8)
                 return BitArrayToByteArray(BitArrayToShiftRight(bits));
             else
                 return buffer;
@@ -137,24 +137,32 @@ namespace zendavex.trade
             {
                 int datasize = Marshal.SizeOf((object)obj);
                 IntPtr buff = Marshal.AllocHGlobal(datasize);
+                try
+                {
+                    Marshal.Copy(bytearray, 0, buff, datasize);
 
-                Marshal.Copy(bytearray, 0, buff, datasize);
-
-                obj = (T)Marshal.PtrToStructure(buff, typeof(T));
-
-                Marshal.FreeHGlobal(buff);
+                    obj = (T)Marshal.PtrToStructure(buff, typeof(T));
+                }
+                finally
+                {
+                    Marshal.FreeHGlobal(buff);
+                }
             }
 
             public static void ByteArrayToStructure(Byte[] bytearray, Int32 index, ref T obj)
             {
                 int datasize = Marshal.SizeOf((object)obj);
                 IntPtr buff = Marshal.AllocHGlobal(datasize);
+                try
+                {
+                    Marshal.Copy(bytearray, index, buff, datasize);
 
-                Marshal.Copy(bytearray, index, buff, datasize);
-
-                obj = (T)Marshal.PtrToStructure(buff, typeof(T));
-
-                Marshal.FreeHGlobal(buff);
+                    obj = (T)Marshal.PtrToStructure(buff, typeof(T));
+                }
+                finally
+                {
+                    Marshal.FreeHGlobal(buff);
+                }
             }
         }
 
