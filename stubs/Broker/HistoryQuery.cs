@@ -458,7 +458,7 @@ namespace Broker
 					["OSPRTLOS"] = Num(futurePL), ["PRTLOS"] = Num(futureOpenPL), ["OPTOSPRTLOS"] = Num(optionPL), ["OPTPRTLOS"] = Num(optionOpenPL),
 					["TPREMIUM"] = Num(premium), ["ORIGNFEE"] = Num(fee), ["CTAXAMT"] = Num(tax), ["ORDPREMIUM"] = Num(orderPremium),
 					["CTDAB"] = Num(today), ["ORDIAMT"] = Num(orderInitial), ["IAMT"] = Num(initial), ["MAMT"] = Num(maintenance),
-					["ORDCEXCESS"] = Num(excess), ["BPREMIUM"] = Num(bPremium), ["SPREMIUM"] = Num(sPremium), ["QPTEQUITY"] = Num(equity),
+					["ORDCEXCESS"] = Num(excess), ["BPREMIUM"] = Num(bPremium), ["SPREMIUM"] = Num(sPremium), ["OPTEQUITY"] = Num(equity),
 					["INIRATE"] = rate(equity, initial), ["MATRATE"] = rate(equity, maintenance),
 					["OPTRATE"] = rate(equity - bPremium + sPremium, initial + sPremium),
 					["TWDOPTEQUITY"] = Num(equity), ["TWDINIRATE"] = rate(equity, initial), ["TWDORDEXCESS"] = Num(excess),

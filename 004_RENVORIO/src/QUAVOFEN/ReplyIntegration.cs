@@ -2174,7 +2174,7 @@ namespace QUAVOFEN
 
                             if (seq.Trim() != "")
                             {
-                                _SeqData[seq] = dr1;
+                                _SeqData[seq.Trim()] = dr1;
                             }
                             if (OrgNetWorkID.Trim().Length > 0)
                                 _NetWorkidData[_Tradedate + OrgNetWorkID] = dr1;
@@ -2577,7 +2577,7 @@ namespace QUAVOFEN
                                     break;
                                 //狀態代碼 2:減量成功
                                 case "4":
-                                    dr1["OrderStatus"] = ORDERINGCANCEL; dr1["Statuscode"] = ORDEREDCHANGE_CODE;
+                                    dr1["OrderStatus"] = ORDERINGCANCEL; dr1["Statuscode"] = ORDEREDCANCEL_CODE;
                                     break;
                                 //狀態代碼 6:改價成功
                                 case "m":
@@ -2730,7 +2730,7 @@ namespace QUAVOFEN
                         if ((int)dr[0]["NoMatchQty"] == 0 && dr[0]["RawStatus"].ToString().Contains("2"))
                         {
                             _DelTmp[_Tradedate + OrgNetWorkID] = ro.ReplyDr;
-                            _SeqData.Remove(seq);
+                            _SeqData.Remove(seq.Trim());
                             _NetWorkidData.Remove(_Tradedate + OrgNetWorkID);
                             _OrderReply.Rows.Remove(dr[0]);
                         }

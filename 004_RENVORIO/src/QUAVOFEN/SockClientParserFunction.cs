@@ -675,66 +675,114 @@ namespace QUAVOFEN
         {
             int rawsize = Marshal.SizeOf(obj);
             IntPtr buffer = Marshal.AllocHGlobal(rawsize);
-            Marshal.Copy(bytearray, 0, buffer, rawsize);
-            obj = (BRANEREXOrder)Marshal.PtrToStructure(buffer, typeof(BRANEREXOrder));
-            Marshal.FreeHGlobal(buffer);
+            try
+            {
+                Marshal.Copy(bytearray, 0, buffer, rawsize);
+                obj = (BRANEREXOrder)Marshal.PtrToStructure(buffer, typeof(BRANEREXOrder));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
         public static void ByteArrayToBRANEREXMatchReplyStructure(byte[] bytearray, ref BRANEREXMatchReply obj)
         {
             int rawsize = Marshal.SizeOf(obj);
             IntPtr buffer = Marshal.AllocHGlobal(rawsize);
-            Marshal.Copy(bytearray, 0, buffer, rawsize);
-            obj = (BRANEREXMatchReply)Marshal.PtrToStructure(buffer, typeof(BRANEREXMatchReply));
-            Marshal.FreeHGlobal(buffer);
+            try
+            {
+                Marshal.Copy(bytearray, 0, buffer, rawsize);
+                obj = (BRANEREXMatchReply)Marshal.PtrToStructure(buffer, typeof(BRANEREXMatchReply));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
         public static void ByteArrayToBRANEREXMutiMatchReplyStructure(byte[] bytearray, ref BRANEREXMutiMatchReply obj)
         {
             int rawsize = Marshal.SizeOf(obj);
             IntPtr buffer = Marshal.AllocHGlobal(rawsize);
-            Marshal.Copy(bytearray, 0, buffer, rawsize);
-            obj = (BRANEREXMutiMatchReply)Marshal.PtrToStructure(buffer, typeof(BRANEREXMutiMatchReply));
-            Marshal.FreeHGlobal(buffer);
+            try
+            {
+                Marshal.Copy(bytearray, 0, buffer, rawsize);
+                obj = (BRANEREXMutiMatchReply)Marshal.PtrToStructure(buffer, typeof(BRANEREXMutiMatchReply));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
 
         public static void ByteArrayToBRANEREXReplyStructure(byte[] bytearray, ref BRANEREXReply obj)
         {
             int rawsize = Marshal.SizeOf(obj);
             IntPtr buffer = Marshal.AllocHGlobal(rawsize);
-            Marshal.Copy(bytearray, 0, buffer, rawsize);
-            obj = (BRANEREXReply)Marshal.PtrToStructure(buffer, typeof(BRANEREXReply));
-            Marshal.FreeHGlobal(buffer);
+            try
+            {
+                Marshal.Copy(bytearray, 0, buffer, rawsize);
+                obj = (BRANEREXReply)Marshal.PtrToStructure(buffer, typeof(BRANEREXReply));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
         public static void ByteArrayToBRANEREXErrorReplyStructure(byte[] bytearray, ref BRANEREXErrorReply obj)
         {
             int rawsize = Marshal.SizeOf(obj);
             IntPtr buffer = Marshal.AllocHGlobal(rawsize);
-            Marshal.Copy(bytearray, 0, buffer, rawsize);
-            obj = (BRANEREXErrorReply)Marshal.PtrToStructure(buffer, typeof(BRANEREXErrorReply));
-            Marshal.FreeHGlobal(buffer);
+            try
+            {
+                Marshal.Copy(bytearray, 0, buffer, rawsize);
+                obj = (BRANEREXErrorReply)Marshal.PtrToStructure(buffer, typeof(BRANEREXErrorReply));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
         public static void ByteArrayToBRANEREXReplyDeleteStructure(byte[] bytearray, ref BRANEREXReplyDelete obj)
         {
             int rawsize = Marshal.SizeOf(obj);
             IntPtr buffer = Marshal.AllocHGlobal(rawsize);
-            Marshal.Copy(bytearray, 0, buffer, rawsize);
-            obj = (BRANEREXReplyDelete)Marshal.PtrToStructure(buffer, typeof(BRANEREXReplyDelete));
-            Marshal.FreeHGlobal(buffer);
+            try
+            {
+                Marshal.Copy(bytearray, 0, buffer, rawsize);
+                obj = (BRANEREXReplyDelete)Marshal.PtrToStructure(buffer, typeof(BRANEREXReplyDelete));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
         public static void ByteArrayToDDSCPSGOrderStructure(byte[] bytearray, ref DDSCPSGOrder obj)
         {
             int rawsize = Marshal.SizeOf(obj);
             IntPtr buffer = Marshal.AllocHGlobal(rawsize);
-            Marshal.Copy(bytearray, 0, buffer, rawsize);
-            obj = (DDSCPSGOrder)Marshal.PtrToStructure(buffer, typeof(DDSCPSGOrder));
-            Marshal.FreeHGlobal(buffer);
+            try
+            {
+                Marshal.Copy(bytearray, 0, buffer, rawsize);
+                obj = (DDSCPSGOrder)Marshal.PtrToStructure(buffer, typeof(DDSCPSGOrder));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
         public static void ByteArrayToDDSCCAOrderStructure(byte[] bytearray, ref DDSCCAOrder obj)
         {
             int rawsize = Marshal.SizeOf(obj);
             IntPtr buffer = Marshal.AllocHGlobal(rawsize);
-            Marshal.Copy(bytearray, 0, buffer, rawsize);
-            obj = (DDSCCAOrder)Marshal.PtrToStructure(buffer, typeof(DDSCCAOrder));
-            Marshal.FreeHGlobal(buffer);
+            try
+            {
+                Marshal.Copy(bytearray, 0, buffer, rawsize);
+                obj = (DDSCCAOrder)Marshal.PtrToStructure(buffer, typeof(DDSCCAOrder));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
 
         public static string getSOLNOBEXRawDataUserId(byte[] buffer)
@@ -836,7 +884,7 @@ namespace QUAVOFEN
             bool Head = bits[startIndex * 8];
             
             //移動指定開始位置到最後
-            for (int i = 1 + (startIndex * 8); i < bits.Count - 8; i++)
+            for (int i = 1 + (startIndex * 8); i <= bits.Count - 8; i++)
             {
                 bits[i - 1] = bits[i];
             }

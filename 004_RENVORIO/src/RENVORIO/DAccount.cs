@@ -224,7 +224,7 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                       r["ORIGNFEE"].ToString(), r["CTAXAMT"].ToString(), r["ORDPREMIUM"].ToString(),
                       r["CTDAB"].ToString(), r["ORDIAMT"].ToString(), r["IAMT"].ToString(), r["MAMT"].ToString(),
                       r["ORDCEXCESS"].ToString(), r["BPREMIUM"].ToString(), r["SPREMIUM"].ToString(),
-                      r["QPTEQUITY"].ToString(), r["INIRATE"].ToString(), r["MATRATE"].ToString(),
+                      r["OPTEQUITY"].ToString(), r["INIRATE"].ToString(), r["MATRATE"].ToString(),
                       r["OPTRATE"].ToString(), r["TWDOPTEQUITY"].ToString(), r["TWDINIRATE"].ToString(),
                         r["TWDORDEXCESS"].ToString(), r["TMP1PRICE"].ToString(), r["EXCERCISEPRICE"].ToString(), r["SYSDATE"].ToString(), r["SYSTIME"].ToString());
                     }

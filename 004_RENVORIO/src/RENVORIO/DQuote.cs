@@ -207,15 +207,15 @@ namespace RENVORIO
             {
                 item = item ?? "";
                 SQuotaAPI.MarketParser.ProductKind kind = (SQuotaAPI.MarketParser.ProductKind)int.Parse(Function.getProductKind(item));
-                _SQuotaAPI.unRegItem(SQuotaAPI.MarketParser.RegitemKind.TICK_TRADE_AFTER, kind, item);
-                _SQuotaAPI.unRegItem(SQuotaAPI.MarketParser.RegitemKind.TICK_TRADE_BEFORE, kind, item);
-                _SQuotaAPI.unRegItem(SQuotaAPI.MarketParser.RegitemKind.TICK_BID_OFFER_AFTER, kind, item);
-                _SQuotaAPI.unRegItem(SQuotaAPI.MarketParser.RegitemKind.TICK_BID_OFFER_BEFORE, kind, item);
+                _SQuotaAPI.QueryItem(item, SQuotaAPI.MarketParser.RegitemKind.TICK_TRADE_AFTER, kind, item);
+                _SQuotaAPI.QueryItem(item, SQuotaAPI.MarketParser.RegitemKind.TICK_TRADE_BEFORE, kind, item);
+                _SQuotaAPI.QueryItem(item, SQuotaAPI.MarketParser.RegitemKind.TICK_BID_OFFER_AFTER, kind, item);
+                _SQuotaAPI.QueryItem(item, SQuotaAPI.MarketParser.RegitemKind.TICK_BID_OFFER_BEFORE, kind, item);
 
             }
             catch (Exception exp)
             {
-                OnError("PFCunRegItem():" + exp.Message + "/" + exp.Source + "/" + exp.StackTrace);
+                OnError("QueryItem():" + exp.Message + "/" + exp.Source + "/" + exp.StackTrace);
             }
         }
 
@@ -351,6 +351,7 @@ namespace RENVORIO
         /// </summary>
         /// <param name="ProductId"></param>
         /// <returns></returns>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public TickDataTrade GetLastDataTrade(string ProductId)
         {
             // Every failure path returns an empty TickDataTrade with all fields null, never null
@@ -361,13 +362,14 @@ namespace RENVORIO
             {
                 SQuotaAPI.MarketParser.ProductKind kind = (SQuotaAPI.MarketParser.ProductKind)int.Parse(Function.getProductKind(ProductId));
                 // The reply arrives on the API callback thread in _SQuotaAPI_FQueryData, which
-                // fills lstReturn and sets this event. The list is cleared and the event is
-                // replaced before the query is sent, so an earlier reply cannot satisfy this wait.
+                // fills lstReturn and sets this event. The list is cleared, the event is replaced
+                // and a new seq is taken before the query is sent, so an earlier reply cannot
+                // satisfy this wait: _SQuotaAPI_FQueryData keeps only replies with that seq and
+                // tells them apart by Format. Queries run one at a time (Synchronized).
                 lstReturn.Clear();
                 mnuWaitQueryFQuote = new ManualResetEvent(false);
-                // "1234" is passed as the sequence argument. _SQuotaAPI_FQueryData ignores Seq and
-                // tells replies apart only by Format.
-                _SQuotaAPI.QueryItem("1234", SQuotaAPI.MarketParser.RegitemKind.TICK_TRADE_AFTER, kind, ProductId);
+                querySeq = (++querySeqNo).ToString();
+                _SQuotaAPI.QueryItem(querySeq, SQuotaAPI.MarketParser.RegitemKind.TICK_TRADE_AFTER, kind, ProductId);
                 // Waits at most 5 × 1000 = 5000 ms. An empty reply also sets the event, and then
                 // the loop finds nothing and the empty object is returned.
                 if (mnuWaitQueryFQuote.WaitOne(5 * 1000))
@@ -401,6 +403,7 @@ namespace RENVORIO
         /// </summary>
         /// <param name="ProductId"></param>
         /// <returns></returns>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public TickDataBidOffer GetLastDataBidOffer(string ProductId)
         {
             if (!enabled) return new TickDataBidOffer();
@@ -410,7 +413,8 @@ namespace RENVORIO
                 SQuotaAPI.MarketParser.ProductKind kind = (SQuotaAPI.MarketParser.ProductKind)int.Parse(Function.getProductKind(ProductId));
                 lstReturn.Clear();
                 mnuWaitQueryFQuote = new ManualResetEvent(false);
-                _SQuotaAPI.QueryItem("1234", SQuotaAPI.MarketParser.RegitemKind.TICK_BID_OFFER_AFTER, kind, ProductId);
+                querySeq = (++querySeqNo).ToString();
+                _SQuotaAPI.QueryItem(querySeq, SQuotaAPI.MarketParser.RegitemKind.TICK_BID_OFFER_AFTER, kind, ProductId);
                 if (mnuWaitQueryFQuote.WaitOne(5 * 1000))
                 {
                     foreach (Object objdata in lstReturn)
@@ -467,13 +471,13 @@ namespace RENVORIO
             if (!enabled) return;
 
             Function.LogAction(logProvider, "QuoteLOG", System.Reflection.MethodInfo.GetCurrentMethod(), null, "");
-            // The logs are closed before EnabledClient(false), so the disconnect and its
-            // OnDisconnected handlers run with the log already disposed.
+            // The client is closed before the logs, so the disconnect and its OnDisconnected
+            // handlers still log.
+            EnabledClient(false);
             logProvider.CloseLog("QuoteLOG");
             if (RENVORIO._LogMatchData) logProvider.CloseLog("I020Log");
             logProvider.Dispose();
             _regItems.Clear();
-            EnabledClient(false);
             // The server list is cleared, so it has to be filled again before the next Start.
             IPList.Clear();
             enabled = false;
@@ -646,6 +650,11 @@ string showTime);
         /// Holds the parsed replies of the most recent snapshot query.
         /// </summary>
         List<object> lstReturn = new List<object>();
+        /// <summary>
+        /// The seq of the snapshot query now waiting, and the count the next seq is taken from.
+        /// </summary>
+        string querySeq = "";
+        int querySeqNo = 0;
 
         /// <summary>
         /// true creates a fresh API client and starts connecting, but does nothing while ServerIP
@@ -726,20 +735,20 @@ string showTime);
         /// <summary>
         /// OnError is raised at most once per RENVORIO.intervalSeconds, and only if a connect has
         /// happened since the last report. For example, with intervalSeconds = 60 and a first drop
-        /// at 36000 s, repeated drops before 36060 s are only logged. Time is measured as seconds
-        /// since midnight.
+        /// at 36000 s, repeated drops before 36060 s are only logged. Time is measured in seconds
+        /// from DateTime.Now.Ticks, so it keeps counting across midnight.
         /// </summary>
         private void _SQuotaAPI_Disconnected(string kind)
         {
             // The first disconnect only starts the clock; it never reports an error.
             if (lastDisconnectSeconds == 0)
             {
-                lastDisconnectSeconds = DateTime.Now.TimeOfDay.TotalSeconds;
+                lastDisconnectSeconds = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
             }
-            if (DateTime.Now.TimeOfDay.TotalSeconds - lastDisconnectSeconds > RENVORIO.intervalSeconds && !lastDisConnectStatus)
+            if (DateTime.Now.Ticks / TimeSpan.TicksPerSecond - lastDisconnectSeconds > RENVORIO.intervalSeconds && !lastDisConnectStatus)
             {
                 OnError("內期報價連線已關閉" + ServerIP + ":" + Port);
-                lastDisconnectSeconds = DateTime.Now.TimeOfDay.TotalSeconds;
+                lastDisconnectSeconds = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                 lastDisConnectStatus = true;
             }
 
@@ -781,6 +790,8 @@ string showTime);
             //用string 取代
             try
             {
+                // A reply to another query (a late one to a query that timed out) is dropped.
+                if (Seq != querySeq) return;
                 // Data is '@'-separated with the symbol first. An empty Data still releases the
                 // waiting query, which then returns an empty result.
                 if (Data != "")

@@ -1201,13 +1201,13 @@ namespace RENVORIO
             {
                 if (lastDisconnectSeconds == 0)
                 {
-                    lastDisconnectSeconds = System.DateTime.Now.TimeOfDay.TotalSeconds;
+                    lastDisconnectSeconds = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                 }
 
-                if (System.DateTime.Now.TimeOfDay.TotalSeconds - lastDisconnectSeconds > RENVORIO.intervalSeconds && !lastDisConnectStatus)
+                if (System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond - lastDisconnectSeconds > RENVORIO.intervalSeconds && !lastDisConnectStatus)
                 {
                     OnError("內期交易連線已關閉" + ServerIP + ":" + Port);
-                    lastDisconnectSeconds = System.DateTime.Now.TimeOfDay.TotalSeconds;
+                    lastDisconnectSeconds = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                     lastDisConnectStatus = true;
                 }
 

@@ -81,8 +81,8 @@ namespace RENVORIO
                 if (IPList.Count == 0) return "";
                 // This finds the entry whose IP and port both appear in the current ServerIP and
                 // Port. Except ignores order and duplicates, so an entry whose IP equals the
-                // configured port would also match. It returns null, not "", when nothing matches.
-                return IPList.FirstOrDefault(x => (x.Value.Except(new string[] { ServerIP, Port }).Count() == 0)).Key;
+                // configured port would also match. It returns "" when nothing matches.
+                return IPList.FirstOrDefault(x => (x.Value.Except(new string[] { ServerIP, Port }).Count() == 0)).Key ?? "";
             }
         }
 
@@ -393,20 +393,20 @@ namespace RENVORIO
         {
             try
             {
-                // The disconnect timing uses seconds since midnight, so it runs backwards across
-                // midnight.
+                // The disconnect timing counts seconds from DateTime.Now.Ticks, so it keeps
+                // counting across midnight.
                 if (lastDisconnectSeconds == 0)
                 {
-                    lastDisconnectSeconds = (DateTime.Now.TimeOfDay.TotalSeconds);
+                    lastDisconnectSeconds = (DateTime.Now.Ticks / TimeSpan.TicksPerSecond);
                 }
 
                 // Only one "connection closed" error is raised per connection.
                 // lastDisConnectStatus is cleared on connect, and a further report waits at least
                 // intervalSeconds after the last one.
-                if ((DateTime.Now.TimeOfDay.TotalSeconds - lastDisconnectSeconds) > RENVORIO.intervalSeconds && lastDisConnectStatus == false)
+                if ((DateTime.Now.Ticks / TimeSpan.TicksPerSecond - lastDisconnectSeconds) > RENVORIO.intervalSeconds && lastDisConnectStatus == false)
                 {
                     OnError("外期帳務連線已關閉" + ServerIP + ":" + Port);
-                    lastDisconnectSeconds = (DateTime.Now.TimeOfDay.TotalSeconds);
+                    lastDisconnectSeconds = (DateTime.Now.Ticks / TimeSpan.TicksPerSecond);
                     lastDisConnectStatus = true;
                 }
 
@@ -469,7 +469,7 @@ namespace RENVORIO
                 {
                     // These are cleared under the lock before sending, so only records that arrive
                     // for this request are collected.
-                    marginDatas.Clear();
+                    lock (marginDatas) marginDatas.Clear();
                     errorCode = "";
 
                     #region 送出查詢
@@ -541,7 +541,7 @@ namespace RENVORIO
                     // The records are copied out while still holding the lock. Events are raised
                     // after the lock is released, so handlers that start a new query do not block
                     // on it.
-                    datas.AddRange(marginDatas);
+                    lock (marginDatas) datas.AddRange(marginDatas);
                     #endregion 送出查詢
 
                 }
@@ -700,8 +700,8 @@ namespace RENVORIO
             return buffer;
         }
         /// <summary>
-        /// This runs on the receive thread while SendRequest holds the lock. It adds to marginDatas
-        /// without locking, so this relies on only one query being outstanding.
+        /// This runs on the receive thread while SendRequest holds the lock. It keeps only records
+        /// of the current request's SEQ, and adds them under marginDatas' own lock.
         /// </summary>
         private void ParserData(byte[] buffer)
         {
@@ -712,6 +712,9 @@ namespace RENVORIO
 
 
             string funcode = System.Text.Encoding.ASCII.GetString(_FAccountHeader.FUNCTION);
+            // A record for an earlier request (one that timed out) is dropped, so it neither joins
+            // the current request's records nor sets its code.
+            if (System.Text.Encoding.ASCII.GetString(_FAccountHeader.SEQ).Trim() != seq.ToString()) return;
             // errorCode is shared with SendRequest, which reads it after the wait. The value left
             // by the last record parsed is the one reported.
             errorCode = System.Text.Encoding.ASCII.GetString(_FAccountHeader.RETURNCODE).Trim();
@@ -802,7 +805,7 @@ namespace RENVORIO
                         unLiquidationDetail.NPRTLOS2 = datas[62];
                         unLiquidationDetail.NPRTLOSNT1 = datas[63];
                         unLiquidationDetail.NPRTLOSNT2 = datas[64];
-                        marginDatas.Add(unLiquidationDetail);
+                        lock (marginDatas) marginDatas.Add(unLiquidationDetail);
                         break;
                     case "002":
                         PositionData positionData = new PositionData();
@@ -833,7 +836,7 @@ namespace RENVORIO
                         positionData.PRTLOS = datas[24];
                         positionData.BALANCEQTY = datas[25];
                         positionData.INCOMEBALANCE = datas[26];
-                        marginDatas.Add(positionData);
+                        lock (marginDatas) marginDatas.Add(positionData);
                         break;
                     case "009":
                         MarginData marginData = new MarginData();
@@ -873,7 +876,7 @@ namespace RENVORIO
                         marginData.TOTALRISK = datas[33];
                         marginData.RISK = datas[34];
                         marginData.KEEPRATE = datas[35];
-                        marginDatas.Add(marginData);
+                        lock (marginDatas) marginDatas.Add(marginData);
                         break;
 
                 }

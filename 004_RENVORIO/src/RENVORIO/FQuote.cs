@@ -114,12 +114,12 @@ namespace RENVORIO
             {
                 if (lastDisconnectSeconds == 0)
                 {
-                    lastDisconnectSeconds = DateTime.Now.TimeOfDay.TotalSeconds;
+                    lastDisconnectSeconds = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                 }
-                if (DateTime.Now.TimeOfDay.TotalSeconds - lastDisconnectSeconds > RENVORIO.intervalSeconds && !lastDisConnectStatus)
+                if (DateTime.Now.Ticks / TimeSpan.TicksPerSecond - lastDisconnectSeconds > RENVORIO.intervalSeconds && !lastDisConnectStatus)
                 {
                     OnError("外期報價連線已關閉" + ServerIP + ":" + Port);
-                    lastDisconnectSeconds = DateTime.Now.TimeOfDay.TotalSeconds;
+                    lastDisconnectSeconds = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                     lastDisConnectStatus = true;
                 }
                 logProvider.Log("FQuoteLog", "行情接收連線斷線" + ServerIP + ":" + Port);

@@ -742,16 +742,16 @@ namespace RENVORIO
                 // moment of the first disconnect.
                 if (lastDisconnectSeconds == 0)
                 {
-                    lastDisconnectSeconds = DateTime.Now.TimeOfDay.TotalSeconds;
+                    lastDisconnectSeconds = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                 }
                 // The disconnect error is raised only once per outage: the last status must have
                 // been connected, and more than RENVORIO.intervalSeconds must have passed since
-                // the last report. The timer starts at the first disconnect, and because it uses
-                // time of day, a difference across midnight comes out negative.
-                if (DateTime.Now.TimeOfDay.TotalSeconds - lastDisconnectSeconds > RENVORIO.intervalSeconds && !lastDisConnectStatus)
+                // the last report. The timer starts at the first disconnect; it counts seconds from
+                // DateTime.Now.Ticks, so a difference across midnight stays positive.
+                if (DateTime.Now.Ticks / TimeSpan.TicksPerSecond - lastDisconnectSeconds > RENVORIO.intervalSeconds && !lastDisConnectStatus)
                 {
                     OnError("外期交易連線已關閉" + ServerIP + ":" + Port);
-                    lastDisconnectSeconds = DateTime.Now.TimeOfDay.TotalSeconds;
+                    lastDisconnectSeconds = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                     lastDisConnectStatus = true;
                 }
                 isConnected = false;

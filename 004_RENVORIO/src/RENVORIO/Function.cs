@@ -100,7 +100,7 @@ namespace RENVORIO
                 string[] priceInt = OrderPrice.ToString().Split('.');
                 if (priceInt.Length > 1)
                 {
-                    return priceInt[0].PadLeft(h, '0') + priceInt[1].PadRight(t, '0');
+                    return priceInt[0].PadLeft(h, '0') + priceInt[1].PadRight(t, '0').Substring(0, t);
                 }
                 else
                 {
@@ -170,7 +170,7 @@ namespace RENVORIO
 
                     MemoryStream tempMems = new MemoryStream(buf);
 
-                    BinaryFormatter BF = new BinaryFormatter();
+                    BinaryFormatter BF = new BinaryFormatter { Binder = new DataSetBinder() };
                     Object BFobj = (Object)BF.Deserialize(tempMems);
                     DataSet restoreDs = (DataSet)BFobj;
                     return restoreDs;
@@ -211,7 +211,7 @@ namespace RENVORIO
 
                     MemoryStream tempMems = new MemoryStream(buf);
 
-                    BinaryFormatter BF = new BinaryFormatter();
+                    BinaryFormatter BF = new BinaryFormatter { Binder = new DataSetBinder() };
                     Object BFobj = (Object)BF.Deserialize(tempMems);
                     return BFobj.ToString();
                 }
@@ -220,6 +220,22 @@ namespace RENVORIO
                     throw e;
                 }
             }   //End of UnZipString
+
+            /// <summary>
+            /// SerialUnZip and UnZipString rebuild only a DataSet or a string: any other type named
+            /// in the payload is refused before it is created.
+            /// </summary>
+            internal class DataSetBinder : System.Runtime.Serialization.SerializationBinder
+            {
+                public override Type BindToType(string assemblyName, string typeName)
+                {
+                    Type type = Type.GetType(typeName + ", " + assemblyName);
+                    if (type == typeof(DataSet) || type == typeof(string) || type == typeof(Version) || type == typeof(PropertyCollection)
+                        || type == typeof(SerializationFormat) || type == typeof(SchemaSerializationMode))
+                        return type;
+                    throw new System.Runtime.Serialization.SerializationException("不允許的型別:" + typeName);
+                }
+            }
 
             #region VIP的東西拔過來
             internal static string getSignErrorMsg(int code)
@@ -460,7 +476,7 @@ namespace RENVORIO
                 {
                     foreach (Object o in ob)
                     {
-                        Values = Values + "-" + o.ToString();
+                        Values = Values + "-" + Convert.ToString(o);
                     }
                 }
                 writerLOG.WriteEntryData(methodBase.ReflectedType.Name + "." + methodBase.Name + Values);
@@ -475,7 +491,7 @@ namespace RENVORIO
                 {
                     foreach (Object o in ob)
                     {
-                        Values = Values + "-" + o.ToString();
+                        Values = Values + "-" + Convert.ToString(o);
                     }
                 }
                 if (methodBase != null)

@@ -142,9 +142,12 @@ namespace RENVORIO
                 if (this.CanUpload && FTP != null)
                 {
                     this.CanUpload = false;
+                    _specifyDateCount = ClientLogSpecify.Split(',').Length;
 
                     foreach (string date in ClientLogSpecify.Split(','))
                         AsynCopyDir(date);
+                    // No requested date had a folder: nothing is uploaded, so nothing completes.
+                    if (_specifyDateCount == 0) this.CanUpload = true;
 
                     return true;
                 }
@@ -240,17 +243,28 @@ namespace RENVORIO
             // Each date's copy ends on its own thread; LogCompressPath and the FTP's current directory are shared.
             lock (LogCompressPath)
             {
+            try
+            {
+            // EndInvoke hands on an error of the copy, so a date copied only in part is not uploaded.
+            ((DirectoryCopyDelegate)((System.Runtime.Remoting.Messaging.AsyncResult)result).AsyncDelegate).EndInvoke(result);
             Compress(result.AsyncState.ToString());
             string uploadPath = string.Format("./{0}/{1}", this.getLoginID, result.AsyncState.ToString());
             FTP.GotoDirectory(uploadPath);
             FTP.UploadFileAsync(LogCompressPath[result.AsyncState.ToString()], true);
+            }
+            catch (Exception ex)
+            {
+                // A date that fails to copy, zip or upload is counted out like a missing one.
+                _logger.WriteEntryData(ex.Message);
+                if (--_specifyDateCount == _uploadCompletedCount) this.CanUpload = true;
+            }
             }
         }
 
         private void Compress(string date)
         {
             this.LogCompressPath.Add(date,
-                string.Format("{0}/{1}/{2}_{3}_ZENDAVEX_{4}.zip",
+                string.Format("{0}/{2}_{3}_ZENDAVEX_{4}.zip",
                 this.LogTempDirPath,
                 date,
                 this.getLoginID,

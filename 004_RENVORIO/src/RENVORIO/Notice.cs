@@ -76,7 +76,8 @@ namespace RENVORIO
 
             try
             {
-                if (noticeConn != null)
+                // A connection the broker already dropped is not closed again (Close would throw).
+                if (noticeConn != null && noticeConn.IsOpen)
                     noticeConn.Close();
 
                 if (bulltinLoginConn != null)
@@ -272,8 +273,9 @@ namespace RENVORIO
                 {
                     try
                     {
-                        // Redelivered messages are dropped, so a notice is never raised twice. No
-                        // ack is sent on this path.
+                        // Every message is acknowledged; redelivered ones are dropped, so a notice is
+                        // never raised twice.
+                        channel.BasicAck(ea.DeliveryTag, false);
                         if (ea.Redelivered)
                             return;
                         string message = Encoding.UTF8.GetString(ea.Body);
@@ -286,8 +288,7 @@ namespace RENVORIO
                         _infoLog.WriteEntryData("即時訊息處理錯誤" + exx);
                     }
                 };
-                // With autoAck false and no BasicAck anywhere in this consumer, delivered messages
-                // stay unacknowledged.
+                // With autoAck false the consumer acknowledges each message itself.
                 channel.BasicConsume(queue: newqueueName,autoAck: false,consumer: consumer);
                 _infoLog.WriteEntryData("訊息平台連線成功");
                 isConnected = true;
@@ -296,6 +297,8 @@ namespace RENVORIO
             }
             catch (Exception e)
             {
+                // A connection left open without its consumer would keep the timer from retrying.
+                if (noticeConn != null) { noticeConn.ConnectionShutdown -= NoticeConn_ConnectionShutdown; noticeConn.Abort(); }
                 isConnected = false;
                 if (OnDisconnected != null)
                     OnDisconnected();

@@ -249,9 +249,9 @@ namespace RENVORIO
 					string[] ApiInformation = ApiInfo.Split('|');
 					if (ApiInformation.Length > 2)
 					{
-						int tempAPIVersion; int.TryParse(APIVersion.Replace(".", ""), out tempAPIVersion);
-						int tempVersion; int.TryParse(ApiInformation[0].Replace(".", ""), out tempVersion);
-						int tempMinversion; int.TryParse(ApiInformation[1].Replace(".", ""), out tempMinversion);
+						Version tempAPIVersion; Version.TryParse(APIVersion, out tempAPIVersion);
+						Version tempVersion; Version.TryParse(ApiInformation[0], out tempVersion);
+						Version tempMinversion; Version.TryParse(ApiInformation[1], out tempMinversion);
 						double.TryParse(ApiInformation[2].Replace(".", ""), out intervalSeconds);
 
 						if (tempAPIVersion < tempVersion)
@@ -968,6 +968,15 @@ namespace RENVORIO
 
 					if (ORDSRC.Trim() != "") userInfo.APIODRSRC = ORDSRC;
 
+					// Removed first, so a later login on this object keeps one handler each.
+					FAccountLib.OnError -= FAccountLib_OnError;
+					DAccountLib.OnError -= DAccountLib_OnError;
+					FTradeLib.OnError -= FTrade_onError;
+					FQuoteLib.OnError -= FQuote_OnError;
+					DQuoteLib.OnError -= Quote_OnError;
+					DTradeLib.OnError -= Trade_OnError;
+					DTradeLib.OnTime -= Trade_OnTime;
+					SQuoteLib.OnError -= SQuoteLib_OnError;
 					FAccountLib.OnError += new FAccount.ErrorEventHandler(FAccountLib_OnError);
 					DAccountLib.OnError += new DAccount.ErrorEventHandler(DAccountLib_OnError);
 					FTradeLib.OnError += new FTrade.ErrorEventHandler(FTrade_onError);
@@ -1127,6 +1136,7 @@ namespace RENVORIO
 		{
 			try
 			{
+				bolLoginStatusFlag = false;
 				userInfo = new UserInfo();
 
 				DTradeLib.Stop();

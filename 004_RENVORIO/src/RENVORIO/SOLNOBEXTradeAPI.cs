@@ -362,14 +362,14 @@ namespace RENVORIO
             return new string[] { "true", "", "" };
         }
         /// <summary>
-        /// Accepts any decimal greater than zero; "0" and "-1" give MSG009, text that is not a
-        /// number gives MSG004. Null also lands in the catch and gives MSG004.
+        /// Accepts any whole number greater than zero; "0" and "-1" give MSG009, text that is not a
+        /// whole number (such as "1.5") gives MSG004. Null also lands in the catch and gives MSG004.
         /// </summary>
         private string[] checkORDQTY(string ORDQTY)
         {
             try
             {
-                decimal d = decimal.Parse(ORDQTY);
+                int d = int.Parse(ORDQTY);
                 if (d <= 0)
                 {
                     errorMessage("ORDQTY:" + ORDQTY + "-必須>0!");
@@ -463,7 +463,7 @@ namespace RENVORIO
             if (bool.Parse(retCheck[0]) == false) return retCheck;
             retCheck = checkORDQTY(ORDQTY);
             if (bool.Parse(retCheck[0]) == false) return retCheck;
-            // Quantities that pass checkORDQTY as decimals are re-parsed here as int; for example
+            // Quantities that pass checkORDQTY are whole numbers, parsed here as int; for example
             // "5" becomes 5 and is compared with the limit for its product kind.
             retCheck = checkMAXQTY(index_kind, int.Parse(ORDQTY));
             if (bool.Parse(retCheck[0]) == false) return retCheck;

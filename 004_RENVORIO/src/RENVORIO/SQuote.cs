@@ -1151,20 +1151,20 @@ namespace RENVORIO
             // never passes the interval check below and raises no OnError.
             if (lastDisconnectSeconds == 0)
             {
-                lastDisconnectSeconds = DateTime.Now.TimeOfDay.TotalSeconds;
+                lastDisconnectSeconds = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
             }
 
             // OnError is raised only when a connect has happened since the last report
             // (lastDisConnectStatus is false) and more than RENVORIO.intervalSeconds have passed.
             // For example, last = 36000 (10:00:00), now = 36030, interval 20: 30 > 20, so it
-            // reports. Seconds are counted from midnight, so across midnight the difference is
-            // negative and nothing is reported.
-            if ((DateTime.Now.TimeOfDay.TotalSeconds - lastDisconnectSeconds) > RENVORIO.intervalSeconds && !lastDisConnectStatus)
+            // reports. Seconds are counted from DateTime.Now.Ticks, so across midnight the
+            // difference stays positive.
+            if ((DateTime.Now.Ticks / TimeSpan.TicksPerSecond - lastDisconnectSeconds) > RENVORIO.intervalSeconds && !lastDisConnectStatus)
             {
                 OnError("現貨報價連線已關閉" + ServerIP + ":" + Port);
                 // Restamping the time and setting the status to true holds off further reports
                 // until the next successful connect.
-                lastDisconnectSeconds = DateTime.Now.TimeOfDay.TotalSeconds;
+                lastDisconnectSeconds = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                 lastDisConnectStatus = true;
             }
 

@@ -22,11 +22,16 @@ namespace SpeedyAPI
     {
         /// <summary>
         /// Hooks the reply and login handlers before PFCLogin, so no reply that arrives during
-        /// login is missed. Each call adds the handlers again; calling Logon twice delivers every
-        /// reply twice.
+        /// login is missed. Each call removes them first, so calling Logon twice still delivers
+        /// every reply once.
         /// </summary>
         public void Logon(string ID, string PASSWD, string RemoteIP)
         {
+            DTradeLib.OnReply -= DTradeLib_OnReply;
+            DTradeLib.OnQueryReply -= DTradeLib_OnQueryReply;
+            FTradeLib.OnReply -= FTradeLib_OnReply;
+            FTradeLib.OnQueryReply -= FTradeLib_OnQueryReply;
+            this.PFCloginStatus -= OrderConnection_PFCloginStatus;
             DTradeLib.OnReply += new RENVORIO.DTrade.ReplyEventHandler(DTradeLib_OnReply);
             DTradeLib.OnQueryReply += new RENVORIO.DTrade.QueryReplyEventHandler(DTradeLib_OnQueryReply);
             FTradeLib.OnReply += new RENVORIO.FTrade.ReplyEventHandler(FTradeLib_OnReply);
@@ -47,14 +52,14 @@ namespace SpeedyAPI
             // Ordinal string comparison. "5" and "05" would not match, and recovery would not be
             // reported finished.
             if (count == recordno)
-                OnRecoverFinished(int.Parse(count));
+                if (OnRecoverFinished != null) OnRecoverFinished(int.Parse(count));
         }
 
         private void FTradeLib_OnQueryReply(string count, string recordno, RENVORIO.FTrade.ReplyData freplydata)
         {
             this.parseFReply(freplydata, false);
             if (count == recordno)
-                OnRecoverFinished(int.Parse(count));
+                if (OnRecoverFinished != null) OnRecoverFinished(int.Parse(count));
         }
 
         /// <summary>
@@ -63,6 +68,7 @@ namespace SpeedyAPI
         /// </summary>
         private void OrderConnection_PFCloginStatus(string msg)
         {
+            if (OnLogonReply == null) return;
             if (this.loginStatusFlag)
                 OnLogonReply(msg, LogonResultEnum.lrOK, 0);
             else
@@ -89,9 +95,9 @@ namespace SpeedyAPI
             ExecReport.Symbol = freplydata.SYMBOL1;
             ExecReport.MaturityMonthYear = freplydata.MATURITYMONTHYEAR1;
             ExecReport.EventType = EventTypeEnum.evtNone;
-            // double.Parse throws on an empty or non-numeric strike, and the event is then not
-            // raised.
-            ExecReport.StrikePrice = double.Parse(freplydata.STRIKEPRICE1);
+            // A blank strike (a future) is 0; double.Parse throws on a non-numeric strike, and the
+            // event is then not raised.
+            ExecReport.StrikePrice = freplydata.STRIKEPRICE1.Trim() == "" ? 0 : double.Parse(freplydata.STRIKEPRICE1);
             // Kinds 3 and 4 are two-leg orders. Both legs are packed into MaturityMonthYear.
             // Example for an options spread: "B202406C100|S202409C100".
             if (freplydata.PRODUCTKIND == "3" || freplydata.PRODUCTKIND == "4" )
@@ -199,7 +205,7 @@ namespace SpeedyAPI
             // Replaces the "TAIFEX" default with the exchange of the foreign order.
             ExecReport.ExchangeCode = freplydata.EXCHANGE;
             ExecReport.TransactTime = freplydata.MDATE;
-            OnExecutionReport(ExecReport);
+            if (OnExecutionReport != null) OnExecutionReport(ExecReport);
         }
 
         void DTradeLib_OnReply(RENVORIO.DTrade.ReplyData replyData)
@@ -311,7 +317,7 @@ namespace SpeedyAPI
             else if (replyData.OpenOffSetFlag == "平倉")
                 ExecReport.PositionEffect = PositionEffectEnum.peClose;
             ExecReport.TransactTime = replyData.mdate;
-            OnExecutionReport(ExecReport);
+            if (OnExecutionReport != null) OnExecutionReport(ExecReport);
         }
 
         /// <summary>
@@ -456,7 +462,7 @@ namespace SpeedyAPI
                 // Sends the ExchangeCode field, which is "TAIFEX" unless the caller changed it.
                 forder.EXCHANGE = Msg.ExchangeCode;
                 forder.STOPPRICE = (decimal)Msg.StopPx;
-                orderid = FTradeLib.Order(forder).SEQ;
+                orderid = FTradeLib.Order(forder).SEQ.Trim();
             }
             return orderid;
         }
@@ -593,8 +599,8 @@ namespace SpeedyAPI
         }
 
         /// <summary>
-        /// Raised on the thread that delivers the library callback. Having no subscriber throws
-        /// NullReferenceException, since the event is invoked without a null check.
+        /// Raised on the thread that delivers the library callback. An event with no subscriber is
+        /// skipped.
         /// </summary>
         public event IOrderConnectionEvents_OnExecutionReportEventHandler OnExecutionReport;
         public event IOrderConnectionEvents_OnRecoverFinishedEventHandler OnRecoverFinished;
