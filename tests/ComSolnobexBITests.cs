@@ -148,5 +148,16 @@ namespace BackEnd.Tests
             Assert.Equal(2, e.ReplyObject.ReplyDr["DELQTY"]);
             Assert.Equal(0, e.ReplyObject.ReplyDr["NOMATCHQTY"]);
         }
+
+        [Fact]
+        public void PriceTextKeepsItsWidthItsSignAndZero()
+        {
+            Assert.Equal("00012", Function.setPrice(5, 0, 12m));
+            Assert.Equal("00012", Encoding.ASCII.GetString(Function.setPriceByte(5, 0, 12m)));
+            byte[] minusFive = BitConverter.GetBytes(-5);
+            if (BitConverter.IsLittleEndian) Array.Reverse(minusFive);
+            Assert.Equal("-.05", Function.setPriceCOMP("S", 3, 2, minusFive));
+            Assert.Equal("0", Function.setPriceCOMP("", 2, 0, new byte[] { 0, 0 }));
+        }
     }
 }

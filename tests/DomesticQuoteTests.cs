@@ -63,6 +63,9 @@ namespace BackEnd.Tests
             Assert.True(BrokerFixture.WaitUntil(() => trades.Count > 0 && books.Count > 0));
             Assert.Equal(new[] { "TXFE6", "091355123", "091355123", "17480", "2", "17480", "2" }, trades.Last());
             Assert.Equal(new[] { "TXFE6", "17479", "3", "17478", "5", "17481", "4", "0" }, books.Last());
+            // A query leaves the registration in place (the snapshot's round trip comes after it on the same connection).
+            api.DQuoteLib.QueryItem("TXFE6");
+            Assert.Equal("17480", api.DQuoteLib.GetLastDataTrade("TXFE6").MatchPrice);
 
             Feed("tick", new { product = "TXFE6", before = true, price = 17470, qty = 1, bids = new[] { new[] { 17469, 1 } }, asks = new[] { new[] { 17471, 1 } } });
             Assert.True(BrokerFixture.WaitUntil(() => before.Count >= 2));

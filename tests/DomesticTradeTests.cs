@@ -163,6 +163,7 @@ namespace BackEnd.Tests
                 Assert.Equal("CheckMessage.MSG005", t.Api.PFCNewOrder(Account, Product, "B", " ", "1", "R", "N", "N", "", "L")[1]);
                 Assert.Equal("CheckMessage.MSG009", t.Api.PFCNewOrder(Account, Product, "B", "100", "0", "R", "N", "N", "", "L")[1]);
                 Assert.Equal("CheckMessage.MSG004", t.Api.PFCNewOrder(Account, Product, "B", "100", "x", "R", "N", "N", "", "L")[1]);
+                Assert.Equal("CheckMessage.MSG004", t.Api.PFCNewOrder(Account, Product, "B", "100", "1.5", "R", "N", "N", "", "L")[1]);
                 Assert.Equal("CheckMessage.MSG001", t.Api.PFCNewOrder(Account, Product, "B", "100", "1", "Q", "N", "N", "", "L")[1]);
                 Assert.Equal("CheckMessage.MSG002", t.Api.PFCNewOrder(Account, Product, "B", "100", "1", "R", "Q", "N", "", "L")[1]);
                 Assert.Equal("CheckMessage.MSG002", t.Api.PFCNewOrder(Account, Product, "B", "100", "1", "R", "N", "Q", "", "L")[1]);

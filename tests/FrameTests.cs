@@ -17,6 +17,10 @@ namespace BackEnd.Tests
             Assert.NotEqual(frame, encoded);
             // the last byte is the frame's trailer, which the shift uses as its carry
             Assert.Equal(frame.Take(79), SocketRaw.DecodeData(encoded).Take(79));
+            // a frame of its header alone has nothing to shift
+            byte[] header = frame.Take(SocketRaw.HEADER_LENGTH).ToArray();
+            Assert.Equal(header, SocketRaw.EncodeData((byte[])header.Clone()));
+            Assert.Equal(header, SocketRaw.DecodeData((byte[])header.Clone()));
         }
 
         [Fact]

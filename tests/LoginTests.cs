@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace BackEnd.Tests
@@ -29,6 +30,30 @@ namespace BackEnd.Tests
             }
             Assert.Equal("登出成功!", logout);
             Assert.False(api.loginStatusFlag);
+        }
+
+        [Fact]
+        public void LoggingInAgainOnALoggedInObjectStartsANewSession()
+        {
+            string message;
+            var api = BrokerFixture.Login("8888001", "pass001", out message);
+            try
+            {
+                var statuses = new List<string>();
+                var errors = new List<string>();
+                api.PFCloginStatus += statuses.Add;
+                api.PFCErrorData += msg => { lock (errors) errors.Add(msg); };
+                api.PFCLogin("8888001", "pass001", BrokerFixture.WebService);
+                Assert.Equal(new[] { "登入成功!" }, statuses);
+                Assert.True(api.loginStatusFlag);
+                // A library's error reaches the user once, however many logins the object has had.
+                api.PFCRegIndex("TXF", "x");
+                Assert.Single(errors, e => e.StartsWith("PFCRegIndex():"));
+            }
+            finally
+            {
+                api.PFCLogout();
+            }
         }
 
         [Theory]

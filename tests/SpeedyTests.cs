@@ -69,5 +69,24 @@ namespace BackEnd.Tests
                 conn.PFCLogout();
             }
         }
+
+        [Fact]
+        public void LogonNeedsNoSubscriberAndLogonAgainAnswersOnce()
+        {
+            var conn = new OrderConnection();
+            conn.Logon("8888008", "pass008", BrokerFixture.WebService);
+            try
+            {
+                Assert.True(conn.loginStatusFlag);
+                var logon = new List<LogonResultEnum>();
+                conn.OnLogonReply += (msg, result, id) => { lock (logon) logon.Add(result); };
+                conn.Logon("8888008", "pass008", BrokerFixture.WebService);
+                Assert.Equal(LogonResultEnum.lrOK, Assert.Single(logon));
+            }
+            finally
+            {
+                conn.PFCLogout();
+            }
+        }
     }
 }
