@@ -175,7 +175,7 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
             if (_watchCount.checkOrderCountByMinute() == false)
             {
                 //異常訊息
-                OnMarginError("001", "超過每分鐘查詢限制次數" + userInfo.daccountcounts.ToString());
+                if (OnMarginError != null) OnMarginError("001", "超過每分鐘查詢限制次數" + userInfo.daccountcounts.ToString());
                 _infoLog.WriteEntryData("超過每分鐘查詢限制次數" + userInfo.daccountcounts.ToString());
             }
             else
@@ -249,13 +249,13 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                 {
                     // Error code "002" covers both a service fault and any exception while reading
                     // the reply. The detail goes to the log only.
-                    OnMarginError("002", "查詢異常");
+                    if (OnMarginError != null) OnMarginError("002", "查詢異常");
                     _infoLog.WriteEntryData("WS_getReal_Margin發生錯誤" + e.Error.Message.ToString());
                 }
             }
             catch (Exception ex)
             {
-                OnMarginError("002", "查詢異常");
+                if (OnMarginError != null) OnMarginError("002", "查詢異常");
                 _infoLog.WriteEntryData("WS_getReal_Margin ex" + ex.Message + "/" + ex.Source + "/" + ex.StackTrace);
             }
         }
@@ -274,7 +274,7 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
             if (_watchCount.checkOrderCountByMinute() == false)
             {
                 //異常訊息
-                OnPositionError("001", "超過每分鐘查詢限制次數" + userInfo.daccountcounts.ToString());
+                if (OnPositionError != null) OnPositionError("001", "超過每分鐘查詢限制次數" + userInfo.daccountcounts.ToString());
                 _infoLog.WriteEntryData("超過每分鐘查詢限制次數" + userInfo.daccountcounts.ToString());
             }
             else
@@ -367,13 +367,13 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                 }
                 else
                 {
-                    OnPositionError("002", "查詢異常");
+                    if (OnPositionError != null) OnPositionError("002", "查詢異常");
                     _infoLog.WriteEntryData("WS_getReal_Position發生錯誤" + e.Error.Message.ToString());
                 }
             }
             catch (Exception ex)
             {
-                OnPositionError("002", "查詢異常");
+                if (OnPositionError != null) OnPositionError("002", "查詢異常");
                 _infoLog.WriteEntryData("WS_getReal_Position ex" + ex.Message + "/" + ex.Source + "/" + ex.StackTrace);
             }
         }
@@ -394,7 +394,7 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
 
                 if (this._watchCount.checkOrderCountByMinute() == false)
                 {
-                    this.OnUnLiquidationMainError("001", "超過每分鐘查詢限制次數" + this.userInfo.daccountcounts.ToString());
+                    if (this.OnUnLiquidationMainError != null) this.OnUnLiquidationMainError("001", "超過每分鐘查詢限制次數" + this.userInfo.daccountcounts.ToString());
                     this._infoLog.WriteEntryData("超過每分鐘查詢限制次數" + this.userInfo.daccountcounts.ToString());
                 }
                 else
@@ -519,7 +519,7 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                     {
                         // Any failure in either query or in the merge reports "002". Nothing
                         // already raised for earlier rows is withdrawn.
-                        OnUnLiquidationMainError("002", "查詢異常");
+                        if (OnUnLiquidationMainError != null) OnUnLiquidationMainError("002", "查詢異常");
                         _infoLog.WriteEntryData("WS_getReal_TotalUnLiquidation ex" + ex.Message + "/" + ex.Source + "/" + ex.StackTrace);
                     }
                 }
@@ -602,13 +602,13 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                 }
                 else
                 {
-                    OnUnLiquidationMainError("002", "查詢異常");
+                    if (OnUnLiquidationMainError != null) OnUnLiquidationMainError("002", "查詢異常");
                     _infoLog.WriteEntryData("WS_getReal_UnLiquidation發生錯誤" + e.Error.Message.ToString());
                 }
             }
             catch (Exception ex)
             {
-                OnUnLiquidationMainError("002", "查詢異常");
+                if (OnUnLiquidationMainError != null) OnUnLiquidationMainError("002", "查詢異常");
                 _infoLog.WriteEntryData("WS_getReal_Position ex" + ex.Message + "/" + ex.Source + "/" + ex.StackTrace);
             }
         }
@@ -643,17 +643,17 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
             {
                 ACTNO = ACTNO ?? "";
                 Comno1 = Comno1 ?? "";
-                Comym1 = Comym1.Trim();
-                strikePrice1 = strikePrice1.Trim();
-                Callput1 = Callput1.Trim();
-                bs1 = bs1.Trim();
-                qty1 = qty1.Trim();
+                Comym1 = (Comym1 ?? "").Trim();
+                strikePrice1 = (strikePrice1 ?? "").Trim();
+                Callput1 = (Callput1 ?? "").Trim();
+                bs1 = (bs1 ?? "").Trim();
+                qty1 = (qty1 ?? "").Trim();
                 Comno2 = Comno2 ?? "";
-                Comym2 = Comym2.Trim();
-                strikePrice2 = strikePrice2.Trim();
-                Callput2 = Callput2.Trim();
-                bs2 = bs2.Trim();
-                qty2 = qty2.Trim();
+                Comym2 = (Comym2 ?? "").Trim();
+                strikePrice2 = (strikePrice2 ?? "").Trim();
+                Callput2 = (Callput2 ?? "").Trim();
+                bs2 = (bs2 ?? "").Trim();
+                qty2 = (qty2 ?? "").Trim();
 
                 // A disallowed account returns an empty string after OnError, the same as the
                 // disabled case.
