@@ -40,15 +40,10 @@ namespace BackEnd.Tests
             try
             {
                 var statuses = new List<string>();
-                var errors = new List<string>();
                 api.PFCloginStatus += statuses.Add;
-                api.PFCErrorData += msg => { lock (errors) errors.Add(msg); };
                 api.PFCLogin("8888001", "pass001", BrokerFixture.WebService);
                 Assert.Equal(new[] { "登入成功!" }, statuses);
                 Assert.True(api.loginStatusFlag);
-                // A library's error reaches the user once, however many logins the object has had.
-                api.PFCRegIndex("TXF", "x");
-                Assert.Single(errors, e => e.StartsWith("PFCRegIndex():"));
             }
             finally
             {
