@@ -1010,7 +1010,7 @@ namespace com.solnobex.BI
                 SockClientParserFunction.Reply Reply = new SockClientParserFunction.Reply();
                 // The header fields filled in the builders add up to 1+9+9+9+18+1+1+2 = 50 bytes,
                 // which is the offset the body is parsed from.
-                ParserStruct<SockClientParserFunction.Reply>.ByteArrayToStructure(buffer, 50, ref Reply);
+                ParserStruct<SockClientParserFunction.Reply>.ByteArrayToStructure(buffer, HEADER_LENGTH, ref Reply);
                 string NETWORKID = System.Text.Encoding.ASCII.GetString(Reply.NETWORKID);
                 string PRODUCTKIND = System.Text.Encoding.ASCII.GetString(Reply.PRODUCTKIND);
                 string INVESTORACNO = System.Text.Encoding.ASCII.GetString(Reply.INVESTORACNO);
@@ -1400,7 +1400,7 @@ namespace com.solnobex.BI
                 result.OldSeq = seq;
                 result.NewSeq = NewSeq;
                 SockClientParserFunction.ReplyError Reply = new SockClientParserFunction.ReplyError();
-                ParserStruct<SockClientParserFunction.ReplyError>.ByteArrayToStructure(buffer, 50, ref Reply);
+                ParserStruct<SockClientParserFunction.ReplyError>.ByteArrayToStructure(buffer, HEADER_LENGTH, ref Reply);
                 string NETWORKID = System.Text.Encoding.ASCII.GetString(Reply.NETWORKID);
                 string PRODUCTKIND = System.Text.Encoding.ASCII.GetString(Reply.PRODUCTKIND);
                 string INVESTORACNO = System.Text.Encoding.ASCII.GetString(Reply.INVESTORACNO);
@@ -1587,7 +1587,7 @@ namespace com.solnobex.BI
 
                 SockClientParserFunction.MatchReply Reply = new SockClientParserFunction.MatchReply();
 
-                ParserStruct<SockClientParserFunction.MatchReply>.ByteArrayToStructure(buffer, 50, ref Reply);
+                ParserStruct<SockClientParserFunction.MatchReply>.ByteArrayToStructure(buffer, HEADER_LENGTH, ref Reply);
                 string MATCHTIME = System.Text.Encoding.ASCII.GetString(Reply.MATCHTIME);
                 string NETWORKID = System.Text.Encoding.ASCII.GetString(Reply.NETWORKID);
                 string PRODUCTKIND = System.Text.Encoding.ASCII.GetString(Reply.PRODUCTKIND);
@@ -1841,7 +1841,7 @@ namespace com.solnobex.BI
                 result.OldSeq = seq;
                 result.NewSeq = NewSeq;
                 SockClientParserFunction.Reply Reply = new SockClientParserFunction.Reply();
-                ParserStruct<SockClientParserFunction.Reply>.ByteArrayToStructure(buffer, 50, ref Reply);
+                ParserStruct<SockClientParserFunction.Reply>.ByteArrayToStructure(buffer, HEADER_LENGTH, ref Reply);
                 string NETWORKID = System.Text.Encoding.ASCII.GetString(Reply.NETWORKID);
                 string PRODUCTKIND = System.Text.Encoding.ASCII.GetString(Reply.PRODUCTKIND);
                 string INVESTORACNO = System.Text.Encoding.ASCII.GetString(Reply.INVESTORACNO);

@@ -629,7 +629,7 @@ namespace zendavex.trade
         /// </summary>
         public static string getExecType(byte[] buffer)
         {
-            return System.Text.Encoding.ASCII.GetString(buffer, 50, 1);
+            return System.Text.Encoding.ASCII.GetString(buffer, SocketRaw.HEADER_LENGTH, 1);
         }
         /// <summary>
         /// Reads offsets 10 through 18 of the raw buffer. This span ends exactly where getNewSeq
