@@ -815,17 +815,17 @@ namespace com.solnobex.BI
         }
 
         /// <summary>
-        /// Copies every column value from the second argument into the first, so the first
-        /// parameter is the destination despite its name. Both rows come from the same table, so
-        /// their column counts match. Callers pass a fresh detached NewRow as the first argument.
+        /// Copies every column value from Src, the second argument, into Des, the first. Both rows
+        /// come from the same table, so their column counts match. Callers pass a fresh detached
+        /// NewRow as the first argument.
         /// The event then carries a snapshot that stays readable after the live row leaves the
         /// table.
         /// </summary>
-        private void CopySrcToDesRow(DataRow Src, DataRow Des)
+        private void CopySrcToDesRow(DataRow Des, DataRow Src)
         {
-            for (int i = 0; i < Des.ItemArray.Length; i++)
+            for (int i = 0; i < Src.ItemArray.Length; i++)
             {
-                Src[i] = Des[i];
+                Des[i] = Src[i];
             }
         }
 
