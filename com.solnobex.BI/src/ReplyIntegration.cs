@@ -583,10 +583,9 @@ namespace com.solnobex.BI
                 // data is the ASCII text of the order body alone, without header or trailing byte.
                 data = System.Text.Encoding.ASCII.GetString(SockClientParserFunction.StructureToByteArray(ODR));
 
-                int nTimes = 0;
                 // The counter is bumped atomically before the prefix check, so a refused build
                 // still uses up a number. It is never reset in this class, not even by Clear.
-                nTimes = Interlocked.Increment(ref OrderCurrentSerial);
+                int nTimes = Interlocked.Increment(ref OrderCurrentSerial);
 
                 // _seq is set only by a connected frame, so before one arrives every order build
                 // fails here and returns null. Example: prefix "12345" and counter 7 give
@@ -940,8 +939,7 @@ namespace com.solnobex.BI
                     else
                     {
                         //* 是否自 _DelTmp 中移除
-                        bool blnIsExist = false;
-                        blnIsExist = _DelTmp.ContainsKey(strTRADEDATE + NETWORKID);
+                        bool blnIsExist = _DelTmp.ContainsKey(strTRADEDATE + NETWORKID);
                         // _DelTmp 認為是 "已刪改成功 或 已成交入帳" => 才會擺放在裡面
                         if (!blnIsExist)
                         {
@@ -1301,8 +1299,7 @@ namespace com.solnobex.BI
                     else
                     {
                         //* 是否自 _DelTmp 中移除
-                        bool blnIsExist = false;
-                        blnIsExist = _DelTmp.ContainsKey(TRADEDATE + NETWORKID);
+                        bool blnIsExist = _DelTmp.ContainsKey(TRADEDATE + NETWORKID);
                         // _DelTmp 認為是 "已刪改成功 或 已成交入帳" => 才會擺放在裡面
                         if (!blnIsExist)
                         {
@@ -1509,8 +1506,7 @@ namespace com.solnobex.BI
                     else
                     {
                         //* 是否自 _DelTmp 中移除
-                        bool blnIsExist = false;
-                        blnIsExist = _DelTmp.ContainsKey(TRADEDATE + NETWORKID);
+                        bool blnIsExist = _DelTmp.ContainsKey(TRADEDATE + NETWORKID);
                         // _DelTmp 認為是 "已刪改成功 或 已成交入帳" => 才會擺放在裡面
                         if (!blnIsExist)
                         {
@@ -1731,8 +1727,7 @@ namespace com.solnobex.BI
                     else
                     {
                         //* 是否自 _DelTmp 中移除
-                        bool blnIsExist = false;
-                        blnIsExist = _DelTmp.ContainsKey(TRADEDATE + NETWORKID);
+                        bool blnIsExist = _DelTmp.ContainsKey(TRADEDATE + NETWORKID);
                         // _DelTmp 認為是 "已刪改成功 或 已成交入帳" => 才會擺放在裡面
                         if (!blnIsExist)
                         {
@@ -2012,8 +2007,7 @@ namespace com.solnobex.BI
                     else
                     {
                         //* 是否自 _DelTmp 中移除
-                        bool blnIsExist = false;
-                        blnIsExist = _DelTmp.ContainsKey(TRADEDATE + NETWORKID);
+                        bool blnIsExist = _DelTmp.ContainsKey(TRADEDATE + NETWORKID);
                         // _DelTmp 認為是 "已刪改成功 或 已成交入帳" => 才會擺放在裡面
                         if (!blnIsExist)
                         {
