@@ -774,7 +774,7 @@ namespace com.solnobex.BI
                 byte[] combined = System.Text.Encoding.ASCII.GetBytes(CombinedDATA);
                 byte[] signid = System.Text.Encoding.ASCII.GetBytes(ID.PadRight(15, ' '));
                 byte[] signCertSerial = System.Text.Encoding.ASCII.GetBytes(CertSerial);
-                byte[] ssignTestmode = System.Text.Encoding.ASCII.GetBytes(Testmode);
+                byte[] signTestmode = System.Text.Encoding.ASCII.GetBytes(Testmode);
                 byte[] signCN = System.Text.Encoding.ASCII.GetBytes(CN.PadRight( 50,' '));
                 byte[] signdata = System.Text.Encoding.ASCII.GetBytes(Signature);
 
@@ -786,7 +786,7 @@ namespace com.solnobex.BI
                 Head.USERID = System.Text.Encoding.ASCII.GetBytes(_UserID.PadRight(18, ' '));
                 Head.SOURCECODE = System.Text.Encoding.ASCII.GetBytes(_SourceCode.PadRight(1, ' '));
                 Head.ORDER_SRC = System.Text.Encoding.ASCII.GetBytes(_ODRSRC.PadRight(1, ' '));
-                int l = signid.Length + signCertSerial.Length + combined.Length + signdata.Length + ssignTestmode.Length + signCN.Length;
+                int l = signid.Length + signCertSerial.Length + combined.Length + signdata.Length + signTestmode.Length + signCN.Length;
                 Head.LENGTH = BitConverter.GetBytes(System.Convert.ToUInt16(l));
 
                 if (BitConverter.IsLittleEndian) Array.Reverse(Head.LENGTH, 0, 2);
@@ -797,7 +797,7 @@ namespace com.solnobex.BI
                 plist.AddRange(combined);
                 plist.AddRange(signid);
                 plist.AddRange(signCertSerial);
-                plist.AddRange(ssignTestmode);
+                plist.AddRange(signTestmode);
                 plist.AddRange(signCN);
                 plist.AddRange(signdata);
 
