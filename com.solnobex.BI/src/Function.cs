@@ -129,7 +129,7 @@ namespace com.solnobex.BI
         /// </summary>
         public static decimal getPrice(int h, int t, string OrderPrice)
         {
-            return Decimal.Parse(OrderPrice.Substring(0, h) + "." + OrderPrice.Substring(h, t).ToString());
+            return Decimal.Parse(OrderPrice.Substring(0, h) + "." + OrderPrice.Substring(h, t));
         }
 
         /// <summary>
@@ -331,10 +331,9 @@ namespace com.solnobex.BI
             string str62keys = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             while (intValue != 0)
             {
-                int iRemainder = 0;
-                iRemainder = (int)(intValue % (long)str62keys.Length);
+                int iRemainder = (int)(intValue % str62keys.Length);
                 strValue = str62keys.Substring(iRemainder, 1) + strValue;
-                intValue /= (long)str62keys.Length;
+                intValue /= str62keys.Length;
             }
             return strValue;
         }
@@ -365,8 +364,7 @@ namespace com.solnobex.BI
                 for (int i = 0; i < strValue.Length; i++)
                 {
                     int iPos = str62keys.IndexOf(strValue.Substring(i, 1));
-                    long lPow = 0;
-                    lPow = strValue.Length - 1 - i;
+                    long lPow = strValue.Length - 1 - i;
                     // Math.Pow works in double, so once a weight passes 2^53 it is no longer exact
                     // and the result can be off for long inputs.
                     lPow = (long)Math.Pow(str62keys.Length, lPow);
