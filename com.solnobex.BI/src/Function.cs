@@ -328,12 +328,12 @@ namespace com.solnobex.BI
         {
             if (intValue < 0) return "-" + Int2String(-intValue);
             string strValue = intValue == 0 ? "0" : string.Empty;
-            string str62keys = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+            string str36keys = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             while (intValue != 0)
             {
-                int iRemainder = (int)(intValue % str62keys.Length);
-                strValue = str62keys.Substring(iRemainder, 1) + strValue;
-                intValue /= str62keys.Length;
+                int iRemainder = (int)(intValue % str36keys.Length);
+                strValue = str36keys.Substring(iRemainder, 1) + strValue;
+                intValue /= str36keys.Length;
             }
             return strValue;
         }
@@ -350,7 +350,7 @@ namespace com.solnobex.BI
             if (!rex.IsMatch(strValue))
             {
                 long intValue = 0;
-                string str62keys = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+                string str36keys = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
                 // Leading zeros are removed first, but an all-zero string keeps all its zeros,
                 // which still sum to 0.
                 for (int i = 0; i < strValue.Length; i++)
@@ -363,11 +363,11 @@ namespace com.solnobex.BI
                 }
                 for (int i = 0; i < strValue.Length; i++)
                 {
-                    int iPos = str62keys.IndexOf(strValue.Substring(i, 1));
+                    int iPos = str36keys.IndexOf(strValue.Substring(i, 1));
                     long lPow = strValue.Length - 1 - i;
                     // Math.Pow works in double, so once a weight passes 2^53 it is no longer exact
                     // and the result can be off for long inputs.
-                    lPow = (long)Math.Pow(str62keys.Length, lPow);
+                    lPow = (long)Math.Pow(str36keys.Length, lPow);
                     intValue = intValue + iPos * lPow;
                 }
                 return intValue;
