@@ -84,10 +84,9 @@ namespace zendavex.trade
         #region [BitArrayToShiftLeft]
         public static BitArray BitArrayToShiftLeft(BitArray bits)
         {
-            int HEADERNUM = HEADER_LENGTH;
-            bool bit = bits[HEADERNUM * 8];
+            bool bit = bits[HEADER_LENGTH * 8];
 
-            for (int i = (1 + (HEADERNUM * 8)); i < bits.Count - 8; i++)
+            for (int i = (1 + (HEADER_LENGTH * 8)); i < bits.Count - 8; i++)
             {
                 bits[i - 1] = bits[i];
             }
@@ -100,15 +99,14 @@ namespace zendavex.trade
         #region [BitArrayToShiftRight]
         public static BitArray BitArrayToShiftRight(BitArray bits)
         {
-            int HEADERNUM = HEADER_LENGTH;
             bool bit = bits[bits.Count - 1];
 
-            for (int i = (bits.Count - 8 - 1); i >= HEADERNUM * 8; i--)
+            for (int i = (bits.Count - 8 - 1); i >= HEADER_LENGTH * 8; i--)
             {
                 bits[i + 1] = bits[i];
             }
 
-            bits[HEADERNUM * 8] = bit;
+            bits[HEADER_LENGTH * 8] = bit;
 
             return bits;
         }
