@@ -493,22 +493,22 @@ namespace RENVORIO
                 }
 
                 string kind = Function.getProductKind(foj.PRODUCTID);
-                string x = kind == "1" || kind == "4" ? "F" : "O";
-                string ae = kind == "1" || kind == "2" ? "1" : "2";
+                string productType = kind == "1" || kind == "4" ? "F" : "O";
+                string tradeType = kind == "1" || kind == "2" ? "1" : "2";
 
-                string af = "0";
+                string execType = "0";
 
-                string ag = "";
+                string openOffsetFlag = "";
                 if (foj.OPENCLOSE == OpenCloseEnum.Y)
-                    ag = "0";
+                    openOffsetFlag = "0";
                 else if (foj.OPENCLOSE == OpenCloseEnum.N)
-                    ag = "1";
+                    openOffsetFlag = "1";
                 if (foj.DTRADE == DayTradeEnum.Y)
-                    ag = "2";
+                    openOffsetFlag = "2";
 
-                string ah = "";
-                string ai = foj.ToString();
-                string aj = "";
+                string seq = "";
+                string packetText = foj.ToString();
+                string signedData = "";
 
                 byte[] sendBuffer = null;
                 IntPtr pIntPtr = IntPtr.Zero;
@@ -516,14 +516,14 @@ namespace RENVORIO
                 string senddate = System.DateTime.Now.ToString("HH:mm:ss");
 
                 
-                sendBuffer = _ReplyIntegration.Combine(userInfo.VIPUserId, "", foj.NOTE, "", "0", x, ae, af, Function.GetCompany(userInfo, foj.ACTNO).Trim().PadRight(4, ' '), "", foj.ACTNO, "", foj.PRODUCTID, foj.BS.ToString(), foj.ORDERTYPE.ToString(), ((decimal)foj.PRICE) / new decimal(10000), foj.ORDERQTY, foj.TIMEINFORCE.ToString(), ag, "000000", "", ORDER_SRC, out ah, out ai);
+                sendBuffer = _ReplyIntegration.Combine(userInfo.VIPUserId, "", foj.NOTE, "", "0", productType, tradeType, execType, Function.GetCompany(userInfo, foj.ACTNO).Trim().PadRight(4, ' '), "", foj.ACTNO, "", foj.PRODUCTID, foj.BS.ToString(), foj.ORDERTYPE.ToString(), foj.PRICE / new decimal(10000), foj.ORDERQTY, foj.TIMEINFORCE.ToString(), openOffsetFlag, "000000", "", ORDER_SRC, out seq, out packetText);
 
                 string aftertime = Date.NowTime().ToString("HH:mm:ss.fff");
 
                 //簽章
                 if (userInfo.checkmode == "1" || userInfo.checkmode == "2")
                 {
-                    int iRet = CA.CGCAPI_SignEx(ai, uint.Parse((ai.Length).ToString()), "OU=PSCNET\nCN=TW" + userInfo.signid.Trim() + "1", "", "", "", 2, 65538, 128, ref pIntPtr);
+                    int iRet = CA.CGCAPI_SignEx(packetText, uint.Parse((packetText.Length).ToString()), "OU=PSCNET\nCN=TW" + userInfo.signid.Trim() + "1", "", "", "", 2, 65538, 128, ref pIntPtr);
                     string result = Marshal.PtrToStringAnsi(pIntPtr);
                     CA.CGCAPIMemFree(pIntPtr);
 
@@ -534,27 +534,27 @@ namespace RENVORIO
                         orderResult.ERRORMSG = "簽章失敗";
                         return orderResult;
                     }
-                    aj = "NEW" + "\u0001" + ai + "\u0001" + result + "\u0001" + userInfo.signid + "\u0001" + "\u0001";
+                    signedData = "NEW" + "\u0001" + packetText + "\u0001" + result + "\u0001" + userInfo.signid + "\u0001" + "\u0001";
                 }
                 else
                 {
-                    aj = "";
+                    signedData = "";
                 }
 
-                sendBuffer = _ReplyIntegration.NewOrder(userInfo.VIPUserId, foj.NOTE, "", "", "0", Function.GetCompany(userInfo, foj.ACTNO), "", foj.ACTNO, "", kind, foj.PRODUCTID, ((char)(int)foj.BS).ToString(), ((char)(int)foj.ORDERTYPE).ToString(), foj.PRICE, foj.ORDERQTY, ((char)(int)foj.TIMEINFORCE).ToString(), ag, "", ORDER_SRC, aj, out ah);
-                if (!_SeqNoteData.ContainsKey(ah))
+                sendBuffer = _ReplyIntegration.NewOrder(userInfo.VIPUserId, foj.NOTE, "", "", "0", Function.GetCompany(userInfo, foj.ACTNO), "", foj.ACTNO, "", kind, foj.PRODUCTID, ((char)(int)foj.BS).ToString(), ((char)(int)foj.ORDERTYPE).ToString(), foj.PRICE, foj.ORDERQTY, ((char)(int)foj.TIMEINFORCE).ToString(), openOffsetFlag, "", ORDER_SRC, signedData, out seq);
+                if (!_SeqNoteData.ContainsKey(seq))
                 {
-                    _SeqNoteData.Add(ah, foj.NOTE);
-                    _SeqNoteDataQ.Put(ah + "," + foj.NOTE);
+                    _SeqNoteData.Add(seq, foj.NOTE);
+                    _SeqNoteDataQ.Put(seq + "," + foj.NOTE);
                 }
                 string ss = System.Text.Encoding.Default.GetString(sendBuffer);
                 sendBuffer = SockClientParserFunction.EncodeData(sendBuffer);
                 _TradeAPClient.Send(sendBuffer);
 
-                orderResult.SEQ = ah;
+                orderResult.SEQ = seq;
                 orderResult.ISSEND = true;
-                timeBySeq.Add(ah.Trim(), new OrderTime(begintime, aftertime, Date.NowTime().ToString("HH:mm:ss.fff")));
-                logProvider.Log("TradeLog", "Order:" + time + ah + kind + userInfo.checkmode + time + ss);
+                timeBySeq.Add(seq.Trim(), new OrderTime(begintime, aftertime, Date.NowTime().ToString("HH:mm:ss.fff")));
+                logProvider.Log("TradeLog", "Order:" + time + seq + kind + userInfo.checkmode + time + ss);
             }
             catch (Exception ex)
             {
@@ -614,45 +614,44 @@ namespace RENVORIO
                     orderResult.ERRORMSG = "下單功能已關閉!";
                     return orderResult;
                 }
-                string x = "";
-                string ae = "0";
-                string kind = "";
+                string productType = "";
+                string execType = "0";
+                string tradeType = "";
 
-                string af = "L";
-                decimal af1 = 0;
-                int ag = 0;
-                string ah = "R";
-                string ai = "";
+                string orderType = "L";
+                decimal orderPrice = 0;
+                int decreaseQty = 0;
+                string orderCondition = "R";
 
                 if (foj.ReplaceType == ReplaceTypeEnum.Decrease)//減量
                 {
-                    ag = foj.ORDERQTY;
-                    ae = "5";
+                    decreaseQty = foj.ORDERQTY;
+                    execType = "5";
                 }
                 else if (foj.ReplaceType == ReplaceTypeEnum.Cancel)//刪單
                 {
-                    ae = "4";
+                    execType = "4";
                 }
                 else if (foj.ReplaceType == ReplaceTypeEnum.ChangePrice)//改價
                 {
-                    af = ((char)(int)foj.ORDERTYPE).ToString();
-                    af1 = foj.PRICE;
-                    ae = "M";
+                    orderType = ((char)(int)foj.ORDERTYPE).ToString();
+                    orderPrice = foj.PRICE;
+                    execType = "M";
                 }
 
-                af = ((char)(int)foj.ORDERTYPE).ToString();
-                ah = ((char)(int)foj.TIMEINFORCE).ToString();
+                orderType = ((char)(int)foj.ORDERTYPE).ToString();
+                orderCondition = ((char)(int)foj.TIMEINFORCE).ToString();
                 
-                string ak = "";
-                string al = foj.ToString();
-                string am = "";
+                string seq = "";
+                string packetText = foj.ToString();
+                string signedData = "";
 
                 byte[] bb = null;
                 IntPtr pIntPtr = IntPtr.Zero;
 
                 
 
-                bb = _ReplyIntegration.Combine(userInfo.VIPUserId, "", foj.NOTE, "", "0", x, kind, ae, Function.GetCompany(userInfo, foj.ACTNO).Trim().PadRight(4, ' '), "", foj.ACTNO, "", "", "", foj.ORDERTYPE.ToString(), ((decimal)foj.PRICE) / new decimal(10000), foj.ORDERQTY, foj.TIMEINFORCE.ToString(), "", "000000", "", ORDER_SRC, out ak, out al);
+                bb = _ReplyIntegration.Combine(userInfo.VIPUserId, "", foj.NOTE, "", "0", productType, tradeType, execType, Function.GetCompany(userInfo, foj.ACTNO).Trim().PadRight(4, ' '), "", foj.ACTNO, "", "", "", foj.ORDERTYPE.ToString(), foj.PRICE / new decimal(10000), foj.ORDERQTY, foj.TIMEINFORCE.ToString(), "", "000000", "", ORDER_SRC, out seq, out packetText);
 
                
 
@@ -663,7 +662,7 @@ namespace RENVORIO
                 //簽章
                 if (userInfo.checkmode == "1" || userInfo.checkmode == "2")
                 {
-                    int iRet = CA.CGCAPI_SignEx(al, uint.Parse((al.Length).ToString()), "OU=PSCNET\nCN=TW" + userInfo.signid.Trim() + "1", "", "", "", 2, 65538, 128, ref pIntPtr);
+                    int iRet = CA.CGCAPI_SignEx(packetText, uint.Parse((packetText.Length).ToString()), "OU=PSCNET\nCN=TW" + userInfo.signid.Trim() + "1", "", "", "", 2, 65538, 128, ref pIntPtr);
                     string result = Marshal.PtrToStringAnsi(pIntPtr);
                     CA.CGCAPIMemFree(pIntPtr);
 
@@ -675,26 +674,26 @@ namespace RENVORIO
                         return orderResult;
                     }
 
-                    am = "NEW" + "\u0001" + al + "\u0001" + result + "\u0001" + userInfo.signid + "\u0001" + "\u0001";
+                    signedData = "NEW" + "\u0001" + packetText + "\u0001" + result + "\u0001" + userInfo.signid + "\u0001" + "\u0001";
                 }
                 else
                 {
-                    am = "";
+                    signedData = "";
                 }
 
                 if (foj.ReplaceType == ReplaceTypeEnum.Decrease)
                 {
-                    bb = _ReplyIntegration.Delete(userInfo.VIPUserId, foj.NOTE, "", "", "0", foj.ORDERNO, "", foj.ORDERQTY, "", ORDER_SRC, am, out ak);
+                    bb = _ReplyIntegration.Delete(userInfo.VIPUserId, foj.NOTE, "", "", "0", foj.ORDERNO, "", foj.ORDERQTY, "", ORDER_SRC, signedData, out seq);
                 }
                 else if (foj.ReplaceType == ReplaceTypeEnum.Cancel)
                 {
-                    bb = _ReplyIntegration.Cancel(userInfo.VIPUserId, foj.NOTE, "", "", "0", foj.ORDERNO, "", "", ORDER_SRC, am, out ak);
+                    bb = _ReplyIntegration.Cancel(userInfo.VIPUserId, foj.NOTE, "", "", "0", foj.ORDERNO, "", "", ORDER_SRC, signedData, out seq);
                 }
                 else if (foj.ReplaceType == ReplaceTypeEnum.ChangePrice)
                 {
-                    af = ((char)(int)foj.ORDERTYPE).ToString();
-                    af1 = foj.PRICE;
-                    bb = _ReplyIntegration.Change(userInfo.VIPUserId, foj.NOTE, "", "", "0", foj.ORDERNO, "", af, af1, ah, "", ORDER_SRC, am, out ak);
+                    orderType = ((char)(int)foj.ORDERTYPE).ToString();
+                    orderPrice = foj.PRICE;
+                    bb = _ReplyIntegration.Change(userInfo.VIPUserId, foj.NOTE, "", "", "0", foj.ORDERNO, "", orderType, orderPrice, orderCondition, "", ORDER_SRC, signedData, out seq);
                 }
 
                 if (bb == null)
@@ -704,10 +703,10 @@ namespace RENVORIO
                     orderResult.ERRORMSG = "請輸入有效委託書號";
                     return orderResult;
                 }
-                if (!_SeqNoteData.ContainsKey(ak))
+                if (!_SeqNoteData.ContainsKey(seq))
                 {
-                    _SeqNoteData.Add(ak, foj.NOTE);
-                    _SeqNoteDataQ.Put(ak + "," + foj.NOTE);
+                    _SeqNoteData.Add(seq, foj.NOTE);
+                    _SeqNoteDataQ.Put(seq + "," + foj.NOTE);
                 }
                 
                 string ss = System.Text.Encoding.Default.GetString(bb);
@@ -715,10 +714,10 @@ namespace RENVORIO
                 _TradeAPClient.Send(bb);
 
                 orderResult.ISSEND = true;
-                orderResult.SEQ = ak;
+                orderResult.SEQ = seq;
 
-                timeBySeq.Add(ak.Trim(), new OrderTime(begintime,  aftertime, Date.NowTime().ToString("HH:mm:ss.fff")));
-                logProvider.Log("TradeLog", "Replace:" + time + ak+" "+userInfo.checkmode + time + ss);
+                timeBySeq.Add(seq.Trim(), new OrderTime(begintime,  aftertime, Date.NowTime().ToString("HH:mm:ss.fff")));
+                logProvider.Log("TradeLog", "Replace:" + time + seq+" "+userInfo.checkmode + time + ss);
             }
             catch (Exception ex)
             {
