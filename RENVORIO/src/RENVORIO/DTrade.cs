@@ -1247,7 +1247,7 @@ namespace RENVORIO
                 byte[] temp = _ReplyIntegration.Received(buffer);
                 string seqstring = SockClientParserFunction.getSOLNOBEXRawDataNewSeq(temp);
                 
-                if (timeBySeq.ContainsKey(seqstring.Trim()) && temp[0] == 32)
+                if (timeBySeq.ContainsKey(seqstring.Trim()) && temp[0] == SockClientParserFunction.SOLNOBEXSocketHead.GeneralTrade)
                 {
                     if (temp[253] != 52)
                     {
@@ -1262,12 +1262,12 @@ namespace RENVORIO
                 string logtime = "";
                 switch (buffer[0])
                 {
-                    case (byte)(16 + 3)://交易 TIME
+                    case SockClientParserFunction.SOLNOBEXSocketHead.Alive://交易 TIME
                         logtime = System.Text.Encoding.Default.GetString(temp, 1, 17);
                         if (OnTime != null)
                             OnTime(Function.TransferString2Datetime(logtime));
                         break;
-                    case 2:
+                    case SockClientParserFunction.SOLNOBEXSocketHead.Connected:
                         _ReplyIntegration.Seq = ((System.Net.IPEndPoint)(_TradeAPClient.Socket.LocalEndPoint)).Address.ToString() + seqstring.Trim();
                         _TradeAPClient.HandShakeBuffer = SocketRaw.EncodeData(this._ReplyIntegration.CombineAck(userInfo.Company, userInfo.VIPUserId));
                         logtime = System.Text.Encoding.Default.GetString(temp, 1, 17);
