@@ -1400,7 +1400,7 @@ namespace RENVORIO
                     string _Note = "";
                     if (this._SeqNoteData.ContainsKey(e.ReplyObject.OldSeq))
                     {
-                        _Note = this._SeqNoteData[e.ReplyObject.OldSeq] as string;
+                        _Note = this._SeqNoteData[e.ReplyObject.OldSeq];
                     }
 
                     if (investorAcno != "")
