@@ -795,11 +795,11 @@ namespace RENVORIO
                 // Buffers whose first byte is 0x13 are used as they arrive. All others go through
                 // _FRI.Received first, and only that result is logged and used for the exec-type
                 // lookup. The 50-byte header, however, is always copied from the raw buffer.
-                byte[] byts = buffer[0] == (int)'\x13' ? buffer : _FRI.Received(buffer);
-                byte[] headerbyts = new byte[50];
+                byte[] byts = buffer[0] == zendavex.trade.SocketRaw.Alive ? buffer : _FRI.Received(buffer);
+                byte[] headerbyts = new byte[zendavex.trade.SocketRaw.HEADER_LENGTH];
                 // Array.Copy throws on a buffer shorter than 50 bytes. The exception lands in the
                 // catch below and the reply is only logged.
-                Array.Copy(buffer, 0, headerbyts, 0, 50);
+                Array.Copy(buffer, 0, headerbyts, 0, zendavex.trade.SocketRaw.HEADER_LENGTH);
                 zendavex.trade.SocketRaw.FAccountHeader h = new zendavex.trade.SocketRaw.FAccountHeader();
                 zendavex.trade.SocketRaw.ParserStruct<zendavex.trade.SocketRaw.FAccountHeader>.ByteArrayToStructure(headerbyts, ref h);
                 string sFUNCTION = Encoding.ASCII.GetString(h.FUNCTION);
@@ -812,7 +812,7 @@ namespace RENVORIO
                 // ignored.
                 switch (buffer[0])
                 {
-                    case 2:
+                    case zendavex.trade.SocketRaw.Connected:
                         // On handshake the ack is stored as HandShakeBuffer, and a subscription is
                         // then sent for every account in OrderSettingData. Each company code is
                         // prefixed with "F00" and the last argument is "*".
