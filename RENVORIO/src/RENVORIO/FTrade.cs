@@ -162,8 +162,6 @@ namespace RENVORIO
                         return o;
                     }
                 }
-                decimal d = foj.STRIKEPRICE;
-                decimal d2 = foj.STRIKEPRICE2;
                 // These Trim calls throw on null strings. The exception is caught below and
                 // returned as ERRORMSG, with no error code set.
                 if (foj.EXCHANGE.Trim() == "")
