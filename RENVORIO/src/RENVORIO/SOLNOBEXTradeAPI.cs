@@ -96,8 +96,8 @@ namespace RENVORIO
         {
             // The product kind is looked up first because checkMAXQTY keys its per-order quantity
             // limit on it rather than on the product id.
-            string index_kind = Function.getProductKind(ProductId);
-            string[] retCheckOrderData= checkOrderData(ACTNO, index_kind, ProductId, BS, price, 
+            string productKind = Function.getProductKind(ProductId);
+            string[] retCheckOrderData= checkOrderData(ACTNO, productKind, ProductId, BS, price, 
                 ORDQTY, effType, OpenOffSetFlag, DTRADE);
             // Nothing is sent when any check fails; the check's code and message are passed
             // through unchanged.
@@ -425,11 +425,11 @@ namespace RENVORIO
         /// A product kind missing from dicMaxOrderQty has no limit. The limit is inclusive: with a
         /// maximum of 10, 10 passes and 11 fails with MSG010.
         /// </summary>
-        private string[] checkMAXQTY(string index_kind, int ORDQTY)
+        private string[] checkMAXQTY(string productKind, int ORDQTY)
         {
-            if (dicMaxOrderQty.ContainsKey(index_kind))
+            if (dicMaxOrderQty.ContainsKey(productKind))
             {
-                int intMaxQty = dicMaxOrderQty[index_kind];
+                int intMaxQty = dicMaxOrderQty[productKind];
                 if (ORDQTY > intMaxQty)
                 {
                     string msg = "ORDQTY:" + ORDQTY + "-MAXQTY:" + intMaxQty.ToString()+"-超過單筆下單口數!";
@@ -452,7 +452,7 @@ namespace RENVORIO
         /// is reported per call. The emptiness check on ORDQTY must come before checkORDQTY, and
         /// both before checkMAXQTY, which parses the quantity as an int.
         /// </summary>
-        private string[] checkOrderData(string ACTNO, string index_kind, string ProductId, string BS, string price, 
+        private string[] checkOrderData(string ACTNO, string productKind, string ProductId, string BS, string price, 
             string ORDQTY, string effType, string OpenOffSetFlag, string DTRADE)
         {
             string[] retCheck = checkBS(BS);
@@ -465,7 +465,7 @@ namespace RENVORIO
             if (bool.Parse(retCheck[0]) == false) return retCheck;
             // Quantities that pass checkORDQTY are whole numbers, parsed here as int; for example
             // "5" becomes 5 and is compared with the limit for its product kind.
-            retCheck = checkMAXQTY(index_kind, int.Parse(ORDQTY));
+            retCheck = checkMAXQTY(productKind, int.Parse(ORDQTY));
             if (bool.Parse(retCheck[0]) == false) return retCheck;
             retCheck = checkEffType(effType);
             if (bool.Parse(retCheck[0]) == false) return retCheck;
