@@ -376,13 +376,13 @@ namespace SpeedyAPI
                 {
                     // Example leg "B202406C100": side "B", month "202406", put/call "C", strike
                     // 100.
-                    string[] side = Msg.MaturityMonthYear.Split('|');
-                    string side1 = side[0];
-                    string side2 = side[1];
-                    string m1 = side1.Substring(1, 6);
-                    string m2 = side2.Substring(1, 6);
-                    string s1 = side1.Substring(0, 1);
-                    string s2 = side2.Substring(0, 1);
+                    string[] legs = Msg.MaturityMonthYear.Split('|');
+                    string leg1 = legs[0];
+                    string leg2 = legs[1];
+                    string m1 = leg1.Substring(1, 6);
+                    string m2 = leg2.Substring(1, 6);
+                    string s1 = leg1.Substring(0, 1);
+                    string s2 = leg2.Substring(0, 1);
                     // Both legs use the same Symbol.
                     forder.SYMBOL = forder.SYMBOL2 = Msg.Symbol;
                     forder.MATURITYMONTHYEAR = m1;
@@ -397,14 +397,14 @@ namespace SpeedyAPI
                         forder.SIDE2 = RENVORIO.FTrade.SideEnum.Sell;
                     if (Msg.Market == MarketEnum.mForeignOptions)
                     {
-                        string cp1 = side1.Substring(7, 1);
-                        string cp2 = side2.Substring(7, 1);
+                        string cp1 = leg1.Substring(7, 1);
+                        string cp2 = leg2.Substring(7, 1);
                         // Anything other than "C" is sent as Put.
                         forder.PUTORCALL = cp1 == "C" ? RENVORIO.FTrade.CPEnum.Call : RENVORIO.FTrade.CPEnum.Put;
                         forder.PUTORCALL2 = cp2 == "C" ? RENVORIO.FTrade.CPEnum.Call : RENVORIO.FTrade.CPEnum.Put;
                         // decimal.Parse throws if the strike text is missing or not numeric.
-                        decimal sp1 = decimal.Parse(side1.Substring(8));
-                        decimal sp2 = decimal.Parse(side2.Substring(8));
+                        decimal sp1 = decimal.Parse(leg1.Substring(8));
+                        decimal sp2 = decimal.Parse(leg2.Substring(8));
                         forder.STRIKEPRICE = sp1;
                         forder.STRIKEPRICE2 = sp2;
                     }
