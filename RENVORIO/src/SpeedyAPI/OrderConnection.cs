@@ -233,7 +233,7 @@ namespace SpeedyAPI
             else if (replyData.productKind == "2" || replyData.productKind == "3")
                 ExecReport.Market = MarketEnum.mOptions;
             ExecReport.Data = replyData.note;
-            ExecReport.NID = ExecReport.NID = replyData.seq.Trim() != "" ? replyData.seq.Trim() : replyData.netWorkId; 
+            ExecReport.NID = replyData.seq.Trim() != "" ? replyData.seq.Trim() : replyData.netWorkId; 
             // Domestic replies carry no maturity, so it is set to "" rather than left null.
             ExecReport.MaturityMonthYear = "";
             ExecReport.OrderID = replyData.orderNo;
