@@ -801,18 +801,18 @@ namespace RENVORIO
 
 			_APIActionLog.WriteEntryData("PFCGetFutureData- class_name:" + class_name);
 
-			DataRow[] tables = null;
+			DataRow[] rows = null;
 			FutureData[] datas = null;
             if (class_name == "")
             {
-                tables = new DataRow[_FutureData.Rows.Count];
-                _FutureData.Rows.CopyTo(tables, 0);
+                rows = new DataRow[_FutureData.Rows.Count];
+                _FutureData.Rows.CopyTo(rows, 0);
             }
             else
-                tables = _FutureData.Select("Class_Name='" + class_name + "'");
-            datas = new FutureData[tables.Length];
+                rows = _FutureData.Select("Class_Name='" + class_name + "'");
+            datas = new FutureData[rows.Length];
             int i = 0;
-            foreach (DataRow dataRow in tables)
+            foreach (DataRow dataRow in rows)
             {
                 FutureData tmp = new FutureData();
                 datas[i] = tmp;
@@ -835,18 +835,18 @@ namespace RENVORIO
 
 			_APIActionLog.WriteEntryData("PFCGetOptionData- class_name:" + class_name);
 
-			DataRow[] tables = null;
+			DataRow[] rows = null;
             OptionData[] datas = null;
             if (class_name == "")
             {
-                tables = new DataRow[_OptionData.Rows.Count];
-                _OptionData.Rows.CopyTo(tables, 0);
+                rows = new DataRow[_OptionData.Rows.Count];
+                _OptionData.Rows.CopyTo(rows, 0);
             }
             else
-                tables = _OptionData.Select("Class_Name='" + class_name + "'");
-            datas = new OptionData[tables.Length];
+                rows = _OptionData.Select("Class_Name='" + class_name + "'");
+            datas = new OptionData[rows.Length];
             int i = 0;
-            foreach (DataRow dataRow in tables)
+            foreach (DataRow dataRow in rows)
             {
                 OptionData tmp = new OptionData();
                 datas[i] = tmp;
@@ -871,10 +871,10 @@ namespace RENVORIO
 
 			_APIActionLog.WriteEntryData(string.Format("PFCGetForeignSymbolData- EXCHANGE:'{0}',TYPE:'{1}' ", EXCHANGE, TYPE));
 
-			DataRow[] tables = _ForignSymbol.Select(String.Format("EXCHANGE like '{0}%' and TYPE like '{1}%' ", EXCHANGE, TYPE));
-			SYMBOLDATA[] datas = new SYMBOLDATA[tables.Length];
+			DataRow[] rows = _ForignSymbol.Select(String.Format("EXCHANGE like '{0}%' and TYPE like '{1}%' ", EXCHANGE, TYPE));
+			SYMBOLDATA[] datas = new SYMBOLDATA[rows.Length];
 			int i = 0;
-			foreach (DataRow dataRow in tables)
+			foreach (DataRow dataRow in rows)
 			{
 				SYMBOLDATA tmp = new SYMBOLDATA();
 				datas[i] = tmp;
@@ -919,10 +919,10 @@ namespace RENVORIO
 
 			_APIActionLog.WriteEntryData(string.Format("PFCGetForeignContractData"));
 
-			DataRow[] tables = _ForignContract.Select(String.Format("EXCHANGE like '{0}%' and TYPE like '{1}%'and SYMBOL like '{2}%' ", EXCHANGE, TYPE, SYMBOL));
-			CONTRACTDATA[] datas = new CONTRACTDATA[tables.Length];
+			DataRow[] rows = _ForignContract.Select(String.Format("EXCHANGE like '{0}%' and TYPE like '{1}%'and SYMBOL like '{2}%' ", EXCHANGE, TYPE, SYMBOL));
+			CONTRACTDATA[] datas = new CONTRACTDATA[rows.Length];
 			int i = 0;
-			foreach (DataRow dataRow in tables)
+			foreach (DataRow dataRow in rows)
 			{
 				CONTRACTDATA tmp = new CONTRACTDATA();
 				datas[i] = tmp;
