@@ -1042,7 +1042,7 @@ namespace RENVORIO
 
 						try
 						{
-							byte[] zip = _WSDataSet.WS_GetForeignSerialZipINIByAPI(userInfo.Company, userInfo.OrderSettingData.Keys.Cast<String>().ToArray()[0]);
+							byte[] zip = _WSDataSet.WS_GetForeignSerialZipINIByAPI(userInfo.Company, userInfo.OrderSettingData.Keys.ToArray()[0]);
 							DataSet ds = Function.SerialUnZip(zip);
 							_ForignExchange = ds.Tables[0];
 							_ForignSymbol = ds.Tables[1];
