@@ -925,7 +925,7 @@ string showTime);
                 String[] dataArr = strData.Split(new char[] { '@' });
 
                 // This field is the symbol for ticks and the index name for type "60".
-                string _strKind = dataArr[0].TrimEnd();
+                string _strCommodityId = dataArr[0].TrimEnd();
                 if (_strHead == "20" || _strHead == "22")
                 {
                     String sKind = _strHead;
@@ -951,7 +951,7 @@ string showTime);
                     {
                         if (OnTickDataTrade != null)
                         {
-                            OnTickDataTrade(_strKind, infoTime, matchTime,
+                            OnTickDataTrade(_strCommodityId, infoTime, matchTime,
                         _strFillPrice, _strBuyCnt, _strSellCnt, _strFillQty,
                         _strFillTotalQty, ref sMatchPriceData, ref sMatchQtyData);
                         }
@@ -961,7 +961,7 @@ string showTime);
                     {
                         if (OnTickDataBeforeTrade != null)
                         {
-                            OnTickDataBeforeTrade(_strKind, infoTime, matchTime,
+                            OnTickDataBeforeTrade(_strCommodityId, infoTime, matchTime,
                         _strFillPrice, _strBuyCnt, _strSellCnt, _strFillQty,
                         _strFillTotalQty, ref sMatchPriceData, ref sMatchQtyData);
                         }
@@ -1003,7 +1003,7 @@ string showTime);
                     {
                         if (OnTickDataBidOffer != null)
                         {
-                            OnTickDataBidOffer(_strKind, _strBP1,
+                            OnTickDataBidOffer(_strCommodityId, _strBP1,
                                 _strBP2, _strBP3, _strBP4, _strBP5,
                                 _strBQ1, _strBQ2, _strBQ3, _strBQ4,
                                 _strBQ5, _strSP1, _strSP2, _strSP3,
@@ -1015,7 +1015,7 @@ string showTime);
                     {
                         if (OnTickDataBeforeBidOffer != null)
                         {
-                            OnTickDataBeforeBidOffer(_strKind, _strBP1,
+                            OnTickDataBeforeBidOffer(_strCommodityId, _strBP1,
                                 _strBP2, _strBP3, _strBP4, _strBP5,
                                 _strBQ1, _strBQ2, _strBQ3, _strBQ4,
                                 _strBQ5, _strSP1, _strSP2, _strSP3,
@@ -1032,7 +1032,7 @@ string showTime);
                     {
                         // For the high/low type, field 1 is the time, field 2 is the day high and
                         // field 3 is the day low.
-                        OnTickDataHighLow(_strKind, dataArr[2], dataArr[3], dataArr[1]);
+                        OnTickDataHighLow(_strCommodityId, dataArr[2], dataArr[3], dataArr[1]);
                     }
                 }
                 if (_strHead == "60")
