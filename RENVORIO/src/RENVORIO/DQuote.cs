@@ -928,7 +928,6 @@ string showTime);
                 string _strCommodityId = dataArr[0].TrimEnd();
                 if (_strHead == "20" || _strHead == "22")
                 {
-                    String sKind = _strHead;
 
                     string infoTime = dataArr[1].PadRight(9, '0');
                     string matchTime = dataArr[7].PadRight(9, '0');
@@ -947,7 +946,7 @@ string showTime);
                     // This is the local receive time, prefixed to the I020Log line. It is not
                     // passed to any handler.
                     string strShowTime = Date.NowTime().ToString("HH:mm:ss.fff");
-                    if (sKind.Substring(1, 1) == "0")
+                    if (_strHead.Substring(1, 1) == "0")
                     {
                         if (OnTickDataTrade != null)
                         {
@@ -957,7 +956,7 @@ string showTime);
                         }
 
                     }
-                    if (sKind.Substring(1, 1) == "2")
+                    if (_strHead.Substring(1, 1) == "2")
                     {
                         if (OnTickDataBeforeTrade != null)
                         {
@@ -978,7 +977,6 @@ string showTime);
 
                 if (_strHead == "80" || _strHead == "82")
                 {
-                    String sKind = _strHead;
                     string _strBP1 = dataArr[1];
                     string _strBP2 = dataArr[3];
                     string _strBP3 = dataArr[5];
@@ -999,7 +997,7 @@ string showTime);
                     string _strSQ3 = dataArr[16];
                     string _strSQ4 = dataArr[18];
                     string _strSQ5 = dataArr[20];
-                    if (sKind.Substring(1, 1) == "0")
+                    if (_strHead.Substring(1, 1) == "0")
                     {
                         if (OnTickDataBidOffer != null)
                         {
@@ -1011,7 +1009,7 @@ string showTime);
                                 _strSQ3, _strSQ4, _strSQ5);
                         }
                     }
-                    if (sKind.Substring(1, 1) == "2")
+                    if (_strHead.Substring(1, 1) == "2")
                     {
                         if (OnTickDataBeforeBidOffer != null)
                         {
