@@ -745,9 +745,9 @@ namespace RENVORIO
                     }
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                _infoLog.WriteEntryData("enabledSMarketInfoSocket():" + ex2.Message + "/" + ex2.Source + "/" + ex2.StackTrace);
+                _infoLog.WriteEntryData("enabledSMarketInfoSocket():" + ex.Message + "/" + ex.Source + "/" + ex.StackTrace);
             }
         }
 
