@@ -51,7 +51,7 @@ namespace RENVORIO
                 logProvider = new LogProvider();
                 logProvider.AddWriter("FQuoteLog", new FileProvider(LogPath, "FQuoteLog"));
             }
-            Function.LogAction(logProvider, "FQuoteLog", System.Reflection.MethodInfo.GetCurrentMethod(), (object[])null, "");
+            Function.LogAction(logProvider, "FQuoteLog", System.Reflection.MethodInfo.GetCurrentMethod(), null, "");
             EnabledClient(true);
             enabled = true;
         }
@@ -60,7 +60,7 @@ namespace RENVORIO
         {
             if (!enabled) return;
             enabled = false;
-            Function.LogAction(logProvider, "FQuoteLog", System.Reflection.MethodInfo.GetCurrentMethod(), (object[])null, "");
+            Function.LogAction(logProvider, "FQuoteLog", System.Reflection.MethodInfo.GetCurrentMethod(), null, "");
             EnabledClient(false);
             logProvider.CloseLog("FQuoteLog");
             logProvider.Dispose();
