@@ -476,7 +476,7 @@ namespace RENVORIO
                     try
                     {
                         FAccountHeader fAccountHeader = new FAccountHeader();
-                        fAccountHeader.HEAD = new byte[] { 17 };
+                        fAccountHeader.HEAD = new byte[] { SocketRaw.FAcount };
                         fAccountHeader.MESSAGETIME = System.Text.Encoding.Default.GetBytes(DateTime.Now.ToString("HHmmssfff"));
                         seq++;
                         // The sequence is right-aligned in 10 characters. Replies are matched by
@@ -505,11 +505,11 @@ namespace RENVORIO
                         // byte 10. The header fields sum to 1+9+10+3+3+7+15+2 = 50 bytes, so the
                         // header size here and in ParserData must stay in step with
                         // FAccountHeader. For example, a 12-byte body gives a 63-byte frame.
-                        byte[] datas1 = new byte[50 + bodys.Length + 1];
+                        byte[] datas1 = new byte[SocketRaw.HEADER_LENGTH + bodys.Length + 1];
 
                         Array.Copy(structArray, 0, datas1, 0, structArray.Length);
                         Array.Copy(bodys, 0, datas1, structArray.Length, bodys.Length);
-                        datas1[datas1.Length - 1] = 10;
+                        datas1[datas1.Length - 1] = SocketRaw.End;
                         // A fresh unsignaled event is made before sending, so any Set from a late
                         // reply to an earlier request lands on the old instance and cannot end
                         // this wait early. It must be assigned before Send, or a fast reply could
@@ -681,13 +681,13 @@ namespace RENVORIO
                 // only.
                 switch (buffer[0])
                 {
-                    case 19:
+                    case SocketRaw.Alive:
                         break;
-                    case 2:
+                    case SocketRaw.Connected:
                         //回應交握
                         _FAccountAPClient.HandShakeBuffer = CombineAck();
                         break;
-                    case 17:
+                    case SocketRaw.FAcount:
 
                         ParserData(buffer);
                         break;
@@ -705,8 +705,8 @@ namespace RENVORIO
         /// </summary>
         private void ParserData(byte[] buffer)
         {
-            byte[] message = new byte[50];
-            System.Array.Copy(buffer, 0, message, 0, 50);
+            byte[] message = new byte[SocketRaw.HEADER_LENGTH];
+            System.Array.Copy(buffer, 0, message, 0, SocketRaw.HEADER_LENGTH);
             FAccountHeader _FAccountHeader = new FAccountHeader();
             ParserStruct<FAccountHeader>.ByteArrayToStructure(message, ref _FAccountHeader);
 
@@ -730,7 +730,7 @@ namespace RENVORIO
                 byte[] body = new byte[bodyLength];
                 // The body is decoded as ASCII here, although requests are encoded with
                 // Encoding.Default, so non-ASCII text in replies comes back as '?'.
-                System.Array.Copy(buffer, 50, body, 0, bodyLength);
+                System.Array.Copy(buffer, SocketRaw.HEADER_LENGTH, body, 0, bodyLength);
                 // Fields are split on the char-1 separator and read by fixed position. A record
                 // with fewer fields than the largest index used throws, and the whole record is
                 // then dropped.
@@ -919,7 +919,7 @@ namespace RENVORIO
             byte[] callh = null;
             callh = SocketRaw.StructureToByteArray(new FAccountHeader()
             {
-                HEAD = new byte[] { 19 },
+                HEAD = new byte[] { SocketRaw.Alive },
                 MESSAGETIME = System.Text.Encoding.ASCII.GetBytes(DateTime.Now.ToString("HHmmssfff")),
                 LENGTH = BitConverter.GetBytes(System.Convert.ToInt16(0))
             });
@@ -939,7 +939,7 @@ namespace RENVORIO
             byte[] callh = null;
             callh = SocketRaw.StructureToByteArray(new FAccountHeader()
             {
-                HEAD = new byte[] { 1 },
+                HEAD = new byte[] { SocketRaw.Connecting },
                 MESSAGETIME = System.Text.Encoding.ASCII.GetBytes(DateTime.Now.ToString("HHmmssfff")),
                 LENGTH = BitConverter.GetBytes(System.Convert.ToInt16(0))
             });
