@@ -261,7 +261,7 @@ namespace RENVORIO.Common
                     if (Encoding.ASCII.GetString(h.RETURNCODE).Trim() != "0") return buffer;
                     string seq = Encoding.ASCII.GetString(h.SEQ).Trim();
                     int length = h.LENGTH[0] * 256 + h.LENGTH[1];
-                    switch (Encoding.ASCII.GetString(buffer, 50, 2))
+                    switch (Encoding.ASCII.GetString(buffer, zendavex.trade.SocketRaw.HEADER_LENGTH, 2))
                     {
                         case "01"://委託通知
                             onReceivedReturn(ReceivedAcion.ReceivedOrder, ParseReturn<zendavex.trade.FFuture.Order>("01", seq, buffer, length));
@@ -409,7 +409,7 @@ namespace RENVORIO.Common
             h.LENGTH = new byte[] { (byte)(body.Length >> 8), (byte)body.Length };
             List<byte> transbuf = new List<byte>(zendavex.trade.SocketRaw.StructureToByteArray(h));
             transbuf.AddRange(body);
-            transbuf.Add((byte)10);
+            transbuf.Add(zendavex.trade.SocketRaw.End);
             return transbuf.ToArray();
         }
 
