@@ -425,8 +425,7 @@ namespace RENVORIO
                 // Re-arms the disconnect report for this connection before the login frame is
                 // sent.
                 lastDisConnectStatus = false;
-                var connectbuffer = CombineConnect();
-                _FAccountAPClient.Send(connectbuffer);
+                _FAccountAPClient.Send(CombineConnect());
 
                 this.isConnected = true;
                 if (OnConnected != null) OnConnected();
@@ -500,23 +499,23 @@ namespace RENVORIO
                         {
                             Array.Reverse(fAccountHeader.LENGTH);
                         }
-                        byte[] structArray = SocketRaw.StructureToByteArray(fAccountHeader);
+                        byte[] headerBytes = SocketRaw.StructureToByteArray(fAccountHeader);
                         // The frame is a fixed 50-byte header, then the body, then one trailing
                         // byte 10. The header fields sum to 1+9+10+3+3+7+15+2 = 50 bytes, so the
                         // header size here and in ParserData must stay in step with
                         // FAccountHeader. For example, a 12-byte body gives a 63-byte frame.
-                        byte[] datas1 = new byte[SocketRaw.HEADER_LENGTH + bodys.Length + 1];
+                        byte[] frame = new byte[SocketRaw.HEADER_LENGTH + bodys.Length + 1];
 
-                        Array.Copy(structArray, 0, datas1, 0, structArray.Length);
-                        Array.Copy(bodys, 0, datas1, structArray.Length, bodys.Length);
-                        datas1[datas1.Length - 1] = SocketRaw.End;
+                        Array.Copy(headerBytes, 0, frame, 0, headerBytes.Length);
+                        Array.Copy(bodys, 0, frame, headerBytes.Length, bodys.Length);
+                        frame[frame.Length - 1] = SocketRaw.End;
                         // A fresh unsignaled event is made before sending, so any Set from a late
                         // reply to an earlier request lands on the old instance and cannot end
                         // this wait early. It must be assigned before Send, or a fast reply could
                         // signal an event that is then replaced.
                         mnuWaitQueryFQuote = new AutoResetEvent(false);
-                        _FAccountAPClient.Send(datas1);
-                        _infoLog.WriteEntryData("Send:" + Encoding.Default.GetString(datas1));
+                        _FAccountAPClient.Send(frame);
+                        _infoLog.WriteEntryData("Send:" + Encoding.Default.GetString(frame));
                     }
                     catch (Exception e)
                     {
@@ -705,26 +704,26 @@ namespace RENVORIO
         /// </summary>
         private void ParserData(byte[] buffer)
         {
-            byte[] message = new byte[SocketRaw.HEADER_LENGTH];
-            System.Array.Copy(buffer, 0, message, 0, SocketRaw.HEADER_LENGTH);
-            FAccountHeader _FAccountHeader = new FAccountHeader();
-            ParserStruct<FAccountHeader>.ByteArrayToStructure(message, ref _FAccountHeader);
+            byte[] headerBytes = new byte[SocketRaw.HEADER_LENGTH];
+            System.Array.Copy(buffer, 0, headerBytes, 0, SocketRaw.HEADER_LENGTH);
+            FAccountHeader header = new FAccountHeader();
+            ParserStruct<FAccountHeader>.ByteArrayToStructure(headerBytes, ref header);
 
 
-            string funcode = System.Text.Encoding.ASCII.GetString(_FAccountHeader.FUNCTION);
+            string funcode = System.Text.Encoding.ASCII.GetString(header.FUNCTION);
             // A record for an earlier request (one that timed out) is dropped, so it neither joins
             // the current request's records nor sets its code.
-            if (System.Text.Encoding.ASCII.GetString(_FAccountHeader.SEQ).Trim() != seq.ToString()) return;
+            if (System.Text.Encoding.ASCII.GetString(header.SEQ).Trim() != seq.ToString()) return;
             // errorCode is shared with SendRequest, which reads it after the wait. The value left
             // by the last record parsed is the one reported.
-            errorCode = System.Text.Encoding.ASCII.GetString(_FAccountHeader.RETURNCODE).Trim();
+            errorCode = System.Text.Encoding.ASCII.GetString(header.RETURNCODE).Trim();
 
 
             // The length is big-endian on the wire, the same as when sending. The body is then
             // taken from offset 50, and a buffer shorter than 50 + length throws, which is logged
             // in Received.
-            if (BitConverter.IsLittleEndian) Array.Reverse(_FAccountHeader.LENGTH);
-            int bodyLength = BitConverter.ToUInt16(_FAccountHeader.LENGTH, 0);
+            if (BitConverter.IsLittleEndian) Array.Reverse(header.LENGTH);
+            int bodyLength = BitConverter.ToUInt16(header.LENGTH, 0);
             if (bodyLength > 0)
             {
                 byte[] body = new byte[bodyLength];
@@ -887,7 +886,7 @@ namespace RENVORIO
                 // request from ending the current wait.
                 if (datas[0] == datas[1])
                 {
-                    if (System.Text.Encoding.ASCII.GetString(_FAccountHeader.SEQ).Trim() == seq.ToString())
+                    if (System.Text.Encoding.ASCII.GetString(header.SEQ).Trim() == seq.ToString())
                         mnuWaitQueryFQuote.Set();
                 }
 
@@ -897,7 +896,7 @@ namespace RENVORIO
             {
                 // An empty body still ends the wait for the matching SEQ, so a "no data" return
                 // code is reported at once instead of after the timeout.
-                if (System.Text.Encoding.ASCII.GetString(_FAccountHeader.SEQ).Trim() == seq.ToString())
+                if (System.Text.Encoding.ASCII.GetString(header.SEQ).Trim() == seq.ToString())
                     mnuWaitQueryFQuote.Set();
             }
         }
@@ -916,17 +915,15 @@ namespace RENVORIO
         {
             // A bare 19-headed frame with zero length, padded with one trailing zero byte to match
             // the framing used for data frames.
-            byte[] callh = null;
-            callh = SocketRaw.StructureToByteArray(new FAccountHeader()
+            byte[] header = SocketRaw.StructureToByteArray(new FAccountHeader()
             {
                 HEAD = new byte[] { SocketRaw.Alive },
                 MESSAGETIME = System.Text.Encoding.ASCII.GetBytes(DateTime.Now.ToString("HHmmssfff")),
                 LENGTH = BitConverter.GetBytes(System.Convert.ToInt16(0))
             });
-            byte[] destArray = new byte[callh.Length + 1];
-            Array.Copy(callh, 0, destArray, 0, callh.Length);
-            callh = destArray;
-            return callh;
+            byte[] frame = new byte[header.Length + 1];
+            Array.Copy(header, 0, frame, 0, header.Length);
+            return frame;
         }
 
         /// <summary>
@@ -936,17 +933,15 @@ namespace RENVORIO
         private byte[] CombineConnect()
         {
             // The login frame uses head byte 1 and zero length, and is sent once on every connect.
-            byte[] callh = null;
-            callh = SocketRaw.StructureToByteArray(new FAccountHeader()
+            byte[] header = SocketRaw.StructureToByteArray(new FAccountHeader()
             {
                 HEAD = new byte[] { SocketRaw.Connecting },
                 MESSAGETIME = System.Text.Encoding.ASCII.GetBytes(DateTime.Now.ToString("HHmmssfff")),
                 LENGTH = BitConverter.GetBytes(System.Convert.ToInt16(0))
             });
-            byte[] destArray = new byte[callh.Length + 1];
-            Array.Copy(callh, 0, destArray, 0, callh.Length);
-            callh = destArray;
-            return callh;
+            byte[] frame = new byte[header.Length + 1];
+            Array.Copy(header, 0, frame, 0, header.Length);
+            return frame;
         }
 
         #endregion
