@@ -38,10 +38,10 @@ namespace RENVORIO
         /// Starts signaled, but SendRequest replaces it with an unsignaled event before each send,
         /// so this initial state is never waited on.
         /// </summary>
-        private AutoResetEvent mnuWaitQueryFQuote = new AutoResetEvent(true);
+        private AutoResetEvent waitQueryReply = new AutoResetEvent(true);
         double lastDisconnectSeconds = 0;
         bool lastDisConnectStatus = true;
-        private List<object> marginDatas = new List<object>();
+        private List<object> replyRecords = new List<object>();
         private string errorCode = "";
 
         private bool isConnected = false;
@@ -353,7 +353,7 @@ namespace RENVORIO
                     if (ServerIP.Trim() == "") return;
                     _FAccountAPClient = new TcpClient();
 
-                    _FAccountAPClient.Error += new TcpClient.ErrorHandler(_FTradeAPClient_Error);
+                    _FAccountAPClient.Error += new TcpClient.ErrorHandler(_FAccountAPClient_Error);
                     _FAccountAPClient.Disconnected += new TcpClient.disconnectedHandler(_FAccountAPClient_Disconnected);
                     _FAccountAPClient.Received += new TcpClient.ReceivedHandler(_FAccountAPClient_Received);
                     _FAccountAPClient.connected += new TcpClient.connectedHandler(_FAccountAPClient_connected);
@@ -367,7 +367,7 @@ namespace RENVORIO
                     if (_FAccountAPClient != null)
                     {
                         _FAccountAPClient.Close();
-                        _FAccountAPClient.Error -= new TcpClient.ErrorHandler(_FTradeAPClient_Error);
+                        _FAccountAPClient.Error -= new TcpClient.ErrorHandler(_FAccountAPClient_Error);
                         _FAccountAPClient.Disconnected -= new TcpClient.disconnectedHandler(_FAccountAPClient_Disconnected);
                         _FAccountAPClient.Received -= new TcpClient.ReceivedHandler(_FAccountAPClient_Received);
                         _FAccountAPClient.connected -= new TcpClient.connectedHandler(_FAccountAPClient_connected);
@@ -384,7 +384,7 @@ namespace RENVORIO
 
         }
 
-        void _FTradeAPClient_Error(TcpClient s, string msg)
+        void _FAccountAPClient_Error(TcpClient s, string msg)
         {
             _infoLog.WriteEntryData("_FTradeAPClient_Error" + this.ServerIP + ":" + this.Port + msg);
         }
@@ -460,7 +460,7 @@ namespace RENVORIO
                 string funcode = ((sendParams)param).funcode;
                 string[] filters = ((sendParams)param).filters;
 
-                // Only one query runs at a time. marginDatas, errorCode, seq and the wait event
+                // Only one query runs at a time. replyRecords, errorCode, seq and the wait event
                 // are shared with the receive path, so a second concurrent request would mix its
                 // records and signal into this one. Callers on the thread pool queue up here for
                 // up to millisecondsTimeout each.
@@ -468,7 +468,7 @@ namespace RENVORIO
                 {
                     // These are cleared under the lock before sending, so only records that arrive
                     // for this request are collected.
-                    lock (marginDatas) marginDatas.Clear();
+                    lock (replyRecords) replyRecords.Clear();
                     errorCode = "";
 
                     #region 送出查詢
@@ -513,7 +513,7 @@ namespace RENVORIO
                         // reply to an earlier request lands on the old instance and cannot end
                         // this wait early. It must be assigned before Send, or a fast reply could
                         // signal an event that is then replaced.
-                        mnuWaitQueryFQuote = new AutoResetEvent(false);
+                        waitQueryReply = new AutoResetEvent(false);
                         _FAccountAPClient.Send(frame);
                         _infoLog.WriteEntryData("Send:" + Encoding.Default.GetString(frame));
                     }
@@ -521,12 +521,12 @@ namespace RENVORIO
                     {
                         _infoLog.WriteEntryData("送出錯誤" + e.Message.ToString());
                         code = "-1";
-                        mnuWaitQueryFQuote.Set();
+                        waitQueryReply.Set();
                     }
                     // code stays "-1" after a send failure because the event is Set at once.
                     // Otherwise it takes the server return code, and "-2" means no final record
                     // arrived within 5000 ms.
-                    if (mnuWaitQueryFQuote.WaitOne(millisecondsTimeout))
+                    if (waitQueryReply.WaitOne(millisecondsTimeout))
                     {
                         if (code == "")
                             code = errorCode;
@@ -540,7 +540,7 @@ namespace RENVORIO
                     // The records are copied out while still holding the lock. Events are raised
                     // after the lock is released, so handlers that start a new query do not block
                     // on it.
-                    lock (marginDatas) datas.AddRange(marginDatas);
+                    lock (replyRecords) datas.AddRange(replyRecords);
                     #endregion 送出查詢
 
                 }
@@ -700,7 +700,7 @@ namespace RENVORIO
         }
         /// <summary>
         /// This runs on the receive thread while SendRequest holds the lock. It keeps only records
-        /// of the current request's SEQ, and adds them under marginDatas' own lock.
+        /// of the current request's SEQ, and adds them under replyRecords' own lock.
         /// </summary>
         private void ParserData(byte[] buffer)
         {
@@ -804,7 +804,7 @@ namespace RENVORIO
                         unLiquidationDetail.NPRTLOS2 = datas[62];
                         unLiquidationDetail.NPRTLOSNT1 = datas[63];
                         unLiquidationDetail.NPRTLOSNT2 = datas[64];
-                        lock (marginDatas) marginDatas.Add(unLiquidationDetail);
+                        lock (replyRecords) replyRecords.Add(unLiquidationDetail);
                         break;
                     case "002":
                         PositionData positionData = new PositionData();
@@ -835,7 +835,7 @@ namespace RENVORIO
                         positionData.PRTLOS = datas[24];
                         positionData.BALANCEQTY = datas[25];
                         positionData.INCOMEBALANCE = datas[26];
-                        lock (marginDatas) marginDatas.Add(positionData);
+                        lock (replyRecords) replyRecords.Add(positionData);
                         break;
                     case "009":
                         MarginData marginData = new MarginData();
@@ -875,7 +875,7 @@ namespace RENVORIO
                         marginData.TOTALRISK = datas[33];
                         marginData.RISK = datas[34];
                         marginData.KEEPRATE = datas[35];
-                        lock (marginDatas) marginDatas.Add(marginData);
+                        lock (replyRecords) replyRecords.Add(marginData);
                         break;
 
                 }
@@ -887,7 +887,7 @@ namespace RENVORIO
                 if (datas[0] == datas[1])
                 {
                     if (System.Text.Encoding.ASCII.GetString(header.SEQ).Trim() == seq.ToString())
-                        mnuWaitQueryFQuote.Set();
+                        waitQueryReply.Set();
                 }
 
 
@@ -897,7 +897,7 @@ namespace RENVORIO
                 // An empty body still ends the wait for the matching SEQ, so a "no data" return
                 // code is reported at once instead of after the timeout.
                 if (System.Text.Encoding.ASCII.GetString(header.SEQ).Trim() == seq.ToString())
-                    mnuWaitQueryFQuote.Set();
+                    waitQueryReply.Set();
             }
         }
 
