@@ -152,9 +152,9 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
 
 
             Function.LogAction(_infoLog, MethodInfo.GetCurrentMethod());
-            string[] __return = new string[IPList.Keys.Count];
-            IPList.Keys.CopyTo(__return, 0);
-            return __return;
+            string[] result = new string[IPList.Keys.Count];
+            IPList.Keys.CopyTo(result, 0);
+            return result;
         }
         #endregion
 
@@ -468,13 +468,10 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                                 r["currency"] = "NTT";
 
                                 decimal realPrice;
-                                realPrice = 0;
 
                                 decimal TotalOTQTY;
-                                TotalOTQTY = 0;
 
                                 decimal cntsize;
-                                cntsize = 0;
 
 
                                 // TryParse leaves 0 when a value is missing or does not parse, so
@@ -564,9 +561,9 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
 
                             // Unparseable or missing values count as 0, so the product below
                             // becomes "0".
-                            decimal realPrice; realPrice = 0;            
-                            decimal TotalOTQTY; TotalOTQTY = 0;
-                            decimal cntsize; cntsize = 0;
+                            decimal realPrice;
+                            decimal TotalOTQTY;
+                            decimal cntsize;
 
                             decimal.TryParse(r["realPrice"].ToString(), out realPrice);
                             decimal.TryParse(r["TotalOTQTY"].ToString(), out TotalOTQTY);
@@ -667,21 +664,21 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                 StringReader stream = new StringReader(n.OuterXml);
                 ds.ReadXml(stream);
 
-                string __return = "";
+                string result = "";
                 if (ds.Tables.Count > 0)
                 {
                     if (ds.Tables[0].Columns.Contains("error"))
                     {
                         // Only the first row is read, and the reply is assumed to contain at least
                         // one row.
-                        __return = ds.Tables[0].Rows[0]["error"].ToString();
+                        result = ds.Tables[0].Rows[0]["error"].ToString();
                     }
                     else
                     {
-                        __return = ds.Tables[0].Rows[0]["STATUS"].ToString();
+                        result = ds.Tables[0].Rows[0]["STATUS"].ToString();
                     }
                 }
-                return __return;
+                return result;
             }
         }
 
@@ -717,19 +714,19 @@ string TMP1PRICES, string EXCERCISEPRICE, string SYSDATE, string SYSTIME);
                 ds.ReadXml(stream);
 
                 // Unlike Combine, a reply with no table is treated as "成功" here.
-                string __return = "成功";
+                string result = "成功";
                 if (ds.Tables.Count > 0)
                 {
                     if (ds.Tables[0].Columns.Contains("error"))
                     {
-                        __return = ds.Tables[0].Rows[0]["error"].ToString();
+                        result = ds.Tables[0].Rows[0]["error"].ToString();
                     }
                     else
                     {
-                        __return = ds.Tables[0].Rows[0]["STATUS"].ToString();
+                        result = ds.Tables[0].Rows[0]["STATUS"].ToString();
                     }
                 }
-                return __return;
+                return result;
             }
 
 
