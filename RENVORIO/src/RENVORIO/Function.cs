@@ -97,14 +97,14 @@ namespace RENVORIO
             {
                 if (OrderPrice < 0)
                     OrderPrice *= -1;
-                string[] priceInt = OrderPrice.ToString().Split('.');
-                if (priceInt.Length > 1)
+                string[] priceParts = OrderPrice.ToString().Split('.');
+                if (priceParts.Length > 1)
                 {
-                    return priceInt[0].PadLeft(h, '0') + priceInt[1].PadRight(t, '0').Substring(0, t);
+                    return priceParts[0].PadLeft(h, '0') + priceParts[1].PadRight(t, '0').Substring(0, t);
                 }
                 else
                 {
-                    return priceInt[0].PadLeft(h, '0') + "0".PadRight(t, '0');
+                    return priceParts[0].PadLeft(h, '0') + "0".PadRight(t, '0');
                 }
 
             }
@@ -155,8 +155,7 @@ namespace RENVORIO
                     GZipStream zipStream = new GZipStream(ms, CompressionMode.Decompress, true);
                     MemoryStream tempMs = new MemoryStream();
                     byte[] buffer = new byte[4096];
-                    int n = -1;
-                    n = zipStream.Read(buffer, 0, buffer.Length);
+                    int n = zipStream.Read(buffer, 0, buffer.Length);
                     while (n > 0)
                     {
                         tempMs.Write(buffer, 0, n);
@@ -171,9 +170,8 @@ namespace RENVORIO
                     MemoryStream tempMems = new MemoryStream(buf);
 
                     BinaryFormatter BF = new BinaryFormatter { Binder = new DataSetBinder() };
-                    Object BFobj = (Object)BF.Deserialize(tempMems);
-                    DataSet restoreDs = (DataSet)BFobj;
-                    return restoreDs;
+                    Object BFobj = BF.Deserialize(tempMems);
+                    return (DataSet)BFobj;
                 }
                 catch (SystemException e)
                 {
@@ -196,8 +194,7 @@ namespace RENVORIO
                     GZipStream zipStream = new GZipStream(ms, CompressionMode.Decompress, true);
                     MemoryStream tempMs = new MemoryStream();
                     byte[] buffer = new byte[4096];
-                    int n = -1;
-                    n = zipStream.Read(buffer, 0, buffer.Length);
+                    int n = zipStream.Read(buffer, 0, buffer.Length);
                     while (n > 0)
                     {
                         tempMs.Write(buffer, 0, n);
@@ -212,7 +209,7 @@ namespace RENVORIO
                     MemoryStream tempMems = new MemoryStream(buf);
 
                     BinaryFormatter BF = new BinaryFormatter { Binder = new DataSetBinder() };
-                    Object BFobj = (Object)BF.Deserialize(tempMems);
+                    Object BFobj = BF.Deserialize(tempMems);
                     return BFobj.ToString();
                 }
                 catch (SystemException e)
@@ -443,15 +440,14 @@ namespace RENVORIO
                 return MulLine;
             }
 
-            internal static DateTime TransferString2Datetime(string fff)
+            internal static DateTime TransferString2Datetime(string text)
             {
                 try
                 {
                     string[] format = { "yyyyMMddHHmmssfff" };
                     DateTimeStyles dtStyles = DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal;
-                    CultureInfo enUS = CultureInfo.InvariantCulture;
-                    DateTime result = DateTime.ParseExact(fff, format, enUS, dtStyles);
-                    return result;
+                    CultureInfo culture = CultureInfo.InvariantCulture;
+                    return DateTime.ParseExact(text, format, culture, dtStyles);
                 }
                 catch (Exception ex)
                 {
@@ -509,32 +505,32 @@ namespace RENVORIO
 
                 public FileALLReader(string BasePath, string STR_FileName)
                 {
-                    initWriter(BasePath, STR_FileName, "");
+                    initReader(BasePath, STR_FileName, "");
                 }
 
                 public FileALLReader(string BasePath, string STR_FileName, string Dir)
                 {
-                    initWriter(BasePath, STR_FileName, Dir);
+                    initReader(BasePath, STR_FileName, Dir);
                 }
                 /// <summary>
-                /// 開啟檔案 ERROR_file
+                /// 開啟檔案
                 /// </summary>
-                public void initWriter(string BasePath, string STR_FileName, string Dir)
+                public void initReader(string BasePath, string STR_FileName, string Dir)
                 {
                     try
                     {
-                        string error_path = "";
-                        if (Dir.Trim().Length > 0) error_path = BasePath + Dir; else error_path = BasePath;
-                        if (!System.IO.Directory.Exists(error_path))
+                        string dirPath = "";
+                        if (Dir.Trim().Length > 0) dirPath = BasePath + Dir; else dirPath = BasePath;
+                        if (!System.IO.Directory.Exists(dirPath))
                         {
-                            System.IO.Directory.CreateDirectory(error_path);
+                            System.IO.Directory.CreateDirectory(dirPath);
                         }
 
-                        string error_file = error_path + "\\" + STR_FileName + ".txt";
+                        string filePath = dirPath + "\\" + STR_FileName + ".txt";
 
-                        if (System.IO.File.Exists(error_file))
+                        if (System.IO.File.Exists(filePath))
                         {
-                            FileStream fl = new FileStream(error_file, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+                            FileStream fl = new FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                             sr = new System.IO.StreamReader(fl, System.Text.Encoding.Default);
 
 
