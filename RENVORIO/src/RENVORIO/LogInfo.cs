@@ -17,7 +17,7 @@ namespace RENVORIO
         private int _specifyDateCount = 1;
         private string ClientLogSpecify = "";
 
-        private string getLoginID = "";
+        private string _loginID = "";
 
         private int _uploadCompletedCount = 0;
         public static WriterLOG _logger = null;
@@ -119,7 +119,7 @@ namespace RENVORIO
             folder_path = path;
             _logger = objWriterError;
             _logTempDirPath = System.IO.Directory.GetParent(folder_path).Parent.FullName + "\\logtemp\\";
-            getLoginID = loginid;
+            _loginID = loginid;
             ClientLogSpecify = date;
             if (ClientLogSpecify.Trim() == "")
                 ClientLogSpecify = DateTime.Now.ToString("yyyyMMdd");
@@ -194,7 +194,7 @@ namespace RENVORIO
             if (Directory.Exists(specifyLogPath))
             {
                 DirectoryCopyDelegate DelegateCopyDirectory =  new DirectoryCopyDelegate(this.CopyDirectory);
-                IAsyncResult iAsyncResult = DelegateCopyDirectory.BeginInvoke(new string[] { specifyLogPath }  , this.LogTempDirPath + "\\" + date, true , CallBackAfterDirCopied, date);
+                DelegateCopyDirectory.BeginInvoke(new string[] { specifyLogPath }  , this.LogTempDirPath + "\\" + date, true , CallBackAfterDirCopied, date);
             }
             else
             {
@@ -248,7 +248,7 @@ namespace RENVORIO
             // EndInvoke hands on an error of the copy, so a date copied only in part is not uploaded.
             ((DirectoryCopyDelegate)((System.Runtime.Remoting.Messaging.AsyncResult)result).AsyncDelegate).EndInvoke(result);
             Compress(result.AsyncState.ToString());
-            string uploadPath = string.Format("./{0}/{1}", this.getLoginID, result.AsyncState.ToString());
+            string uploadPath = string.Format("./{0}/{1}", this._loginID, result.AsyncState.ToString());
             FTP.GotoDirectory(uploadPath);
             FTP.UploadFileAsync(LogCompressPath[result.AsyncState.ToString()], true);
             }
@@ -267,7 +267,7 @@ namespace RENVORIO
                 string.Format("{0}/{2}_{3}_ZENDAVEX_{4}.zip",
                 this.LogTempDirPath,
                 date,
-                this.getLoginID,
+                this._loginID,
                 date,
                 DateTime.Now.ToString("HHmmss")));
 
