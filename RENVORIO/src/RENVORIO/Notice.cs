@@ -137,7 +137,6 @@ namespace RENVORIO
                 props.CorrelationId = correlationId;
                 props.ReplyTo = replyQueueName;
 
-                string currTime = DateTime.Now.ToString("HH:mm.ss.fff");
                 consumer.Received += (model, ea) =>
                 {
                     var body = ea.Body;
@@ -246,10 +245,9 @@ namespace RENVORIO
                 int i = 0;
                 string queueName = Platform + "." + messagebusConfig.Userkind + "." + userInfo.UserId;
                 string newqueueName = queueName + i.ToString();
-                QueueDeclareOk queueinfo;
                 // Non-durable, non-exclusive, auto-delete: the queue disappears once its last
                 // consumer goes away.
-                queueinfo = channel.QueueDeclare(newqueueName, false, false, true, null);
+                QueueDeclareOk queueinfo = channel.QueueDeclare(newqueueName, false, false, true, null);
                 while (queueinfo.ConsumerCount != 0)
                 {
                     i++;
