@@ -213,14 +213,14 @@ namespace RENVORIO
         private void WriteLog(String text)
         {
             // The timestamp has millisecond precision, and each entry ends with CRLF.
-            String logtime = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fff") + "  " + text + "\r\n";
+            String logLine = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fff") + "  " + text + "\r\n";
             try
             {
 
                 // The entry is written in code page 950. If logFile is unset or unwritable, the
                 // entry is dropped silently because every exception is swallowed, so tracing never
                 // interrupts a count check.
-                File.AppendAllText (_logfile, logtime, System.Text.Encoding.GetEncoding(950));
+                File.AppendAllText (_logfile, logLine, System.Text.Encoding.GetEncoding(950));
             }
             catch (Exception )
             {
