@@ -291,8 +291,8 @@ namespace RENVORIO
             internal static string[] MultiProductParser(string productkind, string BS, string ProductID, string foot1Bs)
             {
                 string[] MulLine = new string[7];
-                string codeMonth = ProductID.Substring(0, 3), codeMonth_2 = ProductID.Substring(0, 3);
-                string[] delimiter = new string[] { codeMonth };
+                string productCode = ProductID.Substring(0, 3), productCode2 = ProductID.Substring(0, 3);
+                string[] delimiter = new string[] { productCode };
                 string[] result = ProductID.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);//單腳
                 if (productkind == "4")
                 {
@@ -302,7 +302,7 @@ namespace RENVORIO
                     //若有輸入複式商品-腳1
                     if (ProductID.Length == 11)
                     {
-                        codeMonth_2 = mulitem[1].Substring(0, 3);//個股.ex.TXFJ1-TXFK1
+                        productCode2 = mulitem[1].Substring(0, 3);//個股.ex.TXFJ1-TXFK1
                         mulitem[1] = mulitem[1].Substring(3);
                     }
                     switch (BS)
@@ -317,8 +317,8 @@ namespace RENVORIO
                                 MulLine[3] = "B";
                             break;
                     }
-                    MulLine[2] = codeMonth + mulitem[0].ToString(); ;
-                    MulLine[4] = codeMonth_2 + mulitem[1].ToString();
+                    MulLine[2] = productCode + mulitem[0].ToString();
+                    MulLine[4] = productCode2 + mulitem[1].ToString();
 
                 }
                 else if (productkind == "3")// 複式分析功能
@@ -345,8 +345,8 @@ namespace RENVORIO
                                         MulLine[3] = "B";
                                     break;
                             }
-                            MulLine[2] = codeMonth + mulitem[0].ToString() + delimiter2[0].ToString();
-                            MulLine[4] = codeMonth + mulitem[1].ToString() + delimiter2[0].ToString();
+                            MulLine[2] = productCode + mulitem[0].ToString() + delimiter2[0].ToString();
+                            MulLine[4] = productCode + mulitem[1].ToString() + delimiter2[0].ToString();
                         }
 
                     }
@@ -364,7 +364,7 @@ namespace RENVORIO
                                 mulitem2 = result2[0].Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries); //將價差腳拆開
                                 if (ProductID.Length == 16)
                                 {
-                                    codeMonth_2 = mulitem2[1].Substring(0, 3);//個股.ex.TXFJ1-TXFK1
+                                    productCode2 = mulitem2[1].Substring(0, 3);//個股.ex.TXFJ1-TXFK1
                                     mulitem2[1] = mulitem2[1].Substring(3);
 
                                 }
@@ -413,8 +413,8 @@ namespace RENVORIO
                                 break;
 
                         }
-                        MulLine[2] = codeMonth + del[0].ToString() + mulitem2[0];
-                        MulLine[4] = codeMonth_2 + del[0].ToString() + mulitem2[1];
+                        MulLine[2] = productCode + del[0].ToString() + mulitem2[0];
+                        MulLine[4] = productCode2 + del[0].ToString() + mulitem2[1];
                     }
                     else if (ProductID.Substring(10, 1) == ":")//重新解析  期貨  買權  賣權
                     {
@@ -430,8 +430,8 @@ namespace RENVORIO
                                 MulLine[3] = foot1Bs;
                                 break;
                         }
-                        MulLine[2] = codeMonth + mulitem[0].ToString();
-                        MulLine[4] = codeMonth + mulitem[1].ToString();
+                        MulLine[2] = productCode + mulitem[0].ToString();
+                        MulLine[4] = productCode + mulitem[1].ToString();
                     }
 
                 }
