@@ -603,20 +603,20 @@ namespace QUAVOFEN
                 {
                     buffer = SockClientParserFunction.DecodeData(buffer);
                 }
-                // The first byte selects the frame kind. 34 is passed raw to ReceivedOther, 19 and
-                // 1 need no action, and 32 carries an exchange message. Any other value is
-                // ignored.
+                // The first byte selects the frame kind. Other (34) is passed raw to ReceivedOther,
+                // Alive (19) and Connecting (1) need no action, and GeneralTrade (32) carries an
+                // exchange message. Any other value is ignored.
                 switch (buffer[0])
                 {
-                    case (byte)34: //DDSC伺服器傳送CACount.20的確認
+                    case SockClientParserFunction.SOLNOBEXSocketHead.Other: //DDSC伺服器傳送CACount.20的確認
                         if (ReceiveOtherHandler != null)
                             ReceiveOtherHandler(buffer);
                         break;
-                    case (byte)19: //DDSC伺服器確認[成功]訊息驗證成功
+                    case SockClientParserFunction.SOLNOBEXSocketHead.Alive: //DDSC伺服器確認[成功]訊息驗證成功
                         break;
-                    case (byte)1://DDSC伺服器確認[成功]期交所序號連線登入TBUYSELL.04
+                    case SockClientParserFunction.SOLNOBEXSocketHead.Connecting://DDSC伺服器確認[成功]期交所序號連線登入TBUYSELL.04
                         break;
-                    case (byte)32://期交所回復訊息					
+                    case SockClientParserFunction.SOLNOBEXSocketHead.GeneralTrade://期交所回復訊息					
                         string seq = SockClientParserFunction.getSOLNOBEXRawDataOldSeq(buffer);
                         string NewSeq = SockClientParserFunction.getSOLNOBEXRawDataNewSeq(buffer);
                         string SOLNOBEXMessageTime = SockClientParserFunction.getSOLNOBEXMessageTime(buffer);
@@ -685,7 +685,7 @@ namespace QUAVOFEN
                 //※START SOLNOBEXAckData.1
                 SockClientParserFunction.SOLNOBEXHead head = new SockClientParserFunction.SOLNOBEXHead();
                 ////FROM 01
-                head.HEAD = new byte[] { 0x13 };
+                head.HEAD = new byte[] { SockClientParserFunction.SOLNOBEXSocketHead.Alive };
                 //FROM 02
                 head.MESSAGETIME = Encoding.ASCII.GetBytes(DateTime.Now.ToString("yyyyMMddHHmmssfff"));
                 //FROM 03
@@ -744,7 +744,7 @@ namespace QUAVOFEN
                 //※START SOLNOBEXAckData.2
                 SockClientParserFunction.SOLNOBEXHead head = new SockClientParserFunction.SOLNOBEXHead();
                 //FROM 01
-                head.HEAD = new byte[] { 0x01 };
+                head.HEAD = new byte[] { SockClientParserFunction.SOLNOBEXSocketHead.Connecting };
                 //FROM 02
                 head.MESSAGETIME = Encoding.ASCII.GetBytes(DateTime.Now.ToString("yyyyMMddHHmmssfff"));
                 //FROM 03
@@ -805,7 +805,7 @@ namespace QUAVOFEN
                 //START SOLNOBEXRawData  
                 SockClientParserFunction.SOLNOBEXHead head = new SockClientParserFunction.SOLNOBEXHead();
                 //FROM 01
-                head.HEAD = new byte[] { 0x04 };
+                head.HEAD = new byte[] { SockClientParserFunction.SOLNOBEXSocketHead.RegTradeAct };
                 //FROM 02
                 head.MESSAGETIME = Encoding.ASCII.GetBytes(DateTime.Now.ToString("yyyyMMddHHmmssfff"));
                 //FROM 03
@@ -993,7 +993,7 @@ namespace QUAVOFEN
                 //FROM 01
                 SockClientParserFunction.SOLNOBEXHead head = new SockClientParserFunction.SOLNOBEXHead();
                 //FROM 02 
-                head.HEAD = new byte[] { 0x20 };
+                head.HEAD = new byte[] { SockClientParserFunction.SOLNOBEXSocketHead.GeneralTrade };
                 //FROM 03
                 head.MESSAGETIME = Encoding.ASCII.GetBytes(DateTime.Now.ToString("yyyyMMddHHmmssfff"));
                 //FROM 04
@@ -1306,7 +1306,7 @@ namespace QUAVOFEN
                 //FROM 01
                 SockClientParserFunction.SOLNOBEXHead head = new SockClientParserFunction.SOLNOBEXHead();
                 //FROM 02 
-                head.HEAD = new byte[] { 0x20 };
+                head.HEAD = new byte[] { SockClientParserFunction.SOLNOBEXSocketHead.GeneralTrade };
                 //FROM 03
                 head.MESSAGETIME = Encoding.ASCII.GetBytes(DateTime.Now.ToString("yyyyMMddHHmmssfff"));
                 //FROM 04
@@ -1760,7 +1760,7 @@ namespace QUAVOFEN
                 //※START SOLNOBEXAckData.1
                 SockClientParserFunction.SOLNOBEXHead head = new SockClientParserFunction.SOLNOBEXHead();
                 //FROM 01
-                head.HEAD = new byte[] { 0x21 };
+                head.HEAD = new byte[] { SockClientParserFunction.SOLNOBEXSocketHead.CATrade };
                 //FROM 02
                 head.MESSAGETIME = Encoding.ASCII.GetBytes(DateTime.Now.ToString("yyyyMMddHHmmssfff"));
                 //FROM 03
@@ -1873,7 +1873,7 @@ namespace QUAVOFEN
                 //FROM 01
                 SockClientParserFunction.SOLNOBEXHead head = new SockClientParserFunction.SOLNOBEXHead();
                 //FROM 02 
-                head.HEAD = new byte[] { 0x20 };
+                head.HEAD = new byte[] { SockClientParserFunction.SOLNOBEXSocketHead.GeneralTrade };
                 //FROM 03
                 head.MESSAGETIME = Encoding.ASCII.GetBytes(DateTime.Now.ToString("yyyyMMddHHmmssfff"));
                 //FROM 04
@@ -1951,7 +1951,7 @@ namespace QUAVOFEN
                 //FROM 01
                 SockClientParserFunction.SOLNOBEXHead head = new SockClientParserFunction.SOLNOBEXHead();
                 //FROM 02 
-                head.HEAD = new byte[] { 0x20 };
+                head.HEAD = new byte[] { SockClientParserFunction.SOLNOBEXSocketHead.GeneralTrade };
                 //FROM 03
                 head.MESSAGETIME = Encoding.ASCII.GetBytes(DateTime.Now.ToString("yyyyMMddHHmmssfff"));
                 //FROM 04
