@@ -1996,17 +1996,17 @@ namespace QUAVOFEN
         /// <summary>
         /// 將來源的DR複製到目標的Dr
         /// </summary>
-        /// <param name="Src"></param>
         /// <param name="Des"></param>
-        private void CopySrcToDesRow(DataRow Src, DataRow Des)
+        /// <param name="Src"></param>
+        private void CopySrcToDesRow(DataRow Des, DataRow Src)
         {
-            // Copies the values of Des into Src by column position. Callers pass a fresh detached
-            // row as Src and the live row as Des. The result is a snapshot that later edits to the
+            // Copies the values of Src into Des by column position. Callers pass a fresh detached
+            // row as Des and the live row as Src. The result is a snapshot that later edits to the
             // live row, or its removal from the table, do not change. Both rows must come from
             // tables with the same column order, because columns are matched only by index.
-            for (int i = 0; i < Des.ItemArray.Length; i++)
+            for (int i = 0; i < Src.ItemArray.Length; i++)
             {
-                Src[i] = Des[i];
+                Des[i] = Src[i];
             }
         }
         /// <summary>
