@@ -620,8 +620,7 @@ namespace QUAVOFEN
                         string seq = SockClientParserFunction.getSOLNOBEXRawDataOldSeq(buffer);
                         string NewSeq = SockClientParserFunction.getSOLNOBEXRawDataNewSeq(buffer);
                         string SOLNOBEXMessageTime = SockClientParserFunction.getSOLNOBEXMessageTime(buffer);
-                        byte[] branerexBuffer = new byte[256];
-                        branerexBuffer = SockClientParserFunction.getBRANEREXRaw(buffer);
+                        byte[] branerexBuffer = SockClientParserFunction.getBRANEREXRaw(buffer);
                         // Inner packet bytes 2 and 3 are compared as ASCII digits: '0' followed by
                         // '1' to '5'. Fill notices branch again on byte 37, '1' for a single fill
                         // and '2' for a multi-leg fill.
@@ -826,24 +825,22 @@ namespace QUAVOFEN
                 head2.Note2 = Encoding.ASCII.GetBytes("".PadRight(50, ' '));
                 head2.Note3 = Encoding.ASCII.GetBytes("".PadRight(50, ' '));
 
-                string tmpstr = "";
-                byte[] tmpbyte = null;
                 // Each value is padded to 7 and none is shortened. The payload is 21 bytes only
                 // when every value has at most 7 characters.
-                tmpstr = brokerid.PadRight(7, ' ') + act.PadRight(7, ' ') + subact.PadRight(7, ' ');
-                tmpbyte = Encoding.ASCII.GetBytes(tmpstr);
+                string accounts = brokerid.PadRight(7, ' ') + act.PadRight(7, ' ') + subact.PadRight(7, ' ');
+                byte[] accountbuf = Encoding.ASCII.GetBytes(accounts);
 
                 byte[] head2buf = SockClientParserFunction.StructureToByteArray(head2);
                 // LENGTH counts the second header plus the payload, for example 21 bytes more than
                 // in CombineAck.
-                head.LENGTH = BitConverter.GetBytes(Convert.ToInt16(head2buf.Length + tmpbyte.Length));
+                head.LENGTH = BitConverter.GetBytes(Convert.ToInt16(head2buf.Length + accountbuf.Length));
                 if (BitConverter.IsLittleEndian)
                     Array.Reverse(head.LENGTH, 0, 2);
                 byte[] headbuf = SockClientParserFunction.StructureToByteArray(head);
                 List<byte> transbuf = new List<byte>();
                 transbuf.AddRange(headbuf);
                 transbuf.AddRange(head2buf);
-                transbuf.AddRange(tmpbyte);
+                transbuf.AddRange(accountbuf);
                 transbuf.AddRange(new byte[] { (byte)10 });
                 buffer = transbuf.ToArray();
 
