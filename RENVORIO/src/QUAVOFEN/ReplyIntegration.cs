@@ -1006,15 +1006,14 @@ namespace QUAVOFEN
                 //FROM 09
                 #region 取得流水號
                 //修改網點號後的修改
-                int c = 0;
                 // One counter serves order, cancel-all and resend frames. Interlocked keeps each
                 // increment atomic across threads. After int.MaxValue it wraps to int.MinValue,
                 // and hex formatting then yields "80000000".
-                c = System.Threading.Interlocked.Increment(ref OrderCurrentSerial);
+                int serial = System.Threading.Interlocked.Increment(ref OrderCurrentSerial);
                 // Example: prefix "AB" with counter 26 gives "AB1a" padded to 25. The hex digits
                 // are lower case. PadRight never shortens, so prefix plus digits must fit in 25
                 // characters.
-                seq = (_seq + Convert.ToString(c, 16)).PadRight(25, ' ');
+                seq = (_seq + Convert.ToString(serial, 16)).PadRight(25, ' ');
                 #endregion
                 SockClientParserFunction.SOLNOBEXHead2 head2 = new SockClientParserFunction.SOLNOBEXHead2();
                 head2.oldseq = Encoding.ASCII.GetBytes(seq.PadRight(25, ' '));
@@ -1320,9 +1319,8 @@ namespace QUAVOFEN
                 #region 取得流水號
 
                 //修改網點號後的修改
-                int c = 0;
-                c = System.Threading.Interlocked.Increment(ref OrderCurrentSerial);
-                seq = (_seq + Convert.ToString(c, 16)).PadRight(25, ' ');
+                int serial = System.Threading.Interlocked.Increment(ref OrderCurrentSerial);
+                seq = (_seq + Convert.ToString(serial, 16)).PadRight(25, ' ');
                 #endregion
 
                 byte[] head2 = SockClientParserFunction.StructureToByteArray(
@@ -1885,11 +1883,10 @@ namespace QUAVOFEN
                 head.TMP = Encoding.ASCII.GetBytes("".PadRight(1, ' '));
                 //FROM 09
                 #region 取得流水號
-                int c = 0;
                 // Takes a value from the same counter as order frames, so this serial never equals
                 // an order's serial while the prefix is unchanged.
-                c = System.Threading.Interlocked.Increment(ref OrderCurrentSerial);
-                string seq = (_seq + Convert.ToString(c, 16)).PadRight(25, ' ');
+                int serial = System.Threading.Interlocked.Increment(ref OrderCurrentSerial);
+                string seq = (_seq + Convert.ToString(serial, 16)).PadRight(25, ' ');
                 #endregion
                 SockClientParserFunction.SOLNOBEXHead2 head2 = new SockClientParserFunction.SOLNOBEXHead2();
                 head2.oldseq = Encoding.ASCII.GetBytes(seq.PadRight(25, ' '));
@@ -1963,9 +1960,8 @@ namespace QUAVOFEN
                 head.TMP = Encoding.ASCII.GetBytes("".PadRight(1, ' '));
                 //FROM 09
                 #region 取得流水號
-                int c = 0;
-                c = System.Threading.Interlocked.Increment(ref OrderCurrentSerial);
-                string seq = (_seq + Convert.ToString(c, 16)).PadRight(25, ' ');
+                int serial = System.Threading.Interlocked.Increment(ref OrderCurrentSerial);
+                string seq = (_seq + Convert.ToString(serial, 16)).PadRight(25, ' ');
                 #endregion
                 SockClientParserFunction.SOLNOBEXHead2 head2 = new SockClientParserFunction.SOLNOBEXHead2();
                 head2.oldseq = Encoding.ASCII.GetBytes(seq.PadRight(25, ' '));
