@@ -1519,14 +1519,13 @@ namespace QUAVOFEN
             // as "3".
             string ProductType = "";
             string TradeType = "";
-            string _PRODUCTKIND = PRODUCTKIND;
-            if (_PRODUCTKIND == "1" || _PRODUCTKIND == "4")
+            if (PRODUCTKIND == "1" || PRODUCTKIND == "4")
                 ProductType = "F";	/*期貨*/
             else
                 ProductType = "O";	/*選擇權*/
 
             /* 2 : 一般商品、3 : 價 差、4 : 跨 月 */
-            if (_PRODUCTKIND == "1" || _PRODUCTKIND == "2")
+            if (PRODUCTKIND == "1" || PRODUCTKIND == "2")
                 TradeType = "1";
             else
                 TradeType = "2";
@@ -1586,14 +1585,14 @@ namespace QUAVOFEN
 
             string ProductType = "";
             string TradeType = "";
-            string _PRODUCTKIND = dr["productKind"].ToString();
-            if (_PRODUCTKIND == "1" || _PRODUCTKIND == "4")
+            string PRODUCTKIND = dr["productKind"].ToString();
+            if (PRODUCTKIND == "1" || PRODUCTKIND == "4")
                 ProductType = "F";	/*期貨*/
             else
                 ProductType = "O";	/*選擇權*/
 
             /* 2 : 一般商品、3 : 價 差、4 : 跨 月 */
-            if (_PRODUCTKIND == "1" || _PRODUCTKIND == "2")
+            if (PRODUCTKIND == "1" || PRODUCTKIND == "2")
                 TradeType = "1";
             else
                 TradeType = "2";
@@ -1651,14 +1650,14 @@ namespace QUAVOFEN
 
             string ProductType = "";
             string TradeType = "";
-            string _PRODUCTKIND = dr["productKind"].ToString();
-            if (_PRODUCTKIND == "1" || _PRODUCTKIND == "4")
+            string PRODUCTKIND = dr["productKind"].ToString();
+            if (PRODUCTKIND == "1" || PRODUCTKIND == "4")
                 ProductType = "F";	/*期貨*/
             else
                 ProductType = "O";	/*選擇權*/
 
             /* 2 : 一般商品、3 : 價 差、4 : 跨 月 */
-            if (_PRODUCTKIND == "1" || _PRODUCTKIND == "2")
+            if (PRODUCTKIND == "1" || PRODUCTKIND == "2")
                 TradeType = "1";
             else
                 TradeType = "2";
@@ -1717,14 +1716,14 @@ namespace QUAVOFEN
 
             string ProductType = "";
             string TradeType = "";
-            string _PRODUCTKIND = dr["productKind"].ToString();
-            if (_PRODUCTKIND == "1" || _PRODUCTKIND == "4")
+            string PRODUCTKIND = dr["productKind"].ToString();
+            if (PRODUCTKIND == "1" || PRODUCTKIND == "4")
                 ProductType = "F";	/*期貨*/
             else
                 ProductType = "O";	/*選擇權*/
 
             /* 2 : 一般商品、3 : 價 差、4 : 跨 月 */
-            if (_PRODUCTKIND == "1" || _PRODUCTKIND == "2")
+            if (PRODUCTKIND == "1" || PRODUCTKIND == "2")
                 TradeType = "1";
             else
                 TradeType = "2";
