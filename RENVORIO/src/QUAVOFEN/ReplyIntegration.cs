@@ -2227,7 +2227,6 @@ namespace QUAVOFEN
                 string R6NetWorkID = new string(BRANEREXReply.R6NetWorkID);
                 string ODRSRC = new string(BRANEREXReply.ODRSRC);
                 string AE = new string(BRANEREXReply.AE);
-                string MULTIPLE = "";
                 string ldate = _Tradedate;
                 // RECEIVETIME must hold at least 8 characters. For example, "09301525" becomes
                 // "09:30:15.25". Shorter text throws in Substring; the exception is reported
@@ -2646,7 +2645,6 @@ namespace QUAVOFEN
                 string R6NetWorkID = new string(BRANEREXErrorReply.R6NetWorkID);
                 string ODRSRC = new string(BRANEREXErrorReply.ODRSRC);
 
-                string ORDER_SRC = "";
                 string AE = new string(BRANEREXErrorReply.AE);
                 string FCMNO = new string(BRANEREXErrorReply.FCMNO);
                 string Systemtype = new string(BRANEREXErrorReply.Systemtype);
@@ -2840,7 +2838,6 @@ namespace QUAVOFEN
                             + ":" + MATCHTIME.Substring(2, 2)
                             + ":" + MATCHTIME.Substring(4, 2)
                             + "." + MATCHTIME.Substring(6, 2);
-                string scode = "";
                 string Systemtype = new string(BRANEREXMatchReply.Systemtype);
                 Systemtype = (Systemtype == "0" ? "1" : "2");//一般下單
                 #endregion
@@ -3085,7 +3082,6 @@ namespace QUAVOFEN
                             + ":" + MATCHTIME.Substring(2, 2)
                             + ":" + MATCHTIME.Substring(4, 2)
                             + "." + MATCHTIME.Substring(6, 2);
-                string scode = "";
                 #endregion
                 lock (_OrderReply)
                 {
@@ -3308,7 +3304,6 @@ namespace QUAVOFEN
                         + ":" + RECEIVETIME.Substring(4, 2)
                         + "." + RECEIVETIME.Substring(6, 2);
                 string ldate = _Tradedate;
-                string scode = "";
                 string Systemtype = new string(BRANEREXReplyDelete.Systemtype);
                 Systemtype = (Systemtype == "0" ? "1" : "2");//一般下單
                 #endregion
