@@ -667,7 +667,7 @@ namespace QUAVOFEN
             buffer[1] = (byte)'A';
             buffer[2] = (byte)'C';
             buffer[3] = (byte)'K';
-            Array.Copy(Encoding.ASCII.GetBytes(Port.ToString().PadLeft(5, '0')), 0, buffer, 4, Port.PadLeft(5, '0').Length);
+            Array.Copy(Encoding.ASCII.GetBytes(Port.PadLeft(5, '0')), 0, buffer, 4, Port.PadLeft(5, '0').Length);
             buffer[255] = 0x0A;
             return buffer;
         }
