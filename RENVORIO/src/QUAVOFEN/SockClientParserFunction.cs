@@ -881,26 +881,26 @@ namespace QUAVOFEN
         public static BitArray BitArrayToShiftLeft(BitArray bits)
         {
             int startIndex = Marshal.SizeOf(typeof(SOLNOBEXHead));
-            bool Head = bits[startIndex * 8];
+            bool wrappedBit = bits[startIndex * 8];
             
             //移動指定開始位置到最後
             for (int i = 1 + (startIndex * 8); i <= bits.Count - 8; i++)
             {
                 bits[i - 1] = bits[i];
             }
-            bits[bits.Count - 8] = Head;
+            bits[bits.Count - 8] = wrappedBit;
             return bits;
         }
         public static BitArray BitArrayToShiftRight(BitArray bits)
         {
             int startIndex = Marshal.SizeOf(typeof(SOLNOBEXHead));
-            bool Head = bits[bits.Count - 8];
+            bool wrappedBit = bits[bits.Count - 8];
 
             for (int i = bits.Count - 8 - 1; i >= startIndex * 8; i--)
             {
                 bits[i + 1] = bits[i];
             }
-            bits[startIndex * 8] = Head;
+            bits[startIndex * 8] = wrappedBit;
             return bits;
         }
         public static byte[] StructureToByteArray(object structObj)
