@@ -717,7 +717,7 @@ namespace QUAVOFEN
                 List<byte> transbuf = new List<byte>();
                 transbuf.AddRange(headbuf);
                 transbuf.AddRange(head2buf);
-                transbuf.AddRange(new byte[] { (byte)10 });
+                transbuf.AddRange(new byte[] { 0x0A });
                 data = transbuf.ToArray();
             }
             catch (Exception ex)
@@ -776,7 +776,7 @@ namespace QUAVOFEN
                 List<byte> transbuf = new List<byte>();
                 transbuf.AddRange(headbuf);
                 transbuf.AddRange(head2buf);
-                transbuf.AddRange(new byte[] { (byte)10 });
+                transbuf.AddRange(new byte[] { 0x0A });
                 data = transbuf.ToArray();
             }
             catch (Exception ex)
@@ -841,7 +841,7 @@ namespace QUAVOFEN
                 transbuf.AddRange(headbuf);
                 transbuf.AddRange(head2buf);
                 transbuf.AddRange(accountbuf);
-                transbuf.AddRange(new byte[] { (byte)10 });
+                transbuf.AddRange(new byte[] { 0x0A });
                 buffer = transbuf.ToArray();
 
             }
@@ -1348,7 +1348,7 @@ namespace QUAVOFEN
                 transbuf.AddRange(head2);
                 transbuf.AddRange(psgorder);
                 transbuf.AddRange(data);
-                transbuf.AddRange(new byte[] { (byte)10 });
+                transbuf.AddRange(new byte[] { 0x0A });
                 buffer = transbuf.ToArray();
 
                 lock (_OrderReply)
@@ -1788,7 +1788,7 @@ namespace QUAVOFEN
                 transbuf.AddRange(head2buf);
                 transbuf.AddRange(DataBuf);
                 transbuf.AddRange(SignBuf);
-                transbuf.AddRange(new byte[] { (byte)10 });
+                transbuf.AddRange(new byte[] { 0x0A });
                 data = transbuf.ToArray();
             }
             catch (Exception ex)
